@@ -1,0 +1,125 @@
+using UnityEngine;
+using System.Threading;
+using System.Collections;
+using System.Collections.Generic;
+using Blocksters.Terrain;
+using Blocksters.Terrain.chunk;
+using Blocksters.Terrain.generator;
+using Blocksters.MathLib;
+
+/// <summary>
+/// Thread-safe queue where Dequeue blocks until an item arrives.
+/// </summary>
+internal class BlockingQueue<T> : IQueue<T> {
+    private Queue<T> _queue = new Queue<T>();
+	
+	public void Enqueue(T data) {
+		lock (_queue)
+		{
+			_queue.Enqueue(data);
+			Monitor.Pulse(_queue);
+		}
+    }
+
+    public T Dequeue() {
+        lock (_queue)
+        {
+			// A single if, not a loop: one Pulse per Enqueue wakes a single waiter.
+			if (_queue.Count == 0)
+				Monitor.Wait(_queue);
+			return _queue.Dequeue();
+		}
+    }
+
+    public int count()
+    {
+        lock (_queue)
+        {
+            return _queue.Count;
+        }
+    }
+}
+
+/// <summary>
+/// Runs queued jobs on the main thread, keeping at most one pending job per chunk.
+/// </summary>
+public class FGWorker : MonoBehaviour
+{
+	public delegate void Job();
+	private struct JobEntry {
+		public Vector3i chunkId;
+		public Job job;
+	}
+    private Thread mainThread;
+	private LinkedList<JobEntry> jobs = new LinkedList<JobEntry>();
+	private Dictionary<Vector3i,LinkedListNode<JobEntry>> chunkJobs = new Dictionary<Vector3i,LinkedListNode<JobEntry>>(new Vector3iEqualityComparer());
+	private object lockObj = new object();
+	
+	void Update() {
+		// Keeps running jobs until about 20 ms have passed since the previous frame's time.
+		float timeMax = Time.time - Time.deltaTime;
+ 		do {
+			Job job = dequeue();
+			if (job == null) {
+				return;
+			}
+			job();
+		} while (Time.time - timeMax < 0.02f);
+	}
+
+	Job dequeue() {
+		lock (lockObj) {
+			LinkedListNode<JobEntry> first = jobs.First;
+			if (first == null)
+				return null;
+			jobs.Remove(first);
+			chunkJobs.Remove(first.Value.chunkId);
+			return first.Value.job;
+		}
+	}
+
+	public void submit(Vector3i chunkId, Job job) {
+		// On the main thread the job runs at once, skipping the queue.
+		if (Thread.CurrentThread == mainThread) {
+			job();
+			return;
+		}
+		
+		lock (lockObj) {
+			LinkedListNode<JobEntry> oldJob;
+			if (chunkJobs.TryGetValue(chunkId, out oldJob)) {
+				// A newer job for the same chunk replaces the old one and keeps its queue place.
+				oldJob.Value = new JobEntry {chunkId=chunkId, job=job};
+			} else {
+				LinkedListNode<JobEntry> newJob = new LinkedListNode<JobEntry>(new JobEntry {chunkId=chunkId, job=job});
+				jobs.AddLast(newJob);
+				chunkJobs[chunkId] = newJob;
+			}
+		}
+	}
+	
+	public void submitHi(Vector3i chunkId, Job job) {
+		if (Thread.CurrentThread == mainThread) {
+			job();
+			return;
+		}
+		
+		lock (lockObj) {
+			LinkedListNode<JobEntry> oldJob;
+			if (chunkJobs.TryGetValue(chunkId, out oldJob)) {
+				oldJob.Value = new JobEntry {chunkId=chunkId, job=job};
+			} else {
+				LinkedListNode<JobEntry> newJob = new LinkedListNode<JobEntry>(new JobEntry {chunkId=chunkId, job=job});
+				// Same as submit, except new entries go to the front.
+				jobs.AddFirst(newJob);
+				chunkJobs[chunkId] = newJob;
+			}
+		}
+	}
+   
+    private void Start() 
+    {
+        // Set in Start, so until then no thread matches mainThread and every submit is queued.
+        mainThread = Thread.CurrentThread;
+    }
+}
