@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Syravia.Terrain.chunk;
-using Syravia.Terrain.collider;
+using Blocksters.Terrain.chunk;
+using Blocksters.Terrain.collider;
 
 [RequireComponent (typeof (TerrainCharacterController))]
 [RequireComponent (typeof (CharacterController))]

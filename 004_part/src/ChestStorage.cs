@@ -1,7 +1,7 @@
 using UnityEngine;
-using Syravia.MathLib;
+using Blocksters.MathLib;
 using System.Collections.Generic;
-using Syravia.Terrain;
+using Blocksters.Terrain;
 
 /// <summary>
 /// Chest slots are kept in the world per chest position; save data in the old format is moved into
@@ -77,7 +77,7 @@ public class ChestStorage : ItemStorage
 	bool loadLegacyChest(List<LootItem> current)
 	{
 		// Legacy items are never moved into chests in Survival mode.
-		if (TerrainLoader.Mode == Syravia.Terrain.chunk.WorldMode.Survival) {
+		if (TerrainLoader.Mode == Blocksters.Terrain.chunk.WorldMode.Survival) {
 			return false;
 		}
 

@@ -1,8 +1,8 @@
 using UnityEngine;
 using System;
-using Syravia.Terrain.chunk;
-using Syravia.MathLib;
-using Syravia.Terrain.renderer;
+using Blocksters.Terrain.chunk;
+using Blocksters.MathLib;
+using Blocksters.Terrain.renderer;
 
 public class InventoryCollector : MonoBehaviour
 {

@@ -1,10 +1,9 @@
 using UnityEngine;
 using System.Collections;
 
-using Syravia.Terrain.chunk;
+using Blocksters.Terrain.chunk;
 
 using System;
-using SmartLib;
 public class MenuActions : MonoBehaviour
 {
     public GameObject newGamePanel;
@@ -174,6 +173,17 @@ public class MenuActions : MonoBehaviour
 		this.desc = desc;
 		mainGamePanel.SetActive(false);
 		unlockWindow.SetActive(true);
+	}
+
+	// Sent by WorldRemuver once a world is deleted (HideQuestion) or its deletion failed (HideQuestionEx).
+	private void HideQuestion(){
+		question.gameObject.SetActive(false);
+		mainGamePanel.SetActive(true);
+	}
+
+	private void HideQuestionEx(){
+		question.gameObject.SetActive(false);
+		prevWindow = mainGamePanel;
 	}
 
 	private void HideUnlockWorld(){

@@ -1,6 +1,6 @@
 using UnityEngine;
-using Syravia.Terrain.chunk;
-using Syravia.Terrain.renderer;
+using Blocksters.Terrain.chunk;
+using Blocksters.Terrain.renderer;
 
 /// <summary>
 /// Builds the cube mesh for a dropped block, taking each face's texture rectangle and tint from the

@@ -1,0 +1,129 @@
+// Stand-in for NGUI's tweens (UITweener, TweenColor, TweenPosition) and UIButtonTween: linear, time-based, played forward or back.
+using UnityEngine;
+
+public abstract class UITweener : MonoBehaviour
+{
+    public float delay = 0f;
+    public float duration = 1f;
+    public int tweenGroup = 0;
+
+    float mFactor = 0f;
+    float mDirection = 0f;
+    float mStartTime;
+
+    // Plays toward "to" (forward) or back toward "from", after delay.
+    public void Play(bool forward)
+    {
+        mDirection = forward ? 1f : -1f;
+        mStartTime = Time.time + delay;
+        enabled = true;
+    }
+
+    // Plays back when it has left "from", forward otherwise.
+    public void Toggle()
+    {
+        Play(mFactor <= 0f);
+    }
+
+    // An enabled tween that was never played plays forward.
+    void Update()
+    {
+        if (mDirection == 0f)
+        {
+            Play(true);
+        }
+        if (Time.time < mStartTime)
+        {
+            return;
+        }
+        float step = (duration > 0f) ? Time.deltaTime / duration : 1f;
+        mFactor = Mathf.Clamp01(mFactor + step * mDirection);
+        OnUpdate(mFactor);
+        if ((mDirection > 0f && mFactor >= 1f) || (mDirection < 0f && mFactor <= 0f))
+        {
+            enabled = false;
+        }
+    }
+
+    // Applies the value at factor (0 at "from", 1 at "to").
+    protected abstract void OnUpdate(float factor);
+
+    protected static T Begin<T>(GameObject go, float duration) where T : UITweener
+    {
+        T tween = go.GetComponent<T>();
+        if (tween == null)
+        {
+            tween = go.AddComponent<T>();
+        }
+        tween.duration = duration;
+        tween.mFactor = 0f;
+        tween.Play(true);
+        return tween;
+    }
+}
+
+// Tweens the colour of the widget on its object.
+public class TweenColor : UITweener
+{
+    public Color from = Color.white;
+    public Color to = Color.white;
+
+    protected override void OnUpdate(float factor)
+    {
+        UIWidget widget = GetComponent<UIWidget>();
+        if (widget != null)
+        {
+            widget.color = Color.Lerp(from, to, factor);
+        }
+    }
+
+    public static TweenColor Begin(GameObject go, float duration, Color color)
+    {
+        UIWidget widget = go.GetComponent<UIWidget>();
+        TweenColor tween = Begin<TweenColor>(go, duration);
+        tween.from = (widget != null) ? widget.color : Color.white;
+        tween.to = color;
+        return tween;
+    }
+}
+
+// Tweens its object's local position.
+public class TweenPosition : UITweener
+{
+    public Vector3 from;
+    public Vector3 to;
+
+    protected override void OnUpdate(float factor)
+    {
+        transform.localPosition = Vector3.Lerp(from, to, factor);
+    }
+
+    public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
+    {
+        TweenPosition tween = Begin<TweenPosition>(go, duration);
+        tween.from = go.transform.localPosition;
+        tween.to = pos;
+        return tween;
+    }
+}
+
+public class UIButtonTween : MonoBehaviour
+{
+    public GameObject tweenTarget;
+    public int tweenGroup = 0;
+    public bool includeChildren = false;
+
+    // Each click turns the target's tweens of this group around (public: the game calls it too).
+    public void OnClick()
+    {
+        GameObject go = (tweenTarget != null) ? tweenTarget : gameObject;
+        UITweener[] tweens = includeChildren ? go.GetComponentsInChildren<UITweener>(true) : go.GetComponents<UITweener>();
+        foreach (UITweener tween in tweens)
+        {
+            if (tween.tweenGroup == tweenGroup)
+            {
+                tween.Toggle();
+            }
+        }
+    }
+}

@@ -1,0 +1,70 @@
+// Stand-in for the Unity engine: Input, fed by EngineHost.SetKey/SetButton/SetAxis/SetMousePosition (no touches, no tilt).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
+        Menu = 319, Mouse0 = 323, Mouse1, Mouse2,
+        JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5,
+        JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9
+    }
+
+    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public float deltaTime { get; set; }
+        public int tapCount { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    public static class Input
+    {
+        static readonly HashSet<string> held = new HashSet<string>(), pressed = new HashSet<string>(), released = new HashSet<string>();
+        internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+
+        public static Vector3 mousePosition { get; internal set; }
+        public static Vector3 acceleration { get { return Vector3.zero; } }
+        public static bool multiTouchEnabled { get; set; } = true;
+        public static int touchCount { get { return 0; } }
+        public static Touch[] touches { get { return new Touch[0]; } }
+        public static Touch GetTouch(int index) { throw new System.IndexOutOfRangeException("Index out of bounds."); }
+        public static string inputString { get { return ""; } }
+        public static bool anyKey { get { return held.Count > 0; } }
+        public static bool anyKeyDown { get { return pressed.Count > 0; } }
+
+        internal static void Set(string name, bool down)
+        {
+            if (down && held.Add(name)) pressed.Add(name);
+            else if (!down && held.Remove(name)) released.Add(name);
+        }
+        internal static void EndFrame() { pressed.Clear(); released.Clear(); }
+        internal static void Reset()
+        {
+            held.Clear(); pressed.Clear(); released.Clear(); axes.Clear();
+            mousePosition = Vector3.zero;
+        }
+
+        public static bool GetKey(KeyCode key) { return held.Contains(key.ToString()); }
+        public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key.ToString()); }
+        public static bool GetKeyUp(KeyCode key) { return released.Contains(key.ToString()); }
+        public static bool GetButton(string name) { return held.Contains("button:" + name); }
+        public static bool GetButtonDown(string name) { return pressed.Contains("button:" + name); }
+        public static bool GetButtonUp(string name) { return released.Contains("button:" + name); }
+        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
+        public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0; }
+        public static float GetAxisRaw(string name) { return GetAxis(name); }
+    }
+}
