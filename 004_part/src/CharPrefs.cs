@@ -83,11 +83,11 @@ public sealed class CharPrefs
 	}
 
 	/// <summary>
-	/// In Creative, "gold" becomes "gold_creative"; Default mode uses the bare key.
+	/// In Creative, "gold" becomes "gold_creative"; Story mode uses the bare key.
 	/// </summary>
 	string KeyMode (string key) {
 		switch (TerrainLoader.Mode) {
-		case WorldMode.Default:	return key;
+		case WorldMode.Story:	return key;
 		case WorldMode.Creative: return key + "_creative";
 		case WorldMode.Hardcore: return key + "_hardcore";
 		default: return key;
@@ -196,7 +196,7 @@ public sealed class CharPrefs
 		// Iterates a copy because removing from a dictionary while enumerating it throws.
 		Dictionary<string, object> remember = new Dictionary<string, object> (values);
 		WorldMode mode = TerrainLoader.Mode;
-		// Only the current mode's keys are cleared; in Default that means every key without a mode
+		// Only the current mode's keys are cleared; in Story that means every key without a mode
 		// suffix.
 		foreach (var pair in remember) {
 			if( mode == WorldMode.Creative && pair.Key.EndsWith( "_creative" ) ) {
@@ -205,7 +205,7 @@ public sealed class CharPrefs
 			if( mode == WorldMode.Hardcore && pair.Key.EndsWith( "_hardcore" ) ) {
 				values.Remove (pair.Key);
 			}
-			if( mode == WorldMode.Default && !pair.Key.EndsWith( "_hardcore" ) && !pair.Key.EndsWith( "_creative" ) ) {
+			if( mode == WorldMode.Story && !pair.Key.EndsWith( "_hardcore" ) && !pair.Key.EndsWith( "_creative" ) ) {
 				values.Remove (pair.Key);
 			}
 		}

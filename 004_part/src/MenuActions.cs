@@ -4,6 +4,7 @@ using System.Collections;
 using Blocksters.Terrain.chunk;
 
 using System;
+using SmartLib;
 public class MenuActions : MonoBehaviour
 {
     public GameObject newGamePanel;
@@ -148,6 +149,7 @@ public class MenuActions : MonoBehaviour
         {
             IWorldPersistence persistence = worldManager.Load(worldName);
             TerrainLoader.GlobalPersistence = persistence;
+            ShowProfilesPage();
         }
         catch (Exception e)
         {

@@ -234,7 +234,7 @@ public class PlayerHealth : MonoBehaviour
 				soundSource.audio.Play();
 			}
 
-			if(TerrainLoader.Mode == Blocksters.Terrain.chunk.WorldMode.HardCore)
+			if(TerrainLoader.Mode == Blocksters.Terrain.chunk.WorldMode.Hardcore)
 			{
 				HardcoreDie();
 			}

@@ -10,14 +10,14 @@ public class SurvivalCharStat : CharStat
 	public override float Value
 	{
 		get {
-			if(TerrainLoader.Mode == WorldMode.SURVIVAL)
+			if(TerrainLoader.Mode == WorldMode.Survival)
 			{
 				return MaxValue;
 			}
 			return base.Value;
 		}
 		set {
-			if(TerrainLoader.Mode == WorldMode.SURVIVAL)
+			if(TerrainLoader.Mode == WorldMode.Survival)
 			{
 				// Any assignment in survival is replaced by MaxValue, so damage or drain never
 				// lowers it.

@@ -14,6 +14,7 @@ public class ThemeManager : MonoBehaviour
 	
 	void Awake()
 	{
+		StartCoroutine(ChangeTexture());
 	}
 	
 	/// <summary>

@@ -37,17 +37,17 @@ public class WorldDisplay : MonoBehaviour
     {
         switch (mode)
         {
-            case WorldMode.Beginner:
+            case WorldMode.Creative:
                 typeSprite.spriteName = "Creative";
                 typeSprite.gameObject.transform.localScale = new Vector3(1f, 0.9f, 1f);
                 backgroundSprite.color = Color.green;
                 break;
-            case WorldMode.Advanced: 
+            case WorldMode.Hardcore: 
                 typeSprite.spriteName = "SkullDie";
                 typeSprite.gameObject.transform.localScale = new Vector3(0.9f, 1f, 1f);
                 backgroundSprite.color = Color.black;
                 break;
-                case WorldMode.First:
+                case WorldMode.Story:
                 typeSprite.spriteName = "ScrollColor";
                 typeSprite.gameObject.transform.localScale = new Vector3(0.8f,1f,1f);
                 backgroundSprite.color = Color.red;

@@ -9,22 +9,16 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, WindowsWebPlayer = 5,
+        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, WindowsWebPlayer = 5,
         WindowsEditor = 7, IPhonePlayer = 8, Android = 11, NaCl = 12, LinuxPlayer = 13, FlashPlayer = 15
     }
 
     public static class Application
     {
         public static string persistentDataPath { get { return EngineHost.DataPath; } }
-        public static string dataPath { get { return EngineHost.DataPath; } }
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
         public static string loadedLevelName { get; internal set; } = "";
-        public static int targetFrameRate = -1;
-        public static bool runInBackground;
 
         public static void LoadLevel(string name) { Engine.pendingLevel = name; }
         public static AsyncOperation LoadLevelAsync(string name)
@@ -38,48 +32,39 @@ namespace UnityEngine
             PlayerPrefs.Save();
             EngineHost.QuitRequested = true;
         }
-        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public static class Time
     {
         static float t, dt, fixedStep = 0.02f;
-        internal static float levelStart, fixedAccumulator;
+        internal static float fixedAccumulator;
         internal static bool inFixed;
         public static float time { get { return inFixed ? fixedTime : t; } }
         public static float deltaTime { get { return inFixed ? fixedStep : dt; } }
         public static float smoothDeltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float fixedDeltaTime { get { return fixedStep; } set { fixedStep = value; } }
         public static float fixedTime { get; internal set; }
         public static float timeScale { get; set; } = 1;
-        public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get { return t - levelStart; } }
         public static int frameCount { get; private set; }
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
         internal static void Advance(float step)
         {
             frameCount++;
-            unscaledDeltaTime = step;
-            realtimeSinceStartup += step;
             dt = step * timeScale;
             t += dt;
             smoothDeltaTime = frameCount == 1 ? dt : smoothDeltaTime + (dt - smoothDeltaTime) * 0.2f;
         }
         internal static void Reset()
         {
-            t = dt = levelStart = fixedAccumulator = 0;
+            t = dt = fixedAccumulator = 0;
             fixedStep = 0.02f;
-            fixedTime = smoothDeltaTime = unscaledDeltaTime = realtimeSinceStartup = 0;
+            fixedTime = smoothDeltaTime = 0;
             timeScale = 1;
             frameCount = 0;
             inFixed = false;
@@ -88,19 +73,11 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
         public static void Log(object message) { Console.Error.WriteLine("[Log] " + message); }
         public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Console.Error.WriteLine("[Warning] " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.Error.WriteLine("[Error] " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception e) { Console.Error.WriteLine("[Exception] " + e); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void Break() { }
     }
 
     // Kept in <DataPath>/PlayerPrefs.txt, one "type<TAB>key<TAB>value" a line; read on first use, written by Save.
@@ -207,23 +184,6 @@ namespace UnityEngine
             }
             return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
         }
-        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            List<Object> l = new List<Object>();
-            string prefix = path.TrimEnd('/') + "/";
-            foreach (KeyValuePair<string, Object> p in registered)
-                if ((path == "" || p.Key.StartsWith(prefix)) && systemTypeInstance.IsInstanceOfType(p.Value)) l.Add(p.Value);
-            string dir = Path.Combine(EngineHost.ResourcesPath, path);
-            if (Directory.Exists(dir))
-                foreach (string f in Directory.GetFiles(dir))
-                {
-                    Object o = Load(Path.Combine(path, Path.GetFileNameWithoutExtension(f)).Replace('\\', '/'), systemTypeInstance);
-                    if (o != null && !l.Contains(o)) l.Add(o);
-                }
-            return l.ToArray();
-        }
         static Object LoadFile(string path)
         {
             string dir = Path.GetDirectoryName(Path.Combine(EngineHost.ResourcesPath, path));
@@ -254,37 +214,28 @@ namespace UnityEngine
     {
         internal readonly Dictionary<string, object> fields = new Dictionary<string, object>();
         public void AddField(string fieldName, string value) { fields[fieldName] = value; }
-        public void AddField(string fieldName, int i) { fields[fieldName] = i.ToString(); }
-        public void AddBinaryData(string fieldName, byte[] contents) { fields[fieldName] = contents; }
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName) { fields[fieldName] = contents; }
         public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) { fields[fieldName] = contents; }
     }
 
     // file:// URLs read the file; there is no network, so any other URL answers with an error.
-    public sealed class WWW : IDisposable
+    public sealed class WWW
     {
         byte[] data = new byte[0];
-        public string url { get; private set; }
         public string error { get; private set; }
         public bool isDone { get { return true; } }
-        public float progress { get { return 1; } }
         public byte[] bytes { get { return data; } }
         public string text { get { return new UTF8Encoding(false).GetString(data); } }
-        public Texture2D texture { get { Texture2D t = new Texture2D(0, 0); LoadImageIntoTexture(t); return t; } }
 
         public WWW(string url) : this(url, (byte[])null) { }
         public WWW(string url, WWWForm form) : this(url, (byte[])null) { }
         public WWW(string url, byte[] postData)
         {
-            this.url = url;
             if (!url.StartsWith("file://")) { error = "Could not resolve host: no network"; return; }
             string path = Uri.UnescapeDataString(url.Substring(7));
             if (File.Exists(path)) data = File.ReadAllBytes(path);
             else error = "Couldn't open file " + path;
         }
         public void LoadImageIntoTexture(Texture2D tex) { if (error == null) tex.LoadImage(data); }
-        public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
-        public void Dispose() { }
     }
 
     public static class SleepTimeout
@@ -299,17 +250,12 @@ namespace UnityEngine
         public static int height { get; set; } = 720;
         public static float dpi { get; set; } = 160;
         public static bool lockCursor { get; set; }
-        public static bool showCursor { get; set; } = true;
-        public static bool fullScreen { get; set; }
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
     }
 
     public static class SystemInfo
     {
         public static bool supportsVibration { get; set; }
-        public static string deviceUniqueIdentifier { get { return "stand-in-device"; } }
-        public static string deviceModel { get { return "stand-in"; } }
-        public static int systemMemorySize { get { return 2048; } }
     }
 
     public static class Profiler

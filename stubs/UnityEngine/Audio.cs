@@ -4,28 +4,24 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length;
-        public int samples, channels = 1, frequency = 44100;
     }
 
+    // Plays for the clip's length (for ever when looping); nothing is heard.
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1, pitch = 1, time;
-        public bool loop, mute, playOnAwake = true;
-        public bool isPlaying { get; private set; }
+        public float volume = 1;
+        public bool loop;
+        float started = float.NegativeInfinity;
         public AudioClip lastOneShot { get; private set; }
-        public void Play() { isPlaying = clip != null; time = 0; }
-        public void Play(ulong delay) { Play(); }
-        public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
+        public bool isPlaying { get { return clip != null && (loop || Time.time - started < clip.length) && started > float.NegativeInfinity; } }
+        public void Play() { started = Time.time; }
+        public void Stop() { started = float.NegativeInfinity; }
         public void PlayOneShot(AudioClip c) { lastOneShot = c; }
-        public void PlayOneShot(AudioClip c, float volumeScale) { lastOneShot = c; }
-        public static void PlayClipAtPoint(AudioClip c, Vector3 position) { }
     }
 
     public class AudioListener : Behaviour
     {
         public static float volume = 1;
-        public static bool pause;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the player loop (messages, coroutines, Invoke, Destroy) and EngineHost, the host's handle on it.
+// Stand-in for the Unity engine: the player loop (messages, coroutines, Destroy) and EngineHost, the host's handle on it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -37,18 +37,16 @@ namespace UnityEngine
         public static void UnloadScene()
         {
             foreach (GameObject go in Roots()) if (!go.keep) Engine.DestroyNow(go);
-            Time.levelStart = Time.time;
         }
         public static void Reset()
         {
-            foreach (GameObject go in Engine.objects.ToArray()) if (!go.destroyed && (object)go.transform.parentT == null) Engine.DestroyNow(go);
+            foreach (GameObject go in Engine.objects.ToArray()) if (!go.destroyed && (object)go.tr.parentT == null) Engine.DestroyNow(go);
             foreach (Object o in Engine.assets) o.destroyed = true;
             Engine.objects.Clear();
             Engine.assets.Clear();
             Engine.behaviours.Clear();
             Engine.pending.Clear();
             Engine.routines.Clear();
-            Engine.invokes.Clear();
             Engine.destroyQueue.Clear();
             Engine.loading = false;
             Engine.pendingLevel = null;
@@ -62,7 +60,7 @@ namespace UnityEngine
         }
         public static List<GameObject> Roots()
         {
-            return Engine.objects.FindAll(go => !go.destroyed && !go.asset && (object)go.transform.parentT == null);
+            return Engine.objects.FindAll(go => !go.destroyed && !go.asset && (object)go.tr.parentT == null);
         }
         public static void SetKey(KeyCode key, bool down) { Input.Set(key.ToString(), down); }
         public static void SetButton(string name, bool down) { Input.Set("button:" + name, down); }
@@ -77,18 +75,10 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<MonoBehaviour> pending = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> routines = new List<Coroutine>();
-        internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
         internal static bool loading;
         internal static string pendingLevel;
         internal static AsyncOperation pendingAsync;
-
-        internal class Invocation
-        {
-            public MonoBehaviour owner;
-            public string method;
-            public float time, rate;
-        }
 
         // ---- the frame ----
         internal static void Frame(float dt)
@@ -102,11 +92,10 @@ namespace UnityEngine
                 Time.fixedTime += Time.fixedDeltaTime;
                 Time.inFixed = true;
                 foreach (MonoBehaviour b in behaviours.ToArray()) if (Running(b)) Call(b, Msgs(b).FixedUpdate);
-                Time.inFixed = false;
                 Resume(2);
+                Time.inFixed = false;
             }
             foreach (MonoBehaviour b in behaviours.ToArray()) if (Running(b)) Call(b, Msgs(b).Update);
-            RunInvokes();
             Resume(0);
             foreach (MonoBehaviour b in behaviours.ToArray()) if (Running(b)) Call(b, Msgs(b).LateUpdate);
             foreach (MonoBehaviour b in behaviours.ToArray()) if (Running(b)) Call(b, Msgs(b).OnGUI);
@@ -124,7 +113,6 @@ namespace UnityEngine
                 pendingLevel = null;
                 pendingAsync = null;
                 Application.loadedLevelName = level;
-                Time.levelStart = Time.time;
                 if (EngineHost.LevelLoader != null) EngineHost.LevelLoader(level);
                 else Debug.LogError("Level '" + level + "' couldn't be loaded: no level loader");
                 if (op != null) { op.isDone = true; op.progress = 1; }
@@ -148,21 +136,6 @@ namespace UnityEngine
                     if (e != null) StartRoutine(b, e, "Start");
                 }
             }
-        }
-
-        static void RunInvokes()
-        {
-            foreach (Invocation i in invokes.ToArray())
-            {
-                if (i.owner.destroyed) { invokes.Remove(i); continue; }
-                if (i.time > Time.time) continue;
-                if (i.rate > 0) i.time += i.rate; else invokes.Remove(i);
-                CallNamed(i.owner, i.method, null);
-            }
-        }
-        internal static void AddInvoke(MonoBehaviour b, string method, float time, float rate)
-        {
-            invokes.Add(new Invocation { owner = b, method = method, time = Time.time + time, rate = rate });
         }
 
         // ---- activation ----
@@ -215,7 +188,7 @@ namespace UnityEngine
         static void Snap(GameObject go, List<KeyValuePair<GameObject, bool>> l)
         {
             l.Add(new KeyValuePair<GameObject, bool>(go, go.activeInHierarchy));
-            foreach (Transform t in go.transform.children) Snap(t.gameObject, l);
+            foreach (Transform t in go.tr.children) Snap(t.gameObject, l);
         }
         internal static void ApplyActive(List<KeyValuePair<GameObject, bool>> before)
         {
@@ -251,8 +224,8 @@ namespace UnityEngine
                     p.Key.destroyed = true;
                     foreach (Component c in p.Key.components) c.destroyed = true;
                 }
-                Transform parent = go.transform.parentT;
-                if ((object)parent != null) parent.children.Remove(go.transform);
+                Transform parent = go.tr.parentT;
+                if ((object)parent != null) parent.children.Remove(go.tr);
                 return;
             }
             if (o is Transform) { Debug.LogError("Can't destroy Transform component of '" + o.name + "'."); return; }
@@ -265,7 +238,7 @@ namespace UnityEngine
                 return;
             }
             o.destroyed = true;
-            assets.Remove(o);
+            lock (assets) assets.Remove(o);
         }
         static void Farewell(Component c)
         {
@@ -273,7 +246,6 @@ namespace UnityEngine
             if (b == null || b.destroyed) return;
             Disable(b);
             StopRoutines(b, null);
-            invokes.RemoveAll(i => (object)i.owner == b);
             if (b.awoken) Call(b, Msgs(b).OnDestroy);
         }
 
@@ -344,12 +316,7 @@ namespace UnityEngine
                 return null;
             }
         }
-        internal static object CallNamed(MonoBehaviour b, string name, object arg)
-        {
-            MethodInfo m = Pick(Methods(b.GetType(), name), arg, true);
-            if (m == null) { Debug.LogError("Trying to call method " + b.GetType().Name + "." + name + " couldn't be called."); return null; }
-            return Invoke(b, m, arg);
-        }
+        internal static object CallNamed(MonoBehaviour b, string name) { return Invoke(b, Pick(Methods(b.GetType(), name), null, false), null); }
         internal static bool Send(GameObject go, string name, object arg)
         {
             if (go == null || !go.activeInHierarchy) return false;
@@ -361,22 +328,14 @@ namespace UnityEngine
                 MethodInfo m = Pick(Methods(b.GetType(), name), arg, true);
                 if (m == null) continue;
                 got = true;
-                Invoke(b, m, arg);
+                IEnumerator e = Invoke(b, m, arg) as IEnumerator;
+                if (e != null) StartRoutine(b, e, name);
             }
             return got;
         }
         internal static void Require(bool received, string name, SendMessageOptions options)
         {
             if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + name + " has no receiver!");
-        }
-        internal static Type FindType(string name)
-        {
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type t = a.GetType(name) ?? a.GetType("UnityEngine." + name);
-                if (t != null) return t;
-            }
-            return null;
         }
 
         // ---- coroutines ----
@@ -420,20 +379,16 @@ namespace UnityEngine
                 else if (w is WaitForFixedUpdate) ready = phase == 2;
                 else if (phase != 0) ready = false;
                 else if (c.child != null) ready = c.child.done;
+                else if (Time.frameCount == c.frame) ready = false;
                 else if (w is WaitForSeconds) ready = Time.time >= c.resumeTime;
-                else if (w is WWW) ready = ((WWW)w).isDone;
                 else if (w is AsyncOperation) ready = ((AsyncOperation)w).isDone;
-                else ready = Time.frameCount > c.frame;
+                else ready = true;
                 if (ready) Step(c);
             }
         }
         internal static void StopRoutines(MonoBehaviour b, string method)
         {
             foreach (Coroutine c in routines) if (c.owner == b && (method == null || c.method == method)) c.done = true;
-        }
-        internal static void StopRoutine(MonoBehaviour b, IEnumerator e)
-        {
-            foreach (Coroutine c in routines) if (c.owner == b && c.routine == e) c.done = true;
         }
     }
 }

@@ -11,7 +11,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool asset, keep, dying;
         internal bool activeFlag = true;
-        readonly Transform tr;
+        internal readonly Transform tr;
         public string tag = "Untagged";
         public int layer;
 
@@ -23,23 +23,21 @@ namespace UnityEngine
             Attach(tr);
             Engine.objects.Add(this);
         }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
-        public Transform transform { get { return tr; } }
+        public Transform transform { get { Alive(); return tr; } }
+        internal void Alive()
+        {
+            if (destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+        }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeFlag; } }
-        public bool activeInHierarchy
-        {
-            get { return activeFlag && !asset && !dying && ((object)tr.parentT == null || tr.parentT.gameObject.activeInHierarchy); }
-        }
+        public bool activeInHierarchy { get { return ActiveChain && !asset; } }
+        internal bool ActiveChain { get { return activeFlag && !dying && ((object)tr.parentT == null || tr.parentT.gameObject.ActiveChain); } }
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-        public bool isStatic;
 
         public void SetActive(bool value)
         {
+            Alive();
             if (value == activeFlag) return;
             List<KeyValuePair<GameObject, bool>> before = Engine.ActiveSnapshot(this);
             activeFlag = value;
@@ -47,6 +45,7 @@ namespace UnityEngine
         }
         public void SetActiveRecursively(bool value)
         {
+            Alive();
             List<KeyValuePair<GameObject, bool>> before = Engine.ActiveSnapshot(this);
             foreach (KeyValuePair<GameObject, bool> p in before) p.Key.activeFlag = value;
             Engine.ApplyActive(before);
@@ -63,27 +62,22 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
+            Alive();
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type need in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (need != null && !need.IsAbstract && GetComponent(need) == null) AddComponent(need);
+                if (!rc.m_Type0.IsAbstract && GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
             Component c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             if (activeInHierarchy) Engine.AwakeAndEnable(c);
             return c;
         }
-        public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
 
         public Component GetComponent(Type type)
         {
+            Alive();
             foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components) if (!c.destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
         public Component[] GetComponents(Type type)
         {
             List<Component> l = new List<Component>();
@@ -112,7 +106,7 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
         static void Collect(GameObject go, Type type, bool inactive, List<Component> l, bool first)
         {
-            if (!inactive && !go.activeInHierarchy && !go.asset) return;
+            if (!inactive && !go.ActiveChain) return;
             foreach (Component c in go.components)
                 if (!c.destroyed && type.IsInstanceOfType(c)) { l.Add(c); if (first) return; }
             foreach (Transform t in go.tr.children.ToArray())
@@ -155,13 +149,8 @@ namespace UnityEngine
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
-        public Light light { get { return GetComponent<Light>(); } }
-        public Animation animation { get { return GetComponent<Animation>(); } }
-        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
         public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
         public GUIText guiText { get { return GetComponent<GUIText>(); } }
-        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
         public static GameObject Find(string name)
         {
@@ -192,6 +181,11 @@ namespace UnityEngine
         }
     }
 
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public class Component : Object
     {
         internal GameObject go;
@@ -208,7 +202,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(string type) { return go.GetComponent(type); }
         public Component[] GetComponents(Type type) { return go.GetComponents(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
@@ -234,12 +227,7 @@ namespace UnityEngine
         public Renderer renderer { get { return go.renderer; } }
         public AudioSource audio { get { return go.audio; } }
         public Collider collider { get { return go.collider; } }
-        public Camera camera { get { return go.camera; } }
-        public Light light { get { return go.light; } }
-        public Animation animation { get { return go.animation; } }
-        public Rigidbody rigidbody { get { return go.rigidbody; } }
         public GUITexture guiTexture { get { return go.guiTexture; } }
         public GUIText guiText { get { return go.guiText; } }
-        public ParticleSystem particleSystem { get { return go.particleSystem; } }
     }
 }

@@ -22,9 +22,6 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -37,11 +34,7 @@ namespace UnityEngine
         public static Vector3 acceleration { get { return Vector3.zero; } }
         public static bool multiTouchEnabled { get; set; } = true;
         public static int touchCount { get { return 0; } }
-        public static Touch[] touches { get { return new Touch[0]; } }
         public static Touch GetTouch(int index) { throw new System.IndexOutOfRangeException("Index out of bounds."); }
-        public static string inputString { get { return ""; } }
-        public static bool anyKey { get { return held.Count > 0; } }
-        public static bool anyKeyDown { get { return pressed.Count > 0; } }
 
         internal static void Set(string name, bool down)
         {
@@ -59,12 +52,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key.ToString()); }
         public static bool GetKeyUp(KeyCode key) { return released.Contains(key.ToString()); }
         public static bool GetButton(string name) { return held.Contains("button:" + name); }
-        public static bool GetButtonDown(string name) { return pressed.Contains("button:" + name); }
-        public static bool GetButtonUp(string name) { return released.Contains("button:" + name); }
-        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
         public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0; }
-        public static float GetAxisRaw(string name) { return GetAxis(name); }
     }
 }

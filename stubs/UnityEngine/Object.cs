@@ -8,19 +8,19 @@ namespace UnityEngine
 {
     public class Object
     {
-        static int nextId;
-        internal int id = ++nextId;
+        internal static int nextId;
+        internal int id = System.Threading.Interlocked.Increment(ref nextId);
         internal bool destroyed;
         string objName = "";
 
         public Object()
         {
-            if (!(this is GameObject) && !(this is Component)) Engine.assets.Add(this);
+            if (!(this is GameObject) && !(this is Component)) lock (Engine.assets) Engine.assets.Add(this);
         }
 
         public virtual string name { get { return objName; } set { objName = value; } }
         public int GetInstanceID() { return id; }
-        public override string ToString() { return name + " (" + GetType().Name + ")"; }
+        public override string ToString() { return destroyed ? "null" : name + " (" + GetType().Name + ")"; }
         public override bool Equals(object o) { return ReferenceEquals(this, o) || (o == null && destroyed); }
         public override int GetHashCode() { return id; }
 
@@ -37,7 +37,6 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) { return Engine.Clone(original, false, Vector3.zero, Quaternion.identity); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, true, position, rotation); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, false, Vector3.zero, Quaternion.identity); }
 
         public static void Destroy(Object obj) { Destroy(obj, 0); }
         public static void Destroy(Object obj, float t)
@@ -48,12 +47,11 @@ namespace UnityEngine
         public static void DestroyObject(Object obj) { Destroy(obj, 0); }
         public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
-            if (go != null) go.transform.root.gameObject.keep = true;
+            if (go != null) go.tr.root.gameObject.keep = true;
         }
 
         public static Object[] FindObjectsOfType(Type type)
@@ -65,15 +63,11 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(go)) found.Add(go);
                 foreach (Component c in go.components) if (type.IsInstanceOfType(c)) found.Add(c);
             }
-            foreach (Object o in Engine.assets) if (!o.destroyed && type.IsInstanceOfType(o)) found.Add(o);
+            lock (Engine.assets) foreach (Object o in Engine.assets) if (!o.destroyed && type.IsInstanceOfType(o)) found.Add(o);
             return found.ToArray();
         }
-        public static Object FindObjectOfType(Type type)
-        {
-            Object[] all = FindObjectsOfType(type);
-            return all.Length > 0 ? all[0] : null;
-        }
         public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
+        public static Object FindObjectOfType(Type type) { Object[] all = FindObjectsOfType(type); return all.Length > 0 ? all[0] : null; }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
     }
 
@@ -87,10 +81,11 @@ namespace UnityEngine
             if (src == null)
             {
                 Object copy = (Object)MemberwiseCopy.Invoke(original, null);
-                copy.id = ++idCounter;
+                copy.id = System.Threading.Interlocked.Increment(ref Object.nextId);
                 copy.destroyed = false;
                 copy.name = original.name + "(Clone)";
-                assets.Add(copy);
+                if (copy is Material) copy = new Material((Material)original) { name = copy.name };
+                lock (assets) assets.Add(copy);
                 return copy;
             }
             Dictionary<object, object> map = new Dictionary<object, object>();
@@ -98,13 +93,12 @@ namespace UnityEngine
             GameObject root = CopyTree(src, null, map, made);
             root.name = src.name + "(Clone)";
             foreach (Component c in made) CopyFields(c, (Component)map[c], map);
-            if (place) { root.transform.position = position; root.transform.rotation = rotation; }
+            if (place) { root.tr.position = position; root.tr.rotation = rotation; }
             Activate(root);
             return original is GameObject ? root : (Object)map[original];
         }
 
         static readonly MethodInfo MemberwiseCopy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
-        static int idCounter = 1 << 30;
 
         static GameObject CopyTree(GameObject src, Transform parent, Dictionary<object, object> map, List<Component> made)
         {
@@ -113,8 +107,8 @@ namespace UnityEngine
             go.layer = src.layer;
             go.activeFlag = src.activeFlag;
             map[src] = go;
-            map[src.transform] = go.transform;
-            Transform t = go.transform, s = src.transform;
+            map[src.tr] = go.tr;
+            Transform t = go.tr, s = src.tr;
             if (parent != null) { t.parentT = parent; parent.children.Add(t); }
             t.localPosition = s.localPosition;
             t.localRotation = s.localRotation;
@@ -148,7 +142,7 @@ namespace UnityEngine
         static bool Serialized(FieldInfo f)
         {
             if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
-            return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
+            return f.IsPublic;
         }
 
         // Gives the copy of one serialized value; false when Unity would not serialize it (the copy keeps its own initial value).
