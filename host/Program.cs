@@ -1,5 +1,7 @@
-// The start: plays the engine's part for the game (see README).
+// The start: plays the engine's part for the game (see README): sets up the stand-in engine, builds scenes, runs frames, reads commands.
 using System;
+using System.IO;
+using UnityEngine;
 
 namespace Host
 {
@@ -7,8 +9,74 @@ namespace Host
     {
         public static int Main(string[] args)
         {
-            Console.WriteLine("host");
+            string data = "data";
+            string resources = null;
+            string scene = "Menu";
+            for (int i = 0; i < args.Length; i++)
+            {
+                string value = i + 1 < args.Length ? args[i + 1] : null;
+                if (args[i] == "--data" && value != null) data = args[++i];
+                else if (args[i] == "--resources" && value != null) resources = args[++i];
+                else if (args[i] == "--scene" && value != null) scene = args[++i];
+                else
+                {
+                    Console.Error.WriteLine("usage: Host [--data DIR] [--resources DIR] [--scene NAME]");
+                    return 2;
+                }
+            }
+
+            Directory.CreateDirectory(data);
+            EngineHost.DataPath = Path.GetFullPath(data);
+            EngineHost.ResourcesPath = resources != null ? Path.GetFullPath(resources) : FindResources();
+            EngineHost.Reset();
+            EngineHost.LevelLoader = name => Scenes.Load(name);   // the engine asks at the end of a frame
+
+            Scenes.Register("Menu", MenuScene.Build);
+
+            ScreenDiff screen = new ScreenDiff();
+            Scenes.Load(scene);
+            EngineHost.Frame(1f / 30f);
+            screen.Print();
+
+            bool prompt = !Console.IsInputRedirected;
+            while (!EngineHost.QuitRequested)
+            {
+                if (prompt)
+                    Console.Write("> ");
+                string line = Console.ReadLine();
+                if (line == null)
+                    break;
+                bool go = true;
+                try
+                {
+                    go = Commands.Run(line);
+                }
+                catch (Exception e)
+                {
+                    // As the engine does: an exception is logged and play goes on.
+                    Console.Error.WriteLine("Exception: " + e);
+                }
+                screen.Print();
+                if (!go)
+                    break;
+            }
+            if (EngineHost.QuitRequested)
+                Console.WriteLine("the game quit");
             return 0;
+        }
+
+        // The repo's Resources/ folder: the first folder holding Resources/ and Game.csproj, walking up.
+        static string FindResources()
+        {
+            foreach (string start in new string[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+            {
+                for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+                {
+                    if (Directory.Exists(Path.Combine(dir.FullName, "Resources")) && File.Exists(Path.Combine(dir.FullName, "Game.csproj")))
+                        return Path.Combine(dir.FullName, "Resources");
+                }
+            }
+            return Path.GetFullPath("Resources");
         }
     }
 }

@@ -1,0 +1,320 @@
+// The typed commands: a player's input (click, type, keys, axes, time) and looks at the scene (show, tree).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using UnityEngine;
+
+namespace Host
+{
+    public static class Commands
+    {
+        public const string List = "click PATH | type PATH TEXT | press KEY|BUTTON | release KEY|BUTTON | axis NAME VALUE | touch PATH|world [X Y] | drag X Y [PATH|world] | untouch | frames N | wait SECONDS | show PATH | tree [PATH] | scene NAME | quit";
+
+        // Runs one command line; false when the program should end.
+        public static bool Run(string line)
+        {
+            line = line.Trim();
+            if (line.Length == 0)
+                return true;
+            int space = line.IndexOf(' ');
+            string command = space < 0 ? line : line.Substring(0, space);
+            string rest = space < 0 ? "" : line.Substring(space + 1).Trim();
+            GameObject go;
+            switch (command)
+            {
+                case "quit":
+                    return false;
+                case "click":
+                    if ((go = Find(rest)) == null || !Shown(go, rest))
+                        return true;
+                    UICamera.Click(go);
+                    return Frames(1);
+                case "type":
+                    string path = Token(ref rest);
+                    if ((go = Find(path)) == null)
+                        return true;
+                    if (!SetText(go, rest))
+                    {
+                        Console.WriteLine("nothing to type into on " + path);
+                        return true;
+                    }
+                    return Frames(1);
+                case "press":
+                case "release":
+                    bool down = command == "press";
+                    KeyCode key;
+                    if (rest.Length > 0 && char.IsLetter(rest[0]) && Enum.TryParse<KeyCode>(rest, true, out key))
+                        EngineHost.SetKey(key, down);
+                    else
+                        EngineHost.SetButton(rest, down);
+                    return true;
+                case "axis":
+                    int last = rest.LastIndexOf(' ');
+                    float value;
+                    if (last < 0 || !float.TryParse(rest.Substring(last + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+                    {
+                        Console.WriteLine("usage: axis NAME VALUE");
+                        return true;
+                    }
+                    EngineHost.SetAxis(rest.Substring(0, last).Trim(), value);
+                    return true;
+                case "touch":
+                case "drag":
+                    // The mouse held down on an object (or on the world, where no widget is), and moved while held.
+                    string target = command == "touch" ? Token(ref rest) : null;
+                    if (command == "drag" || rest.Length > 0)
+                    {
+                        float x, y;
+                        if (!float.TryParse(Token(ref rest), NumberStyles.Float, CultureInfo.InvariantCulture, out x) || !float.TryParse(Token(ref rest), NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+                        {
+                            Console.WriteLine("usage: touch PATH|world [X Y] / drag X Y [PATH|world]");
+                            return true;
+                        }
+                        EngineHost.SetMousePosition(new Vector3(x, y, 0));
+                    }
+                    if (command == "drag")
+                        target = rest.Length > 0 ? rest : "world";
+                    go = target == "world" ? null : Find(target);
+                    if (target != "world" && (go == null || !Shown(go, target)))
+                        return true;
+                    Vector2 pos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+                    if (command == "touch")
+                        UICamera.Press(-1, go, pos);
+                    else
+                        UICamera.Move(-1, go, pos);
+                    return Frames(1);
+                case "untouch":
+                    UICamera.Release(-1);
+                    return Frames(1);
+                case "frames":
+                    int n;
+                    if (!int.TryParse(rest, out n))
+                    {
+                        Console.WriteLine("usage: frames N");
+                        return true;
+                    }
+                    return Frames(n);
+                case "wait":
+                    float seconds;
+                    if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+                    {
+                        Console.WriteLine("usage: wait SECONDS");
+                        return true;
+                    }
+                    return Frames((int)Math.Round(seconds * 30));
+                case "show":
+                    if ((go = Find(rest)) != null)
+                        Show(go);
+                    return true;
+                case "tree":
+                    if (rest.Length == 0)
+                    {
+                        foreach (GameObject root in EngineHost.Roots())
+                            Tree(root, "");
+                    }
+                    else if ((go = Find(rest)) != null)
+                        Tree(go, "");
+                    return true;
+                case "scene":
+                    if (Scenes.Load(Unquote(rest)))
+                        return Frames(1);
+                    return true;
+                default:
+                    Console.WriteLine("unknown command " + command + "; commands: " + List);
+                    return true;
+            }
+        }
+
+        // A player reaches only what is shown.
+        static bool Shown(GameObject go, string path)
+        {
+            if (!go.activeInHierarchy)
+                Console.WriteLine(path + " is not shown");
+            return go.activeInHierarchy;
+        }
+
+        static bool Frames(int n)
+        {
+            for (int i = 0; i < n && !EngineHost.QuitRequested; i++)
+                EngineHost.Frame(1f / 30f);
+            return !EngineHost.QuitRequested;
+        }
+
+        // The first word of rest (or a "quoted" one), leaving the remainder in rest.
+        static string Token(ref string rest)
+        {
+            int end = rest.StartsWith("\"") ? rest.IndexOf('"', 1) + 1 : rest.IndexOf(' ');
+            if (end <= 0)
+                end = rest.Length;
+            string token = rest.Substring(0, end);
+            rest = rest.Substring(end).Trim();
+            return Unquote(token);
+        }
+
+        static string Unquote(string s)
+        {
+            return s.Length >= 2 && s.StartsWith("\"") && s.EndsWith("\"") ? s.Substring(1, s.Length - 2) : s;
+        }
+
+        // The field a player types into: a UIInput's text, else the label's.
+        static bool SetText(GameObject go, string text)
+        {
+            foreach (Component c in go.GetComponents<Component>())
+            {
+                if (c != null && c.GetType().Name == "UIInput")
+                {
+                    PropertyInfo p = c.GetType().GetProperty("text");
+                    if (p != null)
+                        p.SetValue(c, text);
+                    else
+                        c.GetType().GetField("text").SetValue(c, text);
+                    return true;
+                }
+            }
+            UILabel label = go.GetComponent<UILabel>();
+            if (label == null)
+                return false;
+            label.text = text;
+            return true;
+        }
+
+        // Every live object, roots in order, children depth first.
+        public static List<GameObject> All()
+        {
+            List<GameObject> all = new List<GameObject>();
+            foreach (GameObject root in EngineHost.Roots())
+                Collect(root.transform, all);
+            return all;
+        }
+
+        static void Collect(Transform t, List<GameObject> all)
+        {
+            all.Add(t.gameObject);
+            for (int i = 0; i < t.childCount; i++)
+                Collect(t.GetChild(i), all);
+        }
+
+        public static string PathOf(GameObject go)
+        {
+            string path = go.name;
+            for (Transform t = go.transform.parent; t != null; t = t.parent)
+                path = t.name + "/" + path;
+            return path;
+        }
+
+        // A path from a root ("Menu/Main/NewWorld") or its end ("Main/NewWorld", "NewWorld"), shown objects first;
+        // "PATH#N" is the Nth of the objects so found (rows of a list share their names).
+        public static GameObject Find(string path)
+        {
+            path = Unquote(path.Trim());
+            int n = 1;
+            int hash = path.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n))
+                path = path.Substring(0, hash);
+            else
+                n = 1;
+            List<GameObject> shown = new List<GameObject>();
+            List<GameObject> hidden = new List<GameObject>();
+            foreach (GameObject go in All())
+            {
+                string full = PathOf(go);
+                if (full == path || full.EndsWith("/" + path))
+                    (go.activeInHierarchy ? shown : hidden).Add(go);
+            }
+            shown.AddRange(hidden);
+            if (n < 1 || n > shown.Count)
+            {
+                Console.WriteLine("no object " + path + (n > 1 ? " #" + n : ""));
+                return null;
+            }
+            return shown[n - 1];
+        }
+
+        static void Tree(GameObject go, string indent)
+        {
+            List<string> types = new List<string>();
+            foreach (Component c in go.GetComponents<Component>())
+            {
+                if (c != null && !(c is Transform))
+                    types.Add(c.GetType().Name);
+            }
+            Console.WriteLine(indent + go.name + (types.Count > 0 ? " [" + string.Join(", ", types.ToArray()) + "]" : "") + (go.activeSelf ? "" : " (inactive)"));
+            for (int i = 0; i < go.transform.childCount; i++)
+                Tree(go.transform.GetChild(i).gameObject, indent + "  ");
+        }
+
+        static void Show(GameObject go)
+        {
+            Console.WriteLine(PathOf(go) + ": active " + go.activeSelf + ", in hierarchy " + go.activeInHierarchy + ", tag " + go.tag + ", layer " + go.layer);
+            Console.WriteLine("  position " + go.transform.position + ", local " + go.transform.localPosition);
+            foreach (Component c in go.GetComponents<Component>())
+            {
+                if (c == null)
+                    continue;
+                Console.WriteLine("  " + c.GetType().Name);
+                if (c is Transform)
+                    continue;
+                List<Type> levels = new List<Type>();
+                for (Type t = c.GetType(); t != null && (t == c.GetType() || t.Namespace != "UnityEngine"); t = t.BaseType)
+                    levels.Insert(0, t);
+                BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly;
+                HashSet<string> seen = new HashSet<string>();
+                foreach (Type t in levels)
+                {
+                    foreach (FieldInfo f in t.GetFields(flags))
+                    {
+                        if (seen.Add(f.Name))
+                            Console.WriteLine("    " + f.Name + " = " + Format(f.GetValue(c), true));
+                    }
+                    foreach (PropertyInfo p in t.GetProperties(flags))
+                    {
+                        if (p.GetIndexParameters().Length > 0 || p.GetGetMethod() == null || !seen.Add(p.Name))
+                            continue;
+                        string value;
+                        try
+                        {
+                            value = Format(p.GetValue(c), true);
+                        }
+                        catch (TargetInvocationException e)
+                        {
+                            value = "(" + e.InnerException.GetType().Name + ")";
+                        }
+                        Console.WriteLine("    " + p.Name + " = " + value);
+                    }
+                }
+            }
+        }
+
+        // Simple values as they are, objects by name, lists by their first items.
+        static string Format(object value, bool list)
+        {
+            UnityEngine.Object o = value as UnityEngine.Object;
+            if (value == null || value is UnityEngine.Object && o == null)
+                return "null";
+            if (o != null)
+                return "\"" + o.name + "\" (" + o.GetType().Name + ")";
+            if (value is string)
+                return "\"" + value + "\"";
+            if (value is IFormattable)
+                return ((IFormattable)value).ToString(null, CultureInfo.InvariantCulture);
+            if (value is IEnumerable && list)
+            {
+                List<string> items = new List<string>();
+                foreach (object item in (IEnumerable)value)
+                {
+                    if (items.Count == 8)
+                    {
+                        items.Add("...");
+                        break;
+                    }
+                    items.Add(Format(item, false));
+                }
+                string count = value is ICollection ? ((ICollection)value).Count + ": " : "";
+                return "[" + count + string.Join(", ", items.ToArray()) + "]";
+            }
+            return value.ToString();
+        }
+    }
+}
