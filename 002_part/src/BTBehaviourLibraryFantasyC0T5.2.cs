@@ -1,5 +1,5 @@
 using Behave.Runtime;  
-using BLBehaviourLibraryFantasy;
+using static BLBehaviourLibraryFantasy;
 public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree 
 {
 	 //LeafNode || Flee

@@ -909,7 +909,7 @@ public class BehaviourController : BABehaviourLibrary_BehaviourImpl
     public override BehaveResult InitPetExperienceAction(Tree sender, string stringParameter, float floatParameter,
                                                     IAgent agent, System.Object data)
     {
-        gameObject.SendMessage("AddjustCurrentExperience", floatParameter, SendMessageOptions.DontRequireReceiver);
+        gameObject.SendMessage("AddjustCurrentExperience", (int)floatParameter, SendMessageOptions.DontRequireReceiver);
         return BehaveResult.Success;
     }
 

@@ -29,7 +29,7 @@ public class SubmarineTool : MonoBehaviour {
 
 	int coalCount {
 		get {
-			return inventory.Count("Fuel");
+			return inventory.Count("Fuel", 0);
 		}
 	}
 

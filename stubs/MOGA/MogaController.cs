@@ -6,11 +6,13 @@ public static class MogaController
 {
     public const int AXIS_X = 0;
     public const int AXIS_Y = 1;
+    public const int AXIS_Z = 2;
+    public const int AXIS_RZ = 3;
 
     static bool mConnected;
     static int mVersion;
     static Dictionary<int, int> mKeysDown = new Dictionary<int, int>();
-    static float[] mAxes = new float[2];
+    static float[] mAxes = new float[4];
 
     public static bool connected
     {
@@ -35,7 +37,7 @@ public static class MogaController
     {
         mConnected = false;
         mKeysDown.Clear();
-        mAxes = new float[2];
+        mAxes = new float[4];
     }
 
     // The host's hand: holds or releases a key (KeyEvent codes).
@@ -55,7 +57,7 @@ public static class MogaController
         }
     }
 
-    // The host's hand: moves the left stick along an axis, -1..1.
+    // The host's hand: moves a stick along an axis (X/Y left, Z/RZ right), -1..1.
     public static void SetAxis(int axis, float value)
     {
         if (mConnected)

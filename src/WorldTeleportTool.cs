@@ -1,0 +1,31 @@
+using UnityEngine;
+
+/// <summary>
+/// The world teleport, on the object tagged "WorldTeleportTool": the current world and the
+/// player's place in it are saved, the picked world (of the same mode) is loaded in its place and
+/// the player respawns there (at its last bed, or its first free spot).
+/// </summary>
+public class WorldTeleportTool : MonoBehaviour
+{
+    public TerrainLoader terrain;
+    public GameObject worldList;
+
+    public void TeleportTo(string worldName)
+    {
+        if (terrain == null)
+        {
+            terrain = GameObject.FindWithTag("Terrain").GetComponent<TerrainLoader>();
+        }
+        GameObject player = GameObject.FindWithTag("Player");
+
+        player.SendMessage("SaveLastPos", SendMessageOptions.DontRequireReceiver);
+        terrain.Save();
+        terrain.LoadWorld(worldName);
+        player.SendMessage("Respawn");
+
+        if (worldList != null)
+        {
+            worldList.SetActive(false);
+        }
+    }
+}
