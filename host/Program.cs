@@ -32,6 +32,7 @@ namespace Host
             EngineHost.LevelLoader = name => Scenes.Load(name);   // the engine asks at the end of a frame
 
             Scenes.Register("Menu", MenuScene.Build);
+            Scenes.Register("PlayingMobile", PlayScene.Build);
 
             ScreenDiff screen = new ScreenDiff();
             Scenes.Load(scene);

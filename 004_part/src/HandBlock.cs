@@ -157,7 +157,8 @@ public class HandBlock : MonoBehaviour {
 	void Start() {
 		// Re-applies whatever block was stored before Start; an unset block will have a null type
 		// here.
-		SelectBlock(block);
+		if (block.type != null)
+			SelectBlock(block);
 	}
 	/// <summary>
 	/// Selects the block to preview.

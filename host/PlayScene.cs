@@ -1,0 +1,561 @@
+// The PlayingMobile scene (the world the menu loads), built from the game's own components as the scene file would wire them.
+using System.Collections.Generic;
+using Blocksters.Terrain;
+using Blocksters.Terrain.chunk;
+using UnityEngine;
+using static Host.SceneKit;
+
+namespace Host
+{
+    public static class PlayScene
+    {
+        public static void Build()
+        {
+            // A desktop: mouse and keyboard, no multitouch (the mouse paths of the input code).
+            Input.multiTouchEnabled = false;
+
+            Material terrainMat = Mat("Terrain/Blocks");
+            // Block surfaces use material 0 (opaque) or 1 (see-through: leaves, plants, liquids).
+            Material[] blockMats = { terrainMat, Mat("Terrain/Transparent") };
+            Material selector = Mat("Terrain/Selector");
+            Material sky = Mat("Skybox/Day");
+            GameObject lootSounds = Obj("LootSounds", null, "LootSounds");
+            Add<AudioSource>(lootSounds);
+
+            // Settings and game state: the object the code finds by the name "InventoryScript".
+            GameObject settingsGo = Obj("InventoryScript", null, "Settings");
+            GameSettings settings = Add<GameSettings>(settingsGo);
+            Inventory inventory = Add<Inventory>(settingsGo);
+            Add<InvDatabase>(settingsGo, d => d.items = Items());
+            GameObject actions = Obj("Actions");
+            IAPManager iap = Add<IAPManager>(actions);
+            WorldManager worldManager = Add<WorldManager>(actions, w => w.iap = iap);
+            Add<HardcoreMode>(settingsGo, h => h.manager = worldManager);
+            MogaManager moga = Add<MogaManager>(Obj("MOGA"));
+            Add<KeepOnLoad>(Obj("Keep"));
+            Add<Cleanup>(Obj("Cleanup"), c => c.assets = new Object[0]);
+            Add<BlockLogger>(Obj("BlockLogger"));
+
+            // Prefabs (Resources paths in brackets): the chunk, the dig effect and its particles, block loot,
+            // item loot ("Loot/<item>"), mobs ("Mobs/<name>"), the pet ("Pets/Wolf"), block objects
+            // ("Blocks/<block>": door, fence, pipe, TNT) and the boat ("Boat").
+            GameObject chunk = EngineHost.Asset(Obj("Chunk"));
+            Add<MeshFilter>(chunk);
+            Add<MeshRenderer>(chunk).material = terrainMat;
+            ChunkLoader chunkPrefab = Add<ChunkLoader>(chunk);
+            GameObject particle = Prefab("Particle");
+            Add<MeshFilter>(particle);
+            Add<MeshRenderer>(particle).material = terrainMat;
+            Add<ItemMotor>(particle);
+            Add<ParticlesTexture>(particle, p => p.materials = blockMats);
+            GameObject digEffect = Prefab("DigEffect");
+            Add<BlockDestroyParticle>(digEffect, d => { d.effectObject = particle; d.velocity = new Vector3(2, 3, 2); d.count = 8; d.size = 0.25f; });
+            GameObject blockLoot = Prefab("BlockLoot");
+            Add<MeshFilter>(blockLoot);
+            Add<MeshRenderer>(blockLoot).material = terrainMat;
+            Add<ItemMotor>(blockLoot);
+            Add<LootHowering>(blockLoot, h => h.motor = blockLoot.GetComponent<ItemMotor>());
+            Add<BoxCollider>(blockLoot);
+            BlockLoot blockLootScript = Add<BlockLoot>(blockLoot, b => { b.minDistance = 1.5f; b.speed = 5f; b.lootSoundSource = lootSounds; b.countlabel = Label("Count", blockLoot, ""); });
+            Add<HandBlock>(blockLoot, h => { h.materials = blockMats; h.cubeMesh = new Mesh(); });
+            // Items that are no block drop as item loot named after them.
+            foreach (InvBaseItem item in settingsGo.GetComponent<InvDatabase>().items)
+            {
+                if (item.iconName == "item")
+                    item.loot = ItemLoot(item.name);
+            }
+            GameObject[] mobs = { Mob(digEffect, "Sheep", "Animal", BehaviourController.LibraryType.Countryside, BehaviourController.MobType.Animal, "COUNTRYSIDE_SheepBehaviour"),
+                                  Mob(digEffect, "Goblin", "Enemy", BehaviourController.LibraryType.Fantasy, BehaviourController.MobType.Enemy, "FANTASY_GoblinWarriorBehaviour"),
+                                  Mob(digEffect, "Viking", "NPC", BehaviourController.LibraryType.NPC, BehaviourController.MobType.NPC, "NPC_VikingBehaviour"),
+                                  Mob(digEffect, "GoblinBoss", "Enemy", BehaviourController.LibraryType.Fantasy, BehaviourController.MobType.Enemy, "FANTASY_GoblinAgressive") };
+            Add<BossSoundCheck>(mobs[3]);
+            GameObject breathEffect = Obj("Breath", mobs[3]);
+            Add<DragonBreath>(breathEffect, d => d.source = Add<AudioSource>(breathEffect));
+            mobs[3].GetComponent<BehaviourController>().breathEffect = breathEffect;
+            GameObject pet = Mob(digEffect, "Wolf", "Pet", BehaviourController.LibraryType.Fantasy, BehaviourController.MobType.Pet, "FANTASY_GoblinWarriorBehaviour", "Pets/Wolf");
+            Add<PetTarget>(pet);
+            Add<PetExperience>(pet, e => { e.expBar = Obj("ExpBar", pet); e.label = Label("Level", pet, ""); e.levelUpEffect = digEffect; });
+            Blocks(terrainMat, selector, digEffect);
+            GameObject boat = Prefab("Boat");
+            Add<CharacterController>(boat);
+            Add<TerrainCharacterController>(boat);
+            CharacterMotor boatMotor = Add<CharacterMotor>(boat, m => m.useFixedUpdate = false);
+            Add<Boat>(boat, b => { b.boatMotor = boatMotor; b.offset = 0.5f; b.cameraoffset = new Vector3(0, 1, 0); });
+
+            // The terrain: streamed chunks under it.
+            GameObject terrainGo = Obj("Terrain", null, "Terrain");
+            Add<FGWorker>(terrainGo);
+            TerrainLoader terrain = Add<TerrainLoader>(terrainGo, t => { t.chunkPrefab = chunkPrefab; t.manager = worldManager; });
+
+            // Mobs, quests, the fade.
+            GameObject mobManager = Obj("MOBManager", null, "MOBManager");
+            Add<MOBManagement>(mobManager, m => m.mobs = System.Array.ConvertAll(mobs, g => new MOBManagement.Mob { resource = "Mobs/" + g.name }));
+            Add<AudioSource>(mobManager);
+            Add<MobsSoundController>(mobManager, s => s.sounds = new AudioClip[] { Clip("Mob") });
+            GameObject quests = Obj("Quests", null, "Quests");
+            QuestManager questManager = Add<QuestManager>(quests);
+            GameObject epic = Obj("BossMusic", null, "Epic");
+            Add<AudioSource>(epic);
+            Add<BossSoundController>(epic, b => b.sounds = new AudioClip[] { Clip("Boss") });
+            GameObject fade = Obj("Fade", null, "Fade", 24);
+            Add<FadeDie>(fade);
+
+            // Inventory: storage, equipment and the collector that fills them.
+            GameObject inventoryGo = Obj("Inventory", null, "Inventory");
+            InvEquipment equipment = Add<InvEquipment>(inventoryGo);
+            PlayerItemStorage storage = Add<PlayerItemStorage>(inventoryGo, s => { s.storageName = "Inventory"; s.equipment = equipment; });
+            InventoryCollector collector = Add<InventoryCollector>(inventoryGo, c =>
+            {
+                c.storage = storage;
+                c.equipment = equipment;
+                c.drops = blockLoot;
+                c.inventory = inventoryGo;
+                c.playerPanelSlots = new GameObject[0];
+                c.craftTables = new GameObject[0];
+            });
+
+            // The player.
+            GameObject player = Obj("Player", null, "Player");
+            Add<CharacterController>(player, c => { c.height = 1.8f; c.radius = 0.3f; });
+            Add<TerrainCharacterController>(player, c => c.terrain = terrain);
+            CharacterMotor motor = Add<CharacterMotor>(player, m => { m.soundReciever = player; m.useFixedUpdate = false; });
+            CharStat health = Stat<CharStat>(player, "Health", 100);
+            CharStat breath = Stat<CharStat>(player, "Breath", 100);
+            // Mana is a survival stat: a survival world keeps it full.
+            CharStat mana = Stat<SurvivalCharStat>(player, "Mana", 100);
+            Experience experience = Add<Experience>(player);
+            TouchControl touch = Add<TouchControl>(player, t => { t.motor = motor; t.joystickMove.area = Obj("MoveArea", player); });
+            Add<PlayerMana>(player, m => m.mana = mana);
+            Add<RecoverStat>(player, r => { r.stat = mana; r.recoverSpeed = 1f; r.equipment = equipment; });
+            Add<Breathe>(player, b => { b.breath = breath; b.motor = motor; });
+            Add<Allergy>(player, a => { a.controller = player.GetComponent<TerrainCharacterController>(); a.blockAllergy = new Allergy.BlockAllergy[] { new Allergy.BlockAllergy { blockType = "Cactus", damage = 5 } }; });
+            terrain.player = player.transform;
+
+            // The camera, and the hand tools that the world's clicks reach. The head is at eye height; the camera's springs rest at its origin (PositionOffset zero, as the boat leaves it).
+            GameObject head = Obj("Head", player);
+            head.transform.localPosition = new Vector3(0, 0.7f, 0);
+            GameObject cameraGo = Obj("Main Camera", head, "MainCamera");
+            Add<Camera>(cameraGo);
+            Add<AudioListener>(cameraGo);
+            // The head: the block it is in (the light and the underwater view follow it).
+            TerrainNavigator navigator = Add<TerrainNavigator>(cameraGo, n => { n.terrain = terrain; n.block = new Block(BlockTypes.None); });
+            CameraEffect cameraEffect = Add<CameraEffect>(cameraGo, e => e.motor = motor);
+            // The plain head bob; CameraEffect (its superset, shakes included) does the bobbing here.
+            Add<CameraBobbling>(cameraGo, b => b.motor = motor).enabled = false;
+            GameObject tools = Obj("Tools", cameraGo, "Tools");
+            SkillsModifier skills = Add<SkillsModifier>(tools);
+            Add<EventFallthrough>(tools, e => { e.lootObj = blockLoot; e.player = player.transform; e.inventory = inventory; e.moga = moga; });
+            Add<UseBlock>(tools, u => u.blockAction = new UseBlock.BlockAction[0]);
+            Add<MouseLook>(cameraGo, l => { l.axes = InputLook.RotationAxes.MouseY; l.inventory = inventory; l.toolsEffect = true; l.handTools = tools.transform; });
+            Add<TouchLook>(cameraGo, l => { l.axes = InputLook.RotationAxes.MouseY; l.inventory = inventory; });
+            // The MOGA look and input wait, disabled, for MOGACheck to switch them on when a controller connects.
+            MOGALook mogaLookY = Add<MOGALook>(cameraGo, l => { l.axes = InputLook.RotationAxes.MouseY; l.inventory = inventory; l.moga = moga; });
+            mogaLookY.enabled = false;
+            TouchLook touchLookY = cameraGo.GetComponent<TouchLook>();
+            Add<XPlayLook>(cameraGo, l => { l.axes = InputLook.RotationAxes.MouseY; l.inventory = inventory; }).enabled = false;
+            touch.playerCamera = cameraGo.transform;
+            MouseLook mouse = Add<MouseLook>(player, l => { l.axes = InputLook.RotationAxes.MouseX; l.inventory = inventory; });
+            TouchLook touchLook = Add<TouchLook>(player, l => { l.axes = InputLook.RotationAxes.MouseX; l.inventory = inventory; });
+            MOGALook mogaLookX = Add<MOGALook>(player, l => { l.axes = InputLook.RotationAxes.MouseX; l.inventory = inventory; l.moga = moga; });
+            mogaLookX.enabled = false;
+
+            GameObject hud = Obj("HUD");
+            GameObject cooldown = Obj("Cooldown", hud);
+            Cooldown ring = Add<Cooldown>(cooldown, c => { c.sprite = Add<UIFilledSprite>(Obj("Ring", cooldown)); c.icon = Add<UISlicedSprite>(Obj("Icon", cooldown)); c.maxAlpha = 1f; c.color = Color.white; c.uppearFadeLenggth = 0.2f; c.dissapearFadeLenggth = 0.2f; });
+            GameObject hand = Obj("Hand", tools);
+            Add<MeshFilter>(hand);
+            Add<MeshRenderer>(hand).material = terrainMat;
+            Add<HandBlock>(hand, h => { h.materials = blockMats; h.cubeMesh = new Mesh(); });
+            Tool<Digger>("Digger", tools, selector, d =>
+            {
+                d.terrain = terrain; d.inventoryCollector = collector; d.particleEffect = digEffect; d.handTool = hand; d.selectorMaterial = selector; d.indicator = ring;
+                d.digSounds = Clips("Dirt", "Farmer", "Gravel", "Jungle", "Rock", "Rockier", "Sand", "Snow", "Wood", "Lava");
+            });
+            Tool<Hoe>("Hoe", tools, selector, d => { d.terrain = terrain; d.inventoryCollector = collector; d.particleEffect = digEffect; d.selectorMaterial = selector; d.indicator = ring; d.digSounds = new AudioClip[0]; }).SetActive(false);
+            Placers(tools, selector, terrain, collector, equipment, hand, mouse);
+            Add<Use>(Obj("Use", tools), u => u.terrain = terrain);
+            GameObject summoner = Obj("Summoner", tools);
+            Add<Summoner>(summoner, s => { s.player = player.transform; s.equipment = equipment; s.tool = Obj("Model", summoner); s.summonEffect = digEffect; s.useButton = Button("Summon", hud, summoner, "Summon"); });
+            summoner.SetActive(false);
+            GameObject jetpack = Obj("JetPack", tools);
+            Add<JetPackTool>(jetpack, j => { j.model = Obj("Model", jetpack); j.audioSource = Add<AudioSource>(jetpack); j.inventory = collector; j.label = Label("Fuel", jetpack, ""); j.coalCountObj = j.label.gameObject; });
+            jetpack.SetActive(false);
+            GameObject submarine = Obj("Submarine", tools);
+            Add<SubmarineTool>(submarine, s => { s.breath = player.GetComponent<Breathe>(); s.stat = breath; s.model = Obj("Model", submarine); s.audioSource = Add<AudioSource>(submarine); s.inventory = collector; s.label = Label("Fuel", submarine, ""); s.coalCountObj = s.label.gameObject; });
+            submarine.SetActive(false);
+            Add<TeleportTool>(Obj("TeleportTool", tools, "TeleportTool"));
+            Add<WorldTeleportTool>(Obj("WorldTeleportTool", tools, "WorldTeleportTool"));
+
+            // The player's own controllers, which need the camera and the tools.
+            GameObject jump = Obj("Jump", hud);
+            JumpController jumpButton = Add<JumpController>(jump, j => j.motor = motor);
+            Add<FPSInputController>(player, f => { f.playerCamera = cameraGo.transform; f.inventory = inventory; f.jumpButton = jumpButton; });
+            Add<MOGAInput>(player, m => { m.motor = motor; m.playerCamera = cameraGo.transform; m.inventory = inventory; m.moga = moga; }).enabled = false;
+            Add<FPSInputControllerMecanic>(player, f => { f.playerCamera = cameraGo.GetComponent<Camera>(); f.jumpButton = jumpButton; }).enabled = false;
+            GameObject flyEffect = Obj("FlyEffect", player);
+            Add<FlyController>(player, f => { f.mana = mana; f.flySound = Add<AudioSource>(flyEffect); f.flyEffect = flyEffect; f.manaConsumingSpeed = 1f; f.flyingIndicator = Add<UICheckbox>(Obj("Flying", hud)); });
+            DayTimeManager dayTime = DayAndNight(player, terrain, sky, blockMats);
+            Add<PlayerLight>(player, l => { l.equipment = equipment; l.motor = navigator; l.materials = blockMats; });
+            PlayerSounds(player, terrain, motor, cameraEffect);
+            PlayerHealth playerHealth = Add<PlayerHealth>(player, h =>
+            {
+                h.equipment = equipment; h.health = health; h.breath = breath; h.mana = mana;
+                h.worldLoader = terrain; h.cameraEffect = cameraEffect; h.Player = player.transform; h.motor = motor; h.settings = settings;
+                h.dayTime = dayTime; h.hardcore = settingsGo.GetComponent<HardcoreMode>(); h.inventory = collector;
+                h.damageSounds = new AudioClip[] { Clip("Hurt") }; h.dieSounds = new AudioClip[] { Clip("Die") };
+                h.soundSource = Source("Voice", player); h.earthQuakeSoundSource = Source("EarthQuake", player); h.shieldsTools = new GameObject[0];
+                h.guiShaking = Add<GUIShaking>(hud);
+                h.earthQuakeMinFreaquency = 600; h.earthQuakeMaxFreaquency = 1200;
+            });
+            player.GetComponent<Allergy>().health = playerHealth;
+            player.GetComponent<Breathe>().health = playerHealth;
+            TerrainAwareSpawner spawner = Add<TerrainAwareSpawner>(player, s => s.terrain = terrain);
+            StatsCollector stats = Stats(hud, settingsGo, playerHealth, health, breath, mana, experience, skills, dayTime, equipment);
+            PlayerStateSave save = Add<PlayerStateSave>(player, s =>
+            {
+                s.skills = skills; s.player = player.transform; s.touchLook = new TouchLook[] { touchLook, touchLookY }; s.terrain = terrain;
+                s.stats = stats; s.time = dayTime; s.settings = settings; s.inventory = inventory; s.playerSpawner = spawner;
+            });
+            spawner.state = save;
+            blockLootScript.stats = stats;
+            blockLootScript.player = player.transform;
+
+            Hud(hud, terrain, health, mana, motor, new TouchLook[] { touchLook, touchLookY }, moga, new MOGALook[] { mogaLookX, mogaLookY });
+            Windows(hud, inventory, terrain, worldManager, questManager, tools, playerHealth, fade);
+
+            // Effects.
+            GameObject effects = Obj("Effects");
+            GameObject water = Obj("Water", effects);
+            Material waterMat = Mat("Terrain/Water");
+            Add<MeshRenderer>(water).material = waterMat;
+            Add<Water>(water, w => { w.material = waterMat; w.waveSpeed = 1f; });
+            Add<WaterBrain>(water, w => { w.material = waterMat; w.caustics = new Texture[] { new Texture2D(64, 64) }; });
+            Add<FacePlayer>(Obj("Billboard", effects));
+            Add<RandomRotation>(Obj("RandomTilt", effects));
+            Add<MotionBlurGhost>(Obj("MotionBlur", cameraGo));
+            Add<Waypoint>(Obj("Waypoint", effects));
+        }
+
+        static Material Mat(string shader)
+        {
+            return new Material(new Shader { name = shader }) { name = shader };
+        }
+
+        static AudioClip Clip(string name)
+        {
+            return new AudioClip { name = name };
+        }
+
+        static AudioClip[] Clips(params string[] names)
+        {
+            return System.Array.ConvertAll(names, Clip);
+        }
+
+        // A prefab asset, registered under its name for Resources.Load.
+        static GameObject Prefab(string name, string path = null)
+        {
+            GameObject go = EngineHost.Asset(Obj(name));
+            EngineHost.RegisterResource(path ?? name, go);
+            return go;
+        }
+
+        // The game's items: every block, then the tools and things the code names.
+        static List<InvBaseItem> Items()
+        {
+            List<InvBaseItem> items = new List<InvBaseItem>();
+            foreach (BlockType type in BlockTypes.blocks)
+            {
+                if (type != BlockTypes.None && type != BlockTypes.Unknown)
+                    items.Add(new InvBaseItem { id16 = items.Count, name = type.name, slot = InvBaseItem.Slot.Weapon, collectable = true, iconName = type.name });
+            }
+            foreach (string name in new string[] { "Hand Torch", "Candle", "Trident", "Graviton", "Fuel", "Dragon Heart", "Wheat Crop", "Shield", "Wolf Soul" })
+                items.Add(new InvBaseItem { id16 = items.Count, name = name, slot = name == "Shield" ? InvBaseItem.Slot.LeftHand : InvBaseItem.Slot.Weapon, collectable = true, iconName = "item",
+                                            soulResource = name == "Wolf Soul" ? "Pets/Wolf" : null });
+            return items;
+        }
+
+        static GameObject ItemLoot(string name)
+        {
+            GameObject loot = Prefab(name + " Loot", "Loot/" + name);
+            Add<ItemMotor>(loot);
+            Add<LootHowering>(loot, h => h.motor = loot.GetComponent<ItemMotor>());
+            Add<Loot>(loot, l => { l.lootName = name; l.minDistance = 1.5f; l.speed = 5f; l.collider = Add<BoxCollider>(loot); l.countLabel = Label("Count", loot, ""); });
+            return loot;
+        }
+
+        static CharStat Stat<T>(GameObject player, string name, float max) where T : CharStat
+        {
+            return Add<T>(player, s => { s.key = name; s._baseMaxValue = max; s._currentValue = max; });
+        }
+
+        // A mob prefab under Resources "Mobs/<name>": body, motor, health and its behaviour tree.
+        static GameObject Mob(GameObject effect, string name, string tag, BehaviourController.LibraryType library, BehaviourController.MobType type, string tree, string path = null)
+        {
+            GameObject mob = Prefab(name, path ?? "Mobs/" + name);
+            mob.tag = tag;
+            Add<CharacterController>(mob, c => { c.height = 1.6f; c.radius = 0.4f; });
+            Add<TerrainCharacterController>(mob);
+            Add<AICharacterMotor>(mob);
+            Add<Health>(mob);
+            Add<Animation>(mob);
+            Add<AudioSource>(mob);
+            Add<BehaviourController>(mob, b => { b.libraryType = library; b.mobType = type; b.tree = tree; b.attackDamage = 5; b.experienceGain = 10; b.animation = mob.GetComponent<Animation>();
+                                                   b.dieEffect = effect; b.childEffect = effect; b.teleportEffect = effect; b.childRange = 4; });
+            if (tag == "NPC")
+            {
+                Add<NPCNames>(mob, n => { n.nameLable = Label("Name", mob, ""); n.nameList = (TextAsset)Resources.Load("NPCNames"); n.firstName = "Erik"; });
+                Add<CharacterQuest>(mob, q => { q.button = Add<UISlicedSprite>(Obj("Quest", mob)); q.quests = new List<Quest>(); });
+                Add<NPCButton>(mob, b => { b.health = mob.GetComponent<Health>(); b.button = Add<UISlicedSprite>(Obj("Talk", mob)); b.questNames = new string[0]; b.quests = new Quest[0]; });
+            }
+            return mob;
+        }
+
+        // A hand tool: the selector cube it draws at the aimed block, its sound and the component.
+        static GameObject Tool<T>(string name, GameObject tools, Material selector, System.Action<T> set) where T : Component
+        {
+            GameObject go = Obj(name, tools);
+            Add<MeshFilter>(go);
+            Add<MeshRenderer>(go).material = selector;
+            Add<AudioSource>(go);
+            Add<T>(go, set);
+            return go;
+        }
+
+        // The placer and the special placers; only the plain one is active until its item is held.
+        static void Placers(GameObject tools, Material selector, TerrainLoader terrain, InventoryCollector collector, InvEquipment equipment, GameObject hand, MouseLook mouse)
+        {
+            System.Action<Placer> set = p => { p.terrain = terrain; p.collector = collector; p.equipment = equipment; p.handTool = hand; p.selectorMaterial = selector; p.mouse = mouse; p.placeSound = Clip("Place"); };
+            Tool<Placer>("Placer", tools, selector, set);
+            Tool<FarmPlacer>("FarmPlacer", tools, selector, set).SetActive(false);
+            Tool<LadderPlacer>("LadderPlacer", tools, selector, set).SetActive(false);
+            Tool<PipePlacer>("PipePlacer", tools, selector, set).SetActive(false);
+            Tool<GeneratorPlacer>("GeneratorPlacer", tools, selector, set).SetActive(false);
+            Tool<OrientedPlacer>("OrientedPlacer", tools, selector, set).SetActive(false);
+            Tool<PlantPlacer>("PlantPlacer", tools, selector, set).SetActive(false);
+        }
+
+        static DayTimeManager DayAndNight(GameObject player, TerrainLoader terrain, Material sky, Material[] ground)
+        {
+            GameObject day = Obj("DayTime");
+            WeatherController weather = Add<WeatherController>(day);
+            return Add<DayTimeManager>(day, d =>
+            {
+                d.skyMaterial = sky; d.worldLoader = terrain; d.weather = weather; d.player = player.transform;
+                d.nightEffect = Obj("Night", day); d.groundMaterials = ground;
+                d.fogColor = new Color(0.5f, 0.5f, 0.5f); d.underWaterFogColor = new Color(0f, 0f, 1f); d.underMudFogColor = new Color(0.5f, 0.5f, 0.5f); d.underLavaFogColor = Color.red; d.underAcidFogColor = Color.green;
+            });
+        }
+
+        static void PlayerSounds(GameObject player, TerrainLoader terrain, CharacterMotor motor, CameraEffect cameraEffect)
+        {
+            GameObject sounds = Obj("Sounds", player);
+            Add<PlayerSoundController>(player, p =>
+            {
+                p.terrain = terrain; p.motor = motor; p.cameraEffect = cameraEffect;
+                p.walkSoundsSource = Add<AudioSource>(Obj("Steps", sounds));
+                p.jumpSound = Clip("Jump");
+                p.backgroundSounds = Clips("Day");
+                p.backgroundSoundsSource = Source("Background", sounds);
+                p.morningSounds = Clips("Morning");
+                p.morningSoundsSource = Source("Morning", sounds);
+                p.waterSoundsSource = Source("Water", sounds);
+                p.waterSplashSoundSource = Source("Splash", sounds);
+                p.torch = Obj("Torch", sounds);
+            });
+        }
+
+        static GameObject Source(string name, GameObject parent)
+        {
+            GameObject go = Obj(name, parent);
+            Add<AudioSource>(go);
+            return go;
+        }
+
+        // The stats window: values, skill points and the buttons that spend them.
+        static StatsCollector Stats(GameObject hud, GameObject settings, PlayerHealth health, CharStat healthStat, CharStat breath, CharStat mana, Experience experience,
+                                    SkillsModifier skills, DayTimeManager time, InvEquipment equipment)
+        {
+            GameObject window = Obj("Stats", hud);
+            // The values sit on the settings object, where the loot finds them; the labels in the window.
+            StatsCollector stats = Add<StatsCollector>(settings, s =>
+            {
+                s._colliderSize = 1.5f;
+                s.health = health; s.healthStat = healthStat; s.breathStat = breath; s.manaStat = mana; s.experience = experience; s.stat = experience;
+                s.skills = skills; s.time = time; s.equipment = equipment;
+                s.healthStats = Label("Health", window, ""); s.manaStats = Label("Mana", window, ""); s.flySpeedStats = Label("FlySpeed", window, "");
+                s.swordAttackStats = Label("Sword", window, ""); s.magicAttackStats = Label("Magic", window, ""); s.bowAttackStats = Label("Bow", window, "");
+                s.digSpeedStats = Label("DigSpeed", window, ""); s.lootStats = Label("Loot", window, ""); s.controlStats = Label("Walk", window, "");
+                s.bowStats = Label("BowForce", window, ""); s.gunStats = Label("Gun", window, ""); s.breathStats = Label("Breath", window, "");
+                s.skillPointsLabel = Label("SkillPoints", window, "");
+                s.buttons = new UIWidget[0]; s.lootButtons = new UIWidget[0]; s.walkButtons = new UIWidget[0]; s.flyButtons = new UIWidget[0]; s.digButtons = new UIWidget[0];
+                s.activeColor = Color.white; s.notActiveColor = new Color(0.5f, 0.5f, 0.5f);
+            });
+            Add<PlayerStatistics>(window, p => { p.experience = experience; p.time = time; p.currentLevel = Label("Level", window, ""); p.experienceStats = Label("Experience", window, ""); p.daysPassed = Label("Days", window, ""); });
+            Add<SkillDisplay>(Label("Skills", window, "").gameObject, d => { d.experience = experience; d.translationKey = "Skill_Points"; });
+            return stats;
+        }
+
+        // The HUD: crosshair, FPS, notifications, messages, text page, stat bars, tilt calibration, follow button, platform gates.
+        static void Hud(GameObject hud, TerrainLoader terrain, CharStat health, CharStat mana, CharacterMotor motor, TouchLook[] touchLooks,
+                        MogaManager moga, MOGALook[] mogaLooks)
+        {
+            GameObject crosshair = Obj("Crosshair", hud);
+            Add<Crosshair>(crosshair, c => { c.crosshair = Obj("Cross", crosshair); c.gun = Obj("Gun", crosshair); c.bow = Obj("Bow", crosshair); });
+            Add<HUDFPS>(Label("FPS", hud, "").gameObject, f => f.terrain = terrain);
+            GameObject notify = Obj("Notify", hud);
+            Add<Notify>(notify, n => { n.lable = Label("Text", notify, ""); n.controller = Add<UIButtonTween>(notify); n.colorTween = Add<TweenColor>(notify); n.positionTween = Add<TweenPosition>(notify); });
+            GameObject attention = Obj("Attention", hud);
+            Add<Attention>(attention, a => { a.button = Add<UISlicedSprite>(attention); a.normalColor = Color.white; a.attentionColor = Color.yellow; });
+            // A message window hides the main HUD while shown, so it sits beside it.
+            GameObject message = Obj("Message");
+            Add<MessageWindow>(message, m => m.mainGUI = hud);
+            UILabel typed = Label("Text", message, "");
+            typed.font = Add<UIFont>(Obj("Font", hud));
+            typed.lineWidth = 400;
+            Add<Typewriter>(typed.gameObject, t => t.drag = Add<UIDraggablePanel>(message));
+            message.SetActive(false);
+            Add<TextDisplay>(Obj("Page", hud), t => { t.text = (TextAsset)Resources.Load("Help"); t.Format = "{0}"; });
+            Add<StatValueDisplay>(Add<UIFilledSprite>(Obj("HealthBar", hud)).gameObject, d => d.stat = health);
+            Add<StatMaxValueDisplay>(Add<UIFilledSprite>(Obj("HealthMax", hud)).gameObject, d => d.stat = health);
+            Add<StatValueDisplay>(Add<UIFilledSprite>(Obj("ManaBar", hud)).gameObject, d => d.stat = mana);
+            Add<TiltCalibration>(Obj("TiltCalibration", hud), t => t.control = motor.GetComponent<TouchControl>());
+
+            Add<TwitterFollow>(Obj("Follow", hud), t => t.userId = "0");
+
+            // Platform and controller gates.
+            Add<IfPlatform>(Obj("TouchOnly", hud), i => i.platforms = new RuntimePlatform[] { RuntimePlatform.Android, RuntimePlatform.IPhonePlayer });
+            Add<IfVendor>(Obj("FullOnly", hud), i => i.Full = true);
+            Add<IfSupportsVibration>(Obj("Vibration", hud));
+            Add<ifMOGA>(Obj("MogaOnly", hud));
+            Add<ifNoMOGA>(Obj("NoMoga", hud));
+            GameObject mogaWindow = Obj("MogaWindow", hud);
+            Add<MOGACheck>(hud, m =>
+            {
+                m.input = motor.GetComponent<MOGAInput>(); m.touchLook = touchLooks; m.touchControl = motor.GetComponent<TouchControl>();
+                m.moga = moga; m.look = mogaLooks; m.buttons = new UISlicedSprite[0]; m.mogaWindow = mogaWindow;
+                m.sprite = Add<UISlicedSprite>(Obj("Sprite", mogaWindow)); m.settingsSprite = Add<UISlicedSprite>(Obj("SettingsSprite", mogaWindow)); m.lable = Label("Label", mogaWindow, "");
+            });
+        }
+
+        // The windows that stop play while open: crafting book, chest, beds, worlds, quests, picture, death.
+        static void Windows(GameObject hud, Inventory inventory, TerrainLoader terrain, WorldManager worldManager, QuestManager questManager, GameObject tools, PlayerHealth health, GameObject fade)
+        {
+            GameObject book = Obj("CraftingBook");
+            Add<RecipeItemDescription>(book, d => { d.panel = Obj("Description", book); d.itemIcon = Add<UISlicedSprite>(Obj("Icon", d.panel)); d.itemName = Label("Name", d.panel, ""); d.itemDescription = Label("Text", d.panel, ""); });
+            // Closing the book closes the item description with it.
+            Add<Disabler>(book, d => d.disableWith = book.GetComponent<RecipeItemDescription>().panel);
+            GameObject page = Obj("Recipe", book);
+            Add<DisplayRecipe>(page, r =>
+            {
+                r.resultIcon = Add<UISlicedSprite>(Obj("Result", page)); r.resultCount = Label("Count", r.resultIcon.gameObject, ""); r.titleLabel = Label("Title", page, "");
+                r.output = Add<RecipeItemClick>(r.resultIcon.gameObject);
+                r.craftTableIcons = new UISprite[9]; r.craftTableCounts = new UILabel[9]; r.buttons = new RecipeItemClick[9];
+                for (int i = 0; i < 9; i++)
+                {
+                    GameObject cell = Obj("Cell" + i, page);
+                    r.craftTableIcons[i] = Add<UISlicedSprite>(cell); r.craftTableCounts[i] = Label("Count", cell, ""); r.buttons[i] = Add<RecipeItemClick>(cell);
+                }
+            });
+            GameObject locked = Obj("Locked", book);
+            Add<DisplayLockedRecipe>(locked, r => { r.titleLabel = Label("Title", locked, ""); r.descriptionLabel = Label("Text", locked, ""); });
+            GameObject creative = Obj("CreativeItem", book);
+            Add<DisplayCreativeItem>(creative, c => { c.icon = Add<UISlicedSprite>(creative); c.name = Label("Name", creative, ""); c.countLable = Label("Count", creative, ""); c.countByClick = 1; });
+
+            GameObject chest = Obj("Chest", hud);
+            Add<ChestStorage>(chest, c => { c.terrain = terrain; c.size = 27; c.legacyChestName = "Chest"; c.legacyChestSlots = 27; });
+            GameObject beds = Obj("Beds", hud);
+            Add<UIBedList>(beds, b => { b.terrain = terrain; b.template = BedRow(); b.background = Add<UISlicedSprite>(Obj("Background", beds)); });
+            GameObject worlds = Obj("Worlds", hud);
+            Add<UIWorldTeleportList>(worlds, w => { w.worldManager = worldManager; w.template = WorldRow(); w.background = Add<UISlicedSprite>(Obj("Background", worlds)); });
+            GameObject questList = Obj("QuestList", hud);
+            questManager.questList = Add<UIQuestsStorage>(questList, q => { q.questManager = questManager; q.template = QuestRow(); q.background = Add<UISlicedSprite>(Obj("Background", questList)); });
+            tools.GetComponentInChildren<TeleportTool>().bedList = beds;
+            tools.GetComponentInChildren<WorldTeleportTool>().worldList = worlds;
+            tools.GetComponentInChildren<WorldTeleportTool>().terrain = terrain;
+
+            GameObject picture = Obj("Picture", hud);
+            Add<PictureWindow>(picture, p =>
+            {
+                p.uiTexture = Add<UITexture>(Obj("Texture", picture)); p.link = Add<UIButtonLink>(Obj("Link", picture));
+                p.buttonBar = Obj("Buttons", picture); p.messageBar = Obj("MessageBar", picture); p.messageOk = Obj("Ok", picture);
+                p.messageLabel = Label("Message", picture, ""); p.caption = Label("Caption", picture, ""); p.settings = inventory;
+            });
+            GameObject die = Obj("Die", hud);
+            health.dieLable = Label("Text", die, "");
+            // The respawn button: the fade covers the screen and respawns the player (the hardcore death rewires it).
+            GameObject respawn = Button("Respawn", die, fade, "FadeAndRespawn");
+            health.dieButton = respawn.GetComponent<UIButtonMessage>();
+            health.dieButtonLabel = Label("Label", respawn, "");
+
+            GameObject settings = GameSettingsWindow(hud, inventory.gameObject);
+            inventory.windows = new GameObject[] { book, chest, beds, worlds, questList, picture, die, settings };
+            inventory.quickAccess = Obj("QuickAccess", hud);
+            inventory.diePanel = die;
+            inventory.pictureWindow = picture;
+            foreach (GameObject w in inventory.windows)
+                w.SetActive(false);
+        }
+
+        // The in-game settings window, with the menu's keys: its preferences (always active, on
+        // "Preferences") apply the saved values at start and whatever the window changes.
+        static GameObject GameSettingsWindow(GameObject hud, GameObject settingsGo)
+        {
+            GameObject window = Obj("Settings", hud);
+            GameObject prefs = Obj("Preferences");
+            Add<MenuSettings>(prefs, m =>
+            {
+                m.earthShader = new Shader { name = "Terrain/Blocks" }; m.waterShader = new Shader { name = "Terrain/Water" }; m.selectorShader = new Shader { name = "Terrain/Selector" };
+                m.skyboxMaterials = new Material[] { Mat("Skybox/Day"), Mat("Skybox/Clouds"), Mat("Skybox/Stars") };
+            });
+            foreach (string name in new string[] { "Sound", "Background Sound" })
+            {
+                UICheckbox box = Add<UICheckbox>(Obj(name, window));
+                Add<BoolPreference>(Obj(name, prefs), b => { b.checkbox = box; b.eventReceiver = settingsGo; b.functionName = name == "Sound" ? "SetSound" : "SetBackSound"; b.Key = name; b.DefaultValue = true; });
+            }
+            GameObject particles = Obj("Dig Particles", window);
+            Add<UICheckbox>(particles, c => { c.eventReceiver = settingsGo; c.functionName = "SetDigParticles"; });
+            Add<UICheckboxSave>(particles, c => { c.key = "Dig Particles"; c.defaultValue = true; });
+            Add<IntPreference>(Obj("Sky", prefs), i => { i.slider = Add<UISlider>(Obj("Sky", window)); i.eventReceiver = prefs; i.functionName = "SetSkyboxLOD"; i.Key = "Sky"; i.max = 2; });
+            System.Action<string, string, float, float, float> number = (name, function, min, max, value) =>
+                Add<FloatPreference>(Obj(name, prefs), p => { p.slider = Add<UISlider>(Obj(name, window)); p.eventReceiver = prefs; p.functionName = function; p.Key = name; p.min = min; p.max = max; p.DefaultValue = value; });
+            number("Volume", "SetVolume", 0f, 1f, 1f);
+            number("View Distance", "SetViewDistance", 50f, 300f, 150f);
+            number("Fog", "SetFog", 0f, 0.02f, 0.005f);
+            return window;
+        }
+
+        // Block objects under Resources "Blocks/<block name>": TNT, and the door, fence and pipe pieces that join their neighbours.
+        static void Blocks(Material terrainMat, Material selector, GameObject explosion)
+        {
+            GameObject mark = Prefab("TntSelection");
+            Add<MeshFilter>(mark);
+            Add<MeshRenderer>(mark).material = selector;
+            Add<Tnt>(Prefab("Tnt", "Blocks/TNT"), t => { t.selection = mark; t.explotions = new GameObject[] { explosion }; t.delay = 4f; });
+            GameObject door = Prefab("Door", "Blocks/Wood Door");
+            Add<Doors>(door, d => { d.leftDoor = Obj("Left", door); d.rightDoor = Obj("Right", door); });
+            GameObject fence = Prefab("Fence", "Blocks/Fence");
+            Add<Fence>(fence, f => f.planks = Obj("Planks", fence, "FencePlank"));
+            GameObject pipe = Prefab("Pipe", "Blocks/Electric Pipe");
+            Add<Pipe>(pipe, p => p.pipe = Obj("Connector", pipe, "Pipe"));
+            foreach (GameObject go in new GameObject[] { door, fence, pipe })
+                Add<MeshRenderer>(go).material = terrainMat;
+        }
+
+        static UIBedItem BedRow()
+        {
+            GameObject row = Prefab("BedRow");
+            return Add<UIBedItem>(row, b => b.label = Label("Name", row, ""));
+        }
+
+        static UIWorldItem WorldRow()
+        {
+            GameObject row = Prefab("WorldRow");
+            return Add<UIWorldItem>(row, w => w.label = Label("Name", row, ""));
+        }
+
+        static QuestEntry QuestRow()
+        {
+            return Add<QuestEntry>(Prefab("QuestRow"));
+        }
+    }
+}

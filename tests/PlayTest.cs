@@ -1,0 +1,241 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using Blocksters.MathLib;
+using Blocksters.Terrain.chunk;
+using Host;
+using UnityEngine;
+using Xunit;
+
+// Each test gets a fresh engine and data folder; Play() opens a world with a character and builds
+// the PlayingMobile scene as the menu's load would, then waits for the terrain round the player.
+[Collection("Engine")]
+public abstract class PlayTest : IDisposable
+{
+    protected readonly string data;
+    protected DirectoryInfo worldDir;
+
+    protected PlayTest()
+    {
+        data = Path.Combine(Path.GetTempPath(), "play-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(data);
+        EngineHost.DataPath = data;
+        EngineHost.ResourcesPath = Path.Combine(RepoRoot(), "Resources");
+        EngineHost.Reset();
+        EngineHost.LevelLoader = name => Scenes.Load(name);
+        Scenes.Register("Menu", MenuScene.Build);
+        Scenes.Register("PlayingMobile", PlayScene.Build);
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        TerrainLoader.GlobalPersistence = null;
+        Directory.Delete(data, true);
+    }
+
+    // Opens (or makes) the world "Test" and plays it as the character. A small view distance keeps
+    // the streaming short; the game's own ApplyHor/VerDistance set it before the first frame.
+    protected void Play(string seed = "42", WorldMode mode = WorldMode.Story, int horDistance = 24, int verDistance = 16)
+    {
+        worldDir = new DirectoryInfo(Path.Combine(data, "worlds", "Test"));
+        if (File.Exists(Path.Combine(worldDir.FullName, "seed.txt")))
+            TerrainLoader.GlobalPersistence = new FSWorldPersistence(worldDir);
+        else
+            TerrainLoader.GlobalPersistence = new FSWorldPersistence(worldDir, seed) { Mode = mode };
+        if (!File.Exists(Path.Combine(data, "characters", "Tester.chr")))
+            CharPrefs.Create("Tester");
+        CharPrefs.Load("Tester");
+        Assert.True(Scenes.Load("PlayingMobile"));
+        Terrain.ApplyHorDistance(horDistance);
+        Terrain.ApplyVerDistance(verDistance);
+        Run(1);
+        WaitForWorld();
+    }
+
+    protected static void Run(int frames)
+    {
+        for (int i = 0; i < frames; i++)
+            EngineHost.Frame(1f / 30f);
+    }
+
+    protected static void Seconds(float seconds)
+    {
+        Run((int)Math.Round(seconds * 30));
+    }
+
+    // Runs frames until the world thread has nothing left to load and the terrain's main-thread
+    // job queue is empty (bounded: 60 s of real time).
+    protected static void WaitForWorld()
+    {
+        Stopwatch watch = Stopwatch.StartNew();
+        System.Collections.ICollection jobs = (System.Collections.ICollection)typeof(FGWorker)
+            .GetField("jobs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Terrain.GetComponent<FGWorker>());
+        // Quiet for 3 frames and 100 ms, so a chunk still being meshed on the world thread is seen.
+        int quiet = 0;
+        TimeSpan since = TimeSpan.Zero;
+        while (quiet < 3 || watch.Elapsed - since < TimeSpan.FromMilliseconds(100))
+        {
+            Assert.True(watch.Elapsed.TotalSeconds < 60, "the world did not finish loading");
+            Run(1);
+            bool idle = World.Pending() == 0 && jobs.Count == 0;
+            if (idle && quiet == 0)
+                since = watch.Elapsed;
+            quiet = idle ? quiet + 1 : 0;
+            System.Threading.Thread.Sleep(1);
+        }
+    }
+
+    protected static GameObject Player
+    {
+        get { return GameObject.FindWithTag("Player"); }
+    }
+
+    protected static Transform Camera
+    {
+        get { return GameObject.FindWithTag("MainCamera").transform; }
+    }
+
+    protected static TerrainLoader Terrain
+    {
+        get { return GameObject.FindWithTag("Terrain").GetComponent<TerrainLoader>(); }
+    }
+
+    protected static IWorld World
+    {
+        get { return Terrain.world; }
+    }
+
+    protected static T Get<T>(string path) where T : Component
+    {
+        GameObject go = Commands.Find(path);
+        Assert.NotNull(go);
+        return go.GetComponent<T>();
+    }
+
+    // The block the player's feet are in (the body's centre is half its height above them).
+    protected static Vector3i Feet()
+    {
+        Vector3 p = Player.transform.position;
+        float feet = p.y - Player.GetComponent<CharacterController>().height / 2 + 0.005f;
+        return new Vector3i(Mathf.FloorToInt(p.x), Mathf.FloorToInt(feet), Mathf.FloorToInt(p.z));
+    }
+
+    // Puts the player on the ground of a block column: first above the generated height, so the
+    // world loads round it, then on the highest solid block there.
+    protected static void StandOn(int x, int z)
+    {
+        int top = Mathf.FloorToInt(Terrain.generator.GetTerrainHeight(x, z)) + 8;
+        Player.transform.position = new Vector3(x + 0.5f, top, z + 0.5f);
+        WaitForWorld();
+        int y = top;
+        while (!World[x, y, z].IsSolid)
+            y--;
+        // The body's centre is the object's position: half its height above the feet.
+        Player.transform.position = new Vector3(x + 0.5f, y + 1.01f + Player.GetComponent<CharacterController>().height / 2, z + 0.5f);
+        Run(1);
+    }
+
+    // Turns the player and tilts the camera, as the mouse would, so the camera looks at the block's centre.
+    protected static void AimAt(Vector3i block)
+    {
+        Vector3 to = new Vector3(block.X + 0.5f, block.Y + 0.5f, block.Z + 0.5f) - Camera.position;
+        float yaw = (float)(Math.Atan2(to.x, to.z) * 180 / Math.PI);
+        float pitch = (float)(Math.Atan2(to.y, Math.Sqrt(to.x * to.x + to.z * to.z)) * 180 / Math.PI);
+        Player.transform.rotation = Quaternion.Euler(0, yaw, 0);
+        foreach (InputLook look in Camera.GetComponents<InputLook>())
+            typeof(InputLook).GetField("rotationY", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(look, pitch);
+        Camera.localRotation = Quaternion.Euler(-pitch, 0, 0);
+    }
+
+    // A press on the world (no widget under the pointer): touch -1 is the left mouse button (digs),
+    // -2 the right one (places); Release ends it. Each runs one frame.
+    protected static void Press(int touch = -1)
+    {
+        UICamera.Press(touch, null, new Vector2(Screen.width / 2, Screen.height / 2));
+        Run(1);
+    }
+
+    protected static void Release(int touch = -1)
+    {
+        UICamera.Release(touch);
+        Run(1);
+    }
+
+    // A player's click on a shown object, then one frame.
+    protected static void Click(string path)
+    {
+        Assert.True(Shown(path), path + " is not shown");
+        Commands.Run("click " + path);
+    }
+
+    protected static bool Shown(string path)
+    {
+        GameObject go = Commands.Find(path);
+        Assert.NotNull(go);
+        return go.activeInHierarchy;
+    }
+
+    // Takes a hand tool (an object under Tools: "Digger", "Placer", "Hoe", "FarmPlacer", "JetPack" ...)
+    // in place of the others of its kind (diggers or placers), as holding its item would.
+    protected static void UseTool(string name)
+    {
+        GameObject tool = Commands.Find("Tools/" + name);
+        Assert.NotNull(tool);
+        Transform tools = tool.transform.parent;
+        bool placer = tool.GetComponent<Placer>() != null, digger = tool.GetComponent<Digger>() != null;
+        for (int i = 0; i < tools.childCount; i++)
+        {
+            GameObject other = tools.GetChild(i).gameObject;
+            if ((placer && other.GetComponent<Placer>() != null) || (digger && other.GetComponent<Digger>() != null))
+                other.SetActive(false);
+        }
+        tool.SetActive(true);
+        Run(1);
+    }
+
+    // A live copy of a scene prefab (Resources path: "Mobs/Goblin", "Pets/Wolf", "Blocks/TNT", "Loot/Fuel" ...) at a position.
+    protected static GameObject Spawn(string path, Vector3 position)
+    {
+        GameObject prefab = (GameObject)Resources.Load(path);
+        Assert.NotNull(prefab);
+        return (GameObject)UnityEngine.Object.Instantiate(prefab, position, Quaternion.identity);
+    }
+
+    // Puts count of the named item in the inventory (as a pick-up does) and returns its stack;
+    // equip puts it in the hand.
+    protected static InvGameItem Give(string name, int count, bool equip = false, byte data = 0)
+    {
+        InvBaseItem baseItem = InvDatabase.FindByName(name);
+        Assert.NotNull(baseItem);
+        InventoryCollector collector = GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>();
+        Assert.True(collector.Collect(name, data, count));
+        foreach (InvGameItem item in collector.storage)
+        {
+            if (item != null && item.baseItem == baseItem && item.data == data)
+            {
+                if (equip)
+                    collector.equipment.Equip(item);
+                return item;
+            }
+        }
+        return null;
+    }
+
+    // An angle in degrees as -180..180.
+    protected static float Angle(float degrees)
+    {
+        return (float)Math.IEEERemainder(degrees, 360);
+    }
+
+    static string RepoRoot()
+    {
+        for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+        {
+            if (File.Exists(Path.Combine(dir.FullName, "Game.csproj")))
+                return dir.FullName;
+        }
+        return Directory.GetCurrentDirectory();
+    }
+}
