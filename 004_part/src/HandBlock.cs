@@ -157,8 +157,7 @@ public class HandBlock : MonoBehaviour {
 	void Start() {
 		// Re-applies whatever block was stored before Start; an unset block will have a null type
 		// here.
-		if (block.type != null)
-			SelectBlock(block);
+		SelectBlock(block);
 	}
 	/// <summary>
 	/// Selects the block to preview.
