@@ -10,7 +10,7 @@ namespace Host
 {
     public static class Commands
     {
-        public const string List = "click PATH | type PATH TEXT | press KEY|BUTTON | release KEY|BUTTON | axis NAME VALUE | touch PATH|world [X Y] | drag X Y [PATH|world] | untouch | frames N | wait SECONDS | show PATH | tree [PATH] | scene NAME | quit";
+        public const string List = "click PATH | type PATH TEXT | press KEY|BUTTON | release KEY|BUTTON | axis NAME VALUE | touch PATH|world [X Y] | drag X Y [PATH|world] | untouch | frames N | wait SECONDS | moga connect [0|1]|disconnect | show PATH | tree [PATH] | scene NAME | quit";
 
         // Runs one command line; false when the program should end.
         public static bool Run(string line)
@@ -116,6 +116,16 @@ namespace Host
                     }
                     else if ((go = Find(rest)) != null)
                         Tree(go, "");
+                    return true;
+                case "moga":
+                    // The MOGA controller plugged in (version 0 pocket, 1 pro) or pulled out.
+                    int version = 0;
+                    if (rest == "disconnect")
+                        MogaController.Disconnect();
+                    else if (rest.StartsWith("connect") && (rest.Length == 7 || int.TryParse(rest.Substring(7), out version)))
+                        MogaController.Connect(version);
+                    else
+                        Console.WriteLine("usage: moga connect [0|1] | moga disconnect");
                     return true;
                 case "scene":
                     if (Scenes.Load(Unquote(rest)))

@@ -51,13 +51,17 @@ namespace Host
             GameObject digEffect = Prefab("DigEffect");
             Add<BlockDestroyParticle>(digEffect, d => { d.effectObject = particle; d.velocity = new Vector3(2, 3, 2); d.count = 8; d.size = 0.25f; });
             GameObject blockLoot = Prefab("BlockLoot");
-            Add<MeshFilter>(blockLoot);
-            Add<MeshRenderer>(blockLoot).material = terrainMat;
+            // The drop moves as a whole (its motor); its model bobs under it.
+            GameObject lootModel = Obj("Model", blockLoot);
+            Add<MeshFilter>(lootModel);
+            Add<MeshRenderer>(lootModel).material = terrainMat;
             Add<ItemMotor>(blockLoot);
-            Add<LootHowering>(blockLoot, h => h.motor = blockLoot.GetComponent<ItemMotor>());
-            Add<BoxCollider>(blockLoot);
+            Add<LootHowering>(lootModel, h => h.motor = blockLoot.GetComponent<ItemMotor>());
+            // The drop's pickup trigger; it sits on a lasting particle root (no particles), which DestroyLoot ends.
+            Add<BoxCollider>(blockLoot, c => c.isTrigger = true);
+            Add<BlockDestroyParticle>(blockLoot, d => d.count = 0);
             BlockLoot blockLootScript = Add<BlockLoot>(blockLoot, b => { b.minDistance = 1.5f; b.speed = 5f; b.lootSoundSource = lootSounds; b.countlabel = Label("Count", blockLoot, ""); });
-            Add<HandBlock>(blockLoot, h => { h.materials = blockMats; h.cubeMesh = new Mesh(); });
+            Add<HandBlock>(lootModel, h => { h.materials = blockMats; h.cubeMesh = new Mesh(); });
             // Items that are no block drop as item loot named after them.
             foreach (InvBaseItem item in settingsGo.GetComponent<InvDatabase>().items)
             {
@@ -72,6 +76,7 @@ namespace Host
             GameObject breathEffect = Obj("Breath", mobs[3]);
             Add<DragonBreath>(breathEffect, d => d.source = Add<AudioSource>(breathEffect));
             mobs[3].GetComponent<BehaviourController>().breathEffect = breathEffect;
+            EngineHost.Asset(breathEffect);   // part of the prefab, shown in its copies until their DragonBreath starts
             GameObject pet = Mob(digEffect, "Wolf", "Pet", BehaviourController.LibraryType.Fantasy, BehaviourController.MobType.Pet, "FANTASY_GoblinWarriorBehaviour", "Pets/Wolf");
             Add<PetTarget>(pet);
             Add<PetExperience>(pet, e => { e.expBar = Obj("ExpBar", pet); e.label = Label("Level", pet, ""); e.levelUpEffect = digEffect; });
@@ -86,6 +91,7 @@ namespace Host
             GameObject terrainGo = Obj("Terrain", null, "Terrain");
             Add<FGWorker>(terrainGo);
             TerrainLoader terrain = Add<TerrainLoader>(terrainGo, t => { t.chunkPrefab = chunkPrefab; t.manager = worldManager; });
+            Add<BlockObjects>(terrainGo, b => b.terrain = terrain);
 
             // Mobs, quests, the fade.
             GameObject mobManager = Obj("MOBManager", null, "MOBManager");
@@ -94,8 +100,11 @@ namespace Host
             Add<MobsSoundController>(mobManager, s => s.sounds = new AudioClip[] { Clip("Mob") });
             GameObject quests = Obj("Quests", null, "Quests");
             QuestManager questManager = Add<QuestManager>(quests);
+            // The Vikings' quests (every live Viking is a copy of the prefab, so named): the second once the first is done.
+            Quest meet = Add<Quest>(Obj("Quest", Obj("Meet the Vikings", quests)), q => q.mobs.Add("Viking(Clone)"));
+            Add<Quest>(Obj("Quest", Obj("Viking Trade", quests)), q => { q.mobs.Add("Viking(Clone)"); q.order = 1; q.requiredQuests = new Quest[] { meet }; });
             GameObject epic = Obj("BossMusic", null, "Epic");
-            Add<AudioSource>(epic);
+            Add<AudioSource>(epic, a => a.loop = true);
             Add<BossSoundController>(epic, b => b.sounds = new AudioClip[] { Clip("Boss") });
             GameObject fade = Obj("Fade", null, "Fade", 24);
             Add<FadeDie>(fade);
@@ -118,7 +127,8 @@ namespace Host
             GameObject player = Obj("Player", null, "Player");
             Add<CharacterController>(player, c => { c.height = 1.8f; c.radius = 0.3f; });
             Add<TerrainCharacterController>(player, c => c.terrain = terrain);
-            CharacterMotor motor = Add<CharacterMotor>(player, m => { m.soundReciever = player; m.useFixedUpdate = false; });
+            // A fall can outrun the 28 per second at which PlayerHealth starts to hurt.
+            CharacterMotor motor = Add<CharacterMotor>(player, m => { m.soundReciever = player; m.useFixedUpdate = false; m.movement.maxFallSpeed = 40f; });
             CharStat health = Stat<CharStat>(player, "Health", 100);
             CharStat breath = Stat<CharStat>(player, "Breath", 100);
             // Mana is a survival stat: a survival world keeps it full.
@@ -128,7 +138,7 @@ namespace Host
             Add<PlayerMana>(player, m => m.mana = mana);
             Add<RecoverStat>(player, r => { r.stat = mana; r.recoverSpeed = 1f; r.equipment = equipment; });
             Add<Breathe>(player, b => { b.breath = breath; b.motor = motor; });
-            Add<Allergy>(player, a => { a.controller = player.GetComponent<TerrainCharacterController>(); a.blockAllergy = new Allergy.BlockAllergy[] { new Allergy.BlockAllergy { blockType = "Cactus", damage = 5 } }; });
+            Add<Allergy>(player, a => { a.controller = player.GetComponent<TerrainCharacterController>(); a.blockAllergy = new Allergy.BlockAllergy[] { new Allergy.BlockAllergy { blockType = "Cactus", damage = -5 } }; });
             terrain.player = player.transform;
 
             // The camera, and the hand tools that the world's clicks reach. The head is at eye height; the camera's springs rest at its origin (PositionOffset zero, as the boat leaves it).
@@ -139,13 +149,15 @@ namespace Host
             Add<AudioListener>(cameraGo);
             // The head: the block it is in (the light and the underwater view follow it).
             TerrainNavigator navigator = Add<TerrainNavigator>(cameraGo, n => { n.terrain = terrain; n.block = new Block(BlockTypes.None); });
-            CameraEffect cameraEffect = Add<CameraEffect>(cameraGo, e => e.motor = motor);
+            // Its bob: a step each rise of the vertical bob, from a walking pace (speed squared 4) up.
+            CameraEffect cameraEffect = Add<CameraEffect>(cameraGo, e => { e.motor = motor; e.BobRate = new Vector4(0.45f, 0.9f, 0, 0); e.BobAmplitude = new Vector4(0.5f, 1f, 0, 0); e.BobStepThreshold = 4f; });
             // The plain head bob; CameraEffect (its superset, shakes included) does the bobbing here.
             Add<CameraBobbling>(cameraGo, b => b.motor = motor).enabled = false;
             GameObject tools = Obj("Tools", cameraGo, "Tools");
             SkillsModifier skills = Add<SkillsModifier>(tools);
             Add<EventFallthrough>(tools, e => { e.lootObj = blockLoot; e.player = player.transform; e.inventory = inventory; e.moga = moga; });
-            Add<UseBlock>(tools, u => u.blockAction = new UseBlock.BlockAction[0]);
+            // Using a bed sleeps the night away.
+            Add<UseBlock>(tools, u => u.blockAction = new UseBlock.BlockAction[] { new UseBlock.BlockAction { name = "Bed", target = player, message = "Sleep" } });
             Add<MouseLook>(cameraGo, l => { l.axes = InputLook.RotationAxes.MouseY; l.inventory = inventory; l.toolsEffect = true; l.handTools = tools.transform; });
             Add<TouchLook>(cameraGo, l => { l.axes = InputLook.RotationAxes.MouseY; l.inventory = inventory; });
             // The MOGA look and input wait, disabled, for MOGACheck to switch them on when a controller connects.
@@ -166,9 +178,12 @@ namespace Host
             Add<MeshFilter>(hand);
             Add<MeshRenderer>(hand).material = terrainMat;
             Add<HandBlock>(hand, h => { h.materials = blockMats; h.cubeMesh = new Mesh(); });
+            // The block in the hand shows while a placer is held (EquippedTool); the digger has its arm.
+            hand.SetActive(false);
+            GameObject arm = Obj("Arm", tools);
             Tool<Digger>("Digger", tools, selector, d =>
             {
-                d.terrain = terrain; d.inventoryCollector = collector; d.particleEffect = digEffect; d.handTool = hand; d.selectorMaterial = selector; d.indicator = ring;
+                d.terrain = terrain; d.inventoryCollector = collector; d.particleEffect = digEffect; d.handTool = arm; d.selectorMaterial = selector; d.indicator = ring;
                 d.digSounds = Clips("Dirt", "Farmer", "Gravel", "Jungle", "Rock", "Rockier", "Sand", "Snow", "Wood", "Lava");
             });
             Tool<Hoe>("Hoe", tools, selector, d => { d.terrain = terrain; d.inventoryCollector = collector; d.particleEffect = digEffect; d.selectorMaterial = selector; d.indicator = ring; d.digSounds = new AudioClip[0]; }).SetActive(false);
@@ -193,7 +208,7 @@ namespace Host
             Add<MOGAInput>(player, m => { m.motor = motor; m.playerCamera = cameraGo.transform; m.inventory = inventory; m.moga = moga; }).enabled = false;
             Add<FPSInputControllerMecanic>(player, f => { f.playerCamera = cameraGo.GetComponent<Camera>(); f.jumpButton = jumpButton; }).enabled = false;
             GameObject flyEffect = Obj("FlyEffect", player);
-            Add<FlyController>(player, f => { f.mana = mana; f.flySound = Add<AudioSource>(flyEffect); f.flyEffect = flyEffect; f.manaConsumingSpeed = 1f; f.flyingIndicator = Add<UICheckbox>(Obj("Flying", hud)); });
+            Add<FlyController>(player, f => { f.mana = mana; f.flySound = Add<AudioSource>(flyEffect); f.flyEffect = flyEffect; f.manaConsumingSpeed = 1f; f.flyingIndicator = Add<UICheckbox>(Obj("Flying", hud), c => { c.startsChecked = false; c.eventReceiver = player; c.functionName = "OnFly"; }); });
             DayTimeManager dayTime = DayAndNight(player, terrain, sky, blockMats);
             Add<PlayerLight>(player, l => { l.equipment = equipment; l.motor = navigator; l.materials = blockMats; });
             PlayerSounds(player, terrain, motor, cameraEffect);
@@ -226,13 +241,22 @@ namespace Host
             // Effects.
             GameObject effects = Obj("Effects");
             GameObject water = Obj("Water", effects);
+            // The water material's wave scale and speeds (x, y the first layer, z, w the second); the plain waves have their own.
             Material waterMat = Mat("Terrain/Water");
+            waterMat.SetFloat("_WaveScale", 0.07f);
+            waterMat.SetVector("_Speed", new Vector4(19, 9, -16, -7));
             Add<MeshRenderer>(water).material = waterMat;
-            Add<Water>(water, w => { w.material = waterMat; w.waveSpeed = 1f; });
-            Add<WaterBrain>(water, w => { w.material = waterMat; w.caustics = new Texture[] { new Texture2D(64, 64) }; });
+            Add<WaterBrain>(water, w => { w.material = waterMat; w.caustics = new Texture[] { new Texture2D(64, 64), new Texture2D(64, 64), new Texture2D(64, 64) }; });
+            GameObject waves = Obj("Waves", effects);
+            Material wavesMat = Mat("Terrain/Water Simple");
+            Add<MeshRenderer>(waves).material = wavesMat;
+            Add<Water>(waves, w => { w.material = wavesMat; w.waveSpeed = 1f; });
             Add<FacePlayer>(Obj("Billboard", effects));
             Add<RandomRotation>(Obj("RandomTilt", effects));
-            Add<MotionBlurGhost>(Obj("MotionBlur", cameraGo));
+            GameObject ghost = Obj("MotionBlur", cameraGo);
+            Add<MeshFilter>(ghost);
+            Add<MeshRenderer>(ghost);
+            Add<MotionBlurGhost>(ghost);
             Add<Waypoint>(Obj("Waypoint", effects));
         }
 
@@ -241,9 +265,10 @@ namespace Host
             return new Material(new Shader { name = shader }) { name = shader };
         }
 
+        // A sound of a few seconds (a played source is busy that long).
         static AudioClip Clip(string name)
         {
-            return new AudioClip { name = name };
+            return new AudioClip { name = name, length = 3 };
         }
 
         static AudioClip[] Clips(params string[] names)
@@ -268,9 +293,19 @@ namespace Host
                 if (type != BlockTypes.None && type != BlockTypes.Unknown)
                     items.Add(new InvBaseItem { id16 = items.Count, name = type.name, slot = InvBaseItem.Slot.Weapon, collectable = true, iconName = type.name });
             }
-            foreach (string name in new string[] { "Hand Torch", "Candle", "Trident", "Graviton", "Fuel", "Dragon Heart", "Wheat Crop", "Shield", "Wolf Soul" })
+            foreach (string name in new string[] { "Hand Torch", "Candle", "Trident", "Graviton", "Fuel", "Dragon Heart", "Wheat Crop", "Shield", "Wolf Soul", "Hoe" })
                 items.Add(new InvBaseItem { id16 = items.Count, name = name, slot = name == "Shield" ? InvBaseItem.Slot.LeftHand : InvBaseItem.Slot.Weapon, collectable = true, iconName = "item",
                                             soulResource = name == "Wolf Soul" ? "Pets/Wolf" : null });
+            // Every icon is on the one item atlas.
+            UIAtlas atlas = Add<UIAtlas>(Obj("Icons"));
+            items.ForEach(i => i.iconAtlas = atlas);
+            // The light the hand's item adds (red, green, blue): the torch's warm light, the candle's small one, the trident's blue one.
+            foreach (InvBaseItem item in items)
+            {
+                float[] rgb = item.name == "Hand Torch" ? new float[] { 1.5f, 1.2f, 0.6f } : item.name == "Candle" ? new float[] { 0.6f, 0.5f, 0.3f } : item.name == "Trident" ? new float[] { 0.3f, 0.6f, 1.2f } : null;
+                for (int i = 0; rgb != null && i < 3; i++)
+                    item.stats.Add(new InvStat { id = InvStat.Identifier.RedLight + i, modifier = InvStat.Modifier.Added, amount = rgb[i] });
+            }
             return items;
         }
 
@@ -278,8 +313,8 @@ namespace Host
         {
             GameObject loot = Prefab(name + " Loot", "Loot/" + name);
             Add<ItemMotor>(loot);
-            Add<LootHowering>(loot, h => h.motor = loot.GetComponent<ItemMotor>());
-            Add<Loot>(loot, l => { l.lootName = name; l.minDistance = 1.5f; l.speed = 5f; l.collider = Add<BoxCollider>(loot); l.countLabel = Label("Count", loot, ""); });
+            Add<LootHowering>(Obj("Model", loot), h => h.motor = loot.GetComponent<ItemMotor>());
+            Add<Loot>(loot, l => { l.lootName = name; l.minDistance = 1.5f; l.speed = 5f; l.collider = Add<BoxCollider>(loot, c => c.isTrigger = true); l.countLabel = Label("Count", loot, ""); });
             return loot;
         }
 
@@ -321,17 +356,27 @@ namespace Host
             return go;
         }
 
-        // The placer and the special placers; only the plain one is active until its item is held.
+        // The placer and the special placers (one a sapling kind, in PlantType order), each taken while its item is held (EquippedTool).
         static void Placers(GameObject tools, Material selector, TerrainLoader terrain, InventoryCollector collector, InvEquipment equipment, GameObject hand, MouseLook mouse)
         {
             System.Action<Placer> set = p => { p.terrain = terrain; p.collector = collector; p.equipment = equipment; p.handTool = hand; p.selectorMaterial = selector; p.mouse = mouse; p.placeSound = Clip("Place"); };
-            Tool<Placer>("Placer", tools, selector, set);
-            Tool<FarmPlacer>("FarmPlacer", tools, selector, set).SetActive(false);
-            Tool<LadderPlacer>("LadderPlacer", tools, selector, set).SetActive(false);
-            Tool<PipePlacer>("PipePlacer", tools, selector, set).SetActive(false);
-            Tool<GeneratorPlacer>("GeneratorPlacer", tools, selector, set).SetActive(false);
-            Tool<OrientedPlacer>("OrientedPlacer", tools, selector, set).SetActive(false);
-            Tool<PlantPlacer>("PlantPlacer", tools, selector, set).SetActive(false);
+            List<EquippedTool.ItemTool> items = new List<EquippedTool.ItemTool>();
+            System.Action<string, GameObject> take = (item, tool) => { tool.SetActive(false); items.Add(new EquippedTool.ItemTool { item = item, tool = tool }); };
+            GameObject placer = Tool<Placer>("Placer", tools, selector, set);
+            placer.SetActive(false);
+            take("Wheat", Tool<FarmPlacer>("FarmPlacer", tools, selector, set));
+            take("Ladder", Tool<LadderPlacer>("LadderPlacer", tools, selector, set));
+            take("Electric Pipe", Tool<PipePlacer>("PipePlacer", tools, selector, set));
+            take("Generator", Tool<GeneratorPlacer>("GeneratorPlacer", tools, selector, set));
+            take("Wood Door", Tool<OrientedPlacer>("OrientedPlacer", tools, selector, set));
+            string[] saplings = { "Oak Tree Plant", "Apple Tree Plant", "Cactus Plant", "Acacia Plant", "Birch Plant", "Palm Plant", "Poplar Plant", "Baobab Plant", "Jungle Tree Plant", "Spruce Plant", "Pine Plant", "Jungle Bush Plant" };
+            for (int i = 0; i < saplings.Length; i++)
+            {
+                PlantPlacer.PlantType kind = (PlantPlacer.PlantType)i;
+                take(saplings[i], Tool<PlantPlacer>(kind + "Placer", tools, selector, p => { set(p); p.plantType = kind; }));
+            }
+            take("Hoe", tools.transform.Find("Hoe").gameObject);
+            Add<EquippedTool>(tools, e => { e.equipment = equipment; e.itemTools = items.ToArray(); e.blockTool = placer; e.digger = tools.transform.Find("Digger").gameObject; e.handTool = hand; });
         }
 
         static DayTimeManager DayAndNight(GameObject player, TerrainLoader terrain, Material sky, Material[] ground)
@@ -342,6 +387,7 @@ namespace Host
             {
                 d.skyMaterial = sky; d.worldLoader = terrain; d.weather = weather; d.player = player.transform;
                 d.nightEffect = Obj("Night", day); d.groundMaterials = ground;
+                d.sunColors = new DayTimeManager.SunColors { NightAmbientLight = new Color(0.2f, 0.2f, 0.4f), MorningAmbientLight = new Color(1f, 0.9f, 0.8f), MiddayAmbientLight = Color.white, DuskAmbientLight = new Color(1f, 0.7f, 0.5f) };
                 d.fogColor = new Color(0.5f, 0.5f, 0.5f); d.underWaterFogColor = new Color(0f, 0f, 1f); d.underMudFogColor = new Color(0.5f, 0.5f, 0.5f); d.underLavaFogColor = Color.red; d.underAcidFogColor = Color.green;
             });
         }
@@ -352,6 +398,11 @@ namespace Host
             Add<PlayerSoundController>(player, p =>
             {
                 p.terrain = terrain; p.motor = motor; p.cameraEffect = cameraEffect;
+                p.walkSounds = new PlayerSoundController.WalkSounds
+                {
+                    grassStep = Clips("Grass Step"), dirtStep = Clips("Dirt Step"), stoneStep = Clips("Stone Step"), sandStep = Clips("Sand Step"), woodStep = Clips("Wood Step"),
+                    snowStep = Clips("Snow Step"), glassStep = Clips("Glass Step"), iceStep = Clips("Ice Step"), ironStep = Clips("Iron Step"), climbStep = Clips("Climb Step")
+                };
                 p.walkSoundsSource = Add<AudioSource>(Obj("Steps", sounds));
                 p.jumpSound = Clip("Jump");
                 p.backgroundSounds = Clips("Day");
@@ -364,10 +415,11 @@ namespace Host
             });
         }
 
+        // A sound source with its own sound, named after it.
         static GameObject Source(string name, GameObject parent)
         {
             GameObject go = Obj(name, parent);
-            Add<AudioSource>(go);
+            Add<AudioSource>(go, a => a.clip = Clip(name));
             return go;
         }
 
@@ -387,7 +439,10 @@ namespace Host
                 s.digSpeedStats = Label("DigSpeed", window, ""); s.lootStats = Label("Loot", window, ""); s.controlStats = Label("Walk", window, "");
                 s.bowStats = Label("BowForce", window, ""); s.gunStats = Label("Gun", window, ""); s.breathStats = Label("Breath", window, "");
                 s.skillPointsLabel = Label("SkillPoints", window, "");
-                s.buttons = new UIWidget[0]; s.lootButtons = new UIWidget[0]; s.walkButtons = new UIWidget[0]; s.flyButtons = new UIWidget[0]; s.digButtons = new UIWidget[0];
+                // The buttons that spend a skill point, named after the message they send; greyed while they can't.
+                System.Func<string, UIWidget[]> up = names => System.Array.ConvertAll(names.Split(' '), n => (UIWidget)Add<UISlicedSprite>(Button(n, window, settings, n)));
+                s.buttons = up("HealthLevelUp ManaLevelUp BreathSkillLevelUp SwordAttackLevelUp MagicAttackLevelUp BowAttackLevelUp BowShootPowerLevelUp GunAttackLevelUp");
+                s.lootButtons = up("LootSkillLevelUp"); s.walkButtons = up("MoveSpeedLevelUp"); s.flyButtons = up("FlySkillLevelUp"); s.digButtons = up("DigSpeedLevelUp");
                 s.activeColor = Color.white; s.notActiveColor = new Color(0.5f, 0.5f, 0.5f);
             });
             Add<PlayerStatistics>(window, p => { p.experience = experience; p.time = time; p.currentLevel = Label("Level", window, ""); p.experienceStats = Label("Experience", window, ""); p.daysPassed = Label("Days", window, ""); });
@@ -400,7 +455,8 @@ namespace Host
                         MogaManager moga, MOGALook[] mogaLooks)
         {
             GameObject crosshair = Obj("Crosshair", hud);
-            Add<Crosshair>(crosshair, c => { c.crosshair = Obj("Cross", crosshair); c.gun = Obj("Gun", crosshair); c.bow = Obj("Bow", crosshair); });
+            // Gun and bow stand for those weapons in the hand, not held at the start.
+            Add<Crosshair>(crosshair, c => { c.crosshair = Obj("Cross", crosshair); c.gun = Obj("Gun", crosshair); c.bow = Obj("Bow", crosshair); c.gun.SetActive(false); c.bow.SetActive(false); });
             Add<HUDFPS>(Label("FPS", hud, "").gameObject, f => f.terrain = terrain);
             GameObject notify = Obj("Notify", hud);
             Add<Notify>(notify, n => { n.lable = Label("Text", notify, ""); n.controller = Add<UIButtonTween>(notify); n.colorTween = Add<TweenColor>(notify); n.positionTween = Add<TweenPosition>(notify); });
@@ -420,15 +476,19 @@ namespace Host
             Add<StatValueDisplay>(Add<UIFilledSprite>(Obj("ManaBar", hud)).gameObject, d => d.stat = mana);
             Add<TiltCalibration>(Obj("TiltCalibration", hud), t => t.control = motor.GetComponent<TouchControl>());
 
-            Add<TwitterFollow>(Obj("Follow", hud), t => t.userId = "0");
+            GameObject follow = Obj("Follow", hud);
+            Add<TwitterFollow>(follow, t => t.userId = "0");
+            Add<UIButtonMessage>(follow, b => { b.target = follow; b.functionName = "Follow"; });
 
             // Platform and controller gates.
             Add<IfPlatform>(Obj("TouchOnly", hud), i => i.platforms = new RuntimePlatform[] { RuntimePlatform.Android, RuntimePlatform.IPhonePlayer });
             Add<IfVendor>(Obj("FullOnly", hud), i => i.Full = true);
+            Add<IfVendor>(Obj("GooglePlayOnly", hud), i => i.GooglePlay = true);
             Add<IfSupportsVibration>(Obj("Vibration", hud));
-            Add<ifMOGA>(Obj("MogaOnly", hud));
-            Add<ifNoMOGA>(Obj("NoMoga", hud));
+            Add<ifMOGA>(Obj("NoMoga", hud));
+            Add<ifNoMOGA>(Obj("MogaOnly", hud));
             GameObject mogaWindow = Obj("MogaWindow", hud);
+            mogaWindow.SetActive(false);
             Add<MOGACheck>(hud, m =>
             {
                 m.input = motor.GetComponent<MOGAInput>(); m.touchLook = touchLooks; m.touchControl = motor.GetComponent<TouchControl>();
@@ -441,6 +501,7 @@ namespace Host
         static void Windows(GameObject hud, Inventory inventory, TerrainLoader terrain, WorldManager worldManager, QuestManager questManager, GameObject tools, PlayerHealth health, GameObject fade)
         {
             GameObject book = Obj("CraftingBook");
+            Add<UIButtonActivate>(Obj("Book", hud), a => a.target = book);
             Add<RecipeItemDescription>(book, d => { d.panel = Obj("Description", book); d.itemIcon = Add<UISlicedSprite>(Obj("Icon", d.panel)); d.itemName = Label("Name", d.panel, ""); d.itemDescription = Label("Text", d.panel, ""); });
             // Closing the book closes the item description with it.
             Add<Disabler>(book, d => d.disableWith = book.GetComponent<RecipeItemDescription>().panel);
@@ -463,12 +524,16 @@ namespace Host
 
             GameObject chest = Obj("Chest", hud);
             Add<ChestStorage>(chest, c => { c.terrain = terrain; c.size = 27; c.legacyChestName = "Chest"; c.legacyChestSlots = 27; });
+            // Each list rebuilds all the children of its table, so the table ("List") and the background are siblings in the window.
             GameObject beds = Obj("Beds", hud);
-            Add<UIBedList>(beds, b => { b.terrain = terrain; b.template = BedRow(); b.background = Add<UISlicedSprite>(Obj("Background", beds)); });
+            Add<UIBedList>(Obj("List", beds), b => { b.terrain = terrain; b.template = BedRow(); b.background = Add<UISlicedSprite>(Obj("Background", beds)); });
             GameObject worlds = Obj("Worlds", hud);
-            Add<UIWorldTeleportList>(worlds, w => { w.worldManager = worldManager; w.template = WorldRow(); w.background = Add<UISlicedSprite>(Obj("Background", worlds)); });
+            Add<UIWorldTeleportList>(Obj("List", worlds), w => { w.worldManager = worldManager; w.template = WorldRow(); w.background = Add<UISlicedSprite>(Obj("Background", worlds)); });
             GameObject questList = Obj("QuestList", hud);
-            questManager.questList = Add<UIQuestsStorage>(questList, q => { q.questManager = questManager; q.template = QuestRow(); q.background = Add<UISlicedSprite>(Obj("Background", questList)); });
+            questManager.questList = Add<UIQuestsStorage>(Obj("List", questList), q => { q.questManager = questManager; q.template = QuestRow(); q.background = Add<UISlicedSprite>(Obj("Background", questList)); });
+            // The HUD's buttons that open the lists.
+            foreach (GameObject w in new GameObject[] { beds, worlds, questList })
+                Add<UIButtonActivate>(Obj("Open" + w.name, hud), a => a.target = w);
             tools.GetComponentInChildren<TeleportTool>().bedList = beds;
             tools.GetComponentInChildren<WorldTeleportTool>().worldList = worlds;
             tools.GetComponentInChildren<WorldTeleportTool>().terrain = terrain;
@@ -480,6 +545,11 @@ namespace Host
                 p.buttonBar = Obj("Buttons", picture); p.messageBar = Obj("MessageBar", picture); p.messageOk = Obj("Ok", picture);
                 p.messageLabel = Label("Message", picture, ""); p.caption = Label("Caption", picture, ""); p.settings = inventory;
             });
+            // The message bar shows only while a post is under way.
+            picture.GetComponent<PictureWindow>().messageBar.SetActive(false);
+            GameObject bar = picture.GetComponent<PictureWindow>().buttonBar;
+            foreach (string name in new string[] { "Facebook", "Twitter", "Share" })
+                Button(name, bar, picture, name == "Share" ? "Share" : name + "Button");
             GameObject die = Obj("Die", hud);
             health.dieLable = Label("Text", die, "");
             // The respawn button: the fade covers the screen and respawns the player (the hardcore death rewires it).
@@ -530,13 +600,26 @@ namespace Host
             GameObject mark = Prefab("TntSelection");
             Add<MeshFilter>(mark);
             Add<MeshRenderer>(mark).material = selector;
+            Add<AudioSource>(mark).clip = Clip("Explosion");   // the blast's sound plays from the mark
             Add<Tnt>(Prefab("Tnt", "Blocks/TNT"), t => { t.selection = mark; t.explotions = new GameObject[] { explosion }; t.delay = 4f; });
             GameObject door = Prefab("Door", "Blocks/Wood Door");
             Add<Doors>(door, d => { d.leftDoor = Obj("Left", door); d.rightDoor = Obj("Right", door); });
+            // A ladder is climbed inside its trigger (CharacterMotor's "Ladders").
+            GameObject ladder = Prefab("Ladder", "Blocks/Ladder");
+            ladder.tag = "Ladders";
+            Add<BoxCollider>(ladder, c => { c.isTrigger = true; c.center = new Vector3(0.5f, 0.5f, 0.5f); });
             GameObject fence = Prefab("Fence", "Blocks/Fence");
-            Add<Fence>(fence, f => f.planks = Obj("Planks", fence, "FencePlank"));
+            // The plank between two fences and the coupler between two pipes: prefabs of their own, found by their
+            // (thin) colliders' tags near the cell's corner.
+            GameObject plank = Prefab("Plank");
+            plank.tag = "FencePlank";
+            Add<BoxCollider>(plank, c => c.size = new Vector3(0.3f, 1, 0.3f));
+            Add<Fence>(fence, f => f.planks = plank);
             GameObject pipe = Prefab("Pipe", "Blocks/Electric Pipe");
-            Add<Pipe>(pipe, p => p.pipe = Obj("Connector", pipe, "Pipe"));
+            GameObject coupler = Prefab("Coupler");
+            coupler.tag = "Pipe";
+            Add<BoxCollider>(coupler, c => c.size = new Vector3(0.3f, 1, 0.3f));
+            Add<Pipe>(pipe, p => p.pipe = coupler);
             foreach (GameObject go in new GameObject[] { door, fence, pipe })
                 Add<MeshRenderer>(go).material = terrainMat;
         }
@@ -555,7 +638,8 @@ namespace Host
 
         static QuestEntry QuestRow()
         {
-            return Add<QuestEntry>(Prefab("QuestRow"));
+            GameObject row = Prefab("QuestRow");
+            return Add<QuestEntry>(row, q => q.label = Label("Name", row, ""));
         }
     }
 }

@@ -48,7 +48,7 @@ public class Experience : MonoBehaviour
         {
             curExp -= maxExp;
             curLvl++;
-            maxExp = Mathf.FloorToInt(maxExp * 1.05f);
+            maxExp = maxExp * 105 / 100;
             skillPoints += pointsEachLvl;
             if (LvlUpAction != null)
             {

@@ -30,6 +30,12 @@ public class Health : MonoBehaviour
         AddjustCurrentHealth((float)adj);
     }
 
+    // Summoner's dismiss sends "Destroy" to the pet: it goes.
+    public void Destroy()
+    {
+        Destroy(gameObject);
+    }
+
     public void NotifyDeath()
     {
         dead = true;

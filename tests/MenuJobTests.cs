@@ -14,7 +14,10 @@ public class MenuJobTests : MenuTest
     {
         World("My World 1", "1", WorldMode.Story);
         Open();
+        Material background = Get<MeshRenderer>("Menu/Background").material;
+        Vector2 offset = background.GetTextureOffset("_MainTex");
         Run(30);
+        Assert.NotEqual(offset, background.GetTextureOffset("_MainTex"));
         Assert.True(Shown("Menu/Main"));
         Assert.True(Get<AudioSource>("Menu/Music").isPlaying);
 

@@ -65,7 +65,7 @@ public class PetExperience : MonoBehaviour
 			curExp -= maxExp;
 			LvlUp();
 			// Each level needs 5% more, rounded down: 100 becomes 105, then 110, then 115.
-			maxExp = (Mathf.FloorToInt(maxExp*1.05f));
+			maxExp = maxExp * 105 / 100;
 		}
 		
 		if(curLvl > 30)

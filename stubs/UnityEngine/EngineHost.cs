@@ -95,6 +95,7 @@ namespace UnityEngine
                 Resume(2);
                 Time.inFixed = false;
             }
+            Triggers();
             foreach (MonoBehaviour b in behaviours.ToArray()) if (Running(b)) Call(b, Msgs(b).Update);
             Resume(0);
             foreach (MonoBehaviour b in behaviours.ToArray()) if (Running(b)) Call(b, Msgs(b).LateUpdate);

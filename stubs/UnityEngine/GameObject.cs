@@ -31,7 +31,9 @@ namespace UnityEngine
         }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeFlag; } }
-        public bool activeInHierarchy { get { return ActiveChain && !asset; } }
+        public bool activeInHierarchy { get { return ActiveChain && !InAsset; } }
+        // A child put under a prefab asset is part of the asset.
+        internal bool InAsset { get { return asset || ((object)tr.parentT != null && tr.parentT.gameObject.InAsset); } }
         internal bool ActiveChain { get { return activeFlag && !dying && ((object)tr.parentT == null || tr.parentT.gameObject.ActiveChain); } }
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 

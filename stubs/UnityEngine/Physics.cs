@@ -9,7 +9,7 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled = true;
+        public bool enabled = true, isTrigger;
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
         public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
     }

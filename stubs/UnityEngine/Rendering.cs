@@ -76,6 +76,7 @@ namespace UnityEngine
         public void SetTexture(string name, Texture t) { props[name] = t; }
         public Texture GetTexture(string name) { return Get<Texture>(name, null); }
         public void SetTextureOffset(string name, Vector2 o) { props[name + "_Offset"] = o; }
+        public Vector2 GetTextureOffset(string name) { return Get(name + "_Offset", Vector2.zero); }
     }
 
     public class Texture : Object

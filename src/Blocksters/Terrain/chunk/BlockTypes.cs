@@ -74,6 +74,12 @@ namespace Blocksters.Terrain.chunk
             Add("Spruce Plant", 2, false, 0.2f, DS.Jungle, 59, 59, 59, 0, 1)
         };
 
+        // Wheat is worked by the hoe alone: the hoe's ray stops at diggable blocks and digs only wheat.
+        static BlockTypes()
+        {
+            Wheat.diggable = false;
+        }
+
         /// <summary>Throws KeyNotFoundException for a name that is no block.</summary>
         public static BlockType GetByName(string name)
         {

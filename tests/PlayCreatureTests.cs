@@ -1,0 +1,388 @@
+using System.IO;
+using System.Linq;
+using Behave.Runtime;
+using Blocksters.MathLib;
+using Blocksters.Terrain;
+using Blocksters.Terrain.chunk;
+using Host;
+using UnityEngine;
+using Xunit;
+
+// Jobs 24-29: mobs and their AI, pets, NPCs and quests, beds and world teleport, the riding and flying tools.
+public class PlayCreatureTests : PlayTest
+{
+    static MOBManagement Mobs
+    {
+        get { return GameObject.FindWithTag("MOBManager").GetComponent<MOBManagement>(); }
+    }
+
+    static float Distance(GameObject a, GameObject b)
+    {
+        return Vector3.Distance(a.transform.position, b.transform.position);
+    }
+
+    [Fact]
+    public void MobsComeFromSpawnerBlocksRoundThePlayerAndAreFoundNearestByKind()
+    {
+        Play("42");
+        // A new world puts the player on the first free spot of column (0,0).
+        Vector3i f = Feet();
+        Assert.True(f.X == 0 && f.Z == 0 && World[0, f.Y - 1, 0].IsSolid && !World[0, f.Y, 0].IsSolid);
+        Assert.Null(Mobs.closestEnemyMob(Player.transform.position));
+
+        // A spawner block's data indexes the mob list (0 Sheep, 1 Goblin): its chunk brings the mob, once.
+        World[f.X + 3, f.Y, f.Z] = new Block(BlockTypes.DesertBirdSpawner, (byte)1);
+        World[f.X - 3, f.Y, f.Z] = new Block(BlockTypes.DesertBirdSpawner, (byte)0);
+        WaitForWorld();
+        World[f.X + 3, f.Y + 4, f.Z] = new Block(BlockTypes.Rock);   // the chunk loads again
+        WaitForWorld();
+        Assert.Single(GameObject.FindGameObjectsWithTag("Enemy"));
+        GameObject goblin = Mobs.closestEnemyMob(Player.transform.position);
+        Assert.Equal("Goblin(Clone)", goblin.name);
+        Assert.Equal("Sheep(Clone)", Mobs.closestAnimalMob(Player.transform.position).name);
+        Assert.Null(Mobs.closestNPCMob(Player.transform.position));
+        goblin.GetComponent<Health>().dead = true;
+        Assert.Null(Mobs.closestEnemyMob(Player.transform.position));
+
+        // The mobs go with their chunk and come back with it.
+        StandOn(f.X + 200, f.Z);
+        Assert.True(goblin == null);
+        StandOn(f.X, f.Z);
+        Assert.Single(GameObject.FindGameObjectsWithTag("Enemy"));
+    }
+
+    [Fact]
+    public void AGoblinsTreeTakesItToThePlayerToAttackAndItsDeathPaysExperience()
+    {
+        Play("42");
+        GameObject goblin = Spawn("Mobs/Goblin", Player.transform.position + new Vector3(6, 0, 0));
+        CharStat health = Player.GetComponent<PlayerHealth>().health;
+        Seconds(8);
+        Assert.True(Distance(goblin, Player) < 3, "goblin at " + goblin.transform.position);
+        Assert.True(health.Value < 100);
+
+        // Killed: the death tree notifies, pays its target (the player) and removes it.
+        Experience experience = Player.GetComponent<Experience>();
+        int exp = experience.curExp;
+        goblin.GetComponent<Health>().AddjustCurrentHealth(-1000);
+        Seconds(2);
+        Assert.True(goblin == null);
+        Assert.Equal(exp + 10, experience.curExp);
+    }
+
+    [Fact]
+    public void TickAgentReachesTheHandlerNamedInTheTreesOwnLibrary()
+    {
+        Play("42");
+        GameObject goblin = Spawn("Mobs/Goblin", Player.transform.position + new Vector3(0, 0, 30));
+        Run(1);
+        BehaviourController agent = goblin.GetComponent<BehaviourController>();
+        Health health = goblin.GetComponent<Health>();
+        Tree fantasy = BLBehaviourLibraryFantasy.InstantiateTree(BLBehaviourLibraryFantasy.TreeType.FANTASY_GoblinWarriorBehaviour, agent);
+        Tree countryside = BLBehaviourLibraryCountryside.InstantiateTree(BLBehaviourLibraryCountryside.TreeType.COUNTRYSIDE_SheepBehaviour, agent);
+
+        // Id 4 is Wait in the fantasy library (a timer: running), NotifyDeath in the countryside one.
+        Assert.Equal(BehaveResult.Running, fantasy.TickAgent(agent, 4, true, fantasy, "t", 5, null));
+        Assert.False(health.dead);
+        Assert.Equal(BehaveResult.Success, countryside.TickAgent(agent, 4, true, countryside, "", 0, null));
+        Assert.True(health.dead);
+
+        // A decorator: WhileAlive runs while there is health.
+        int whileAlive = (int)BLBehaviourLibraryFantasy.DecoratorType.WhileAlive;
+        Assert.Equal(BehaveResult.Running, fantasy.TickAgent(agent, whileAlive, false, fantasy, "", 0, null));
+        health.curHealth = 0;
+        Assert.Equal(BehaveResult.Failure, fantasy.TickAgent(agent, whileAlive, false, fantasy, "", 0, null));
+        // An id the library does not name falls to the agent's own Tick.
+        Assert.Equal(BehaveResult.Success, fantasy.TickAgent(agent, 200, false, fantasy, "", 0, null));
+
+        // Every tree the libraries name is built, with a tick frequency, and ticks on a live mob.
+        health.curHealth = 50;
+        health.dead = false;
+        System.Collections.Generic.List<Tree> trees = new System.Collections.Generic.List<Tree>();
+        foreach (BLBehaviourLibraryCountryside.TreeType t in System.Enum.GetValues(typeof(BLBehaviourLibraryCountryside.TreeType)))
+            trees.Add(BLBehaviourLibraryCountryside.InstantiateTree(t, agent));
+        foreach (BLBehaviourLibraryFantasy.TreeType t in System.Enum.GetValues(typeof(BLBehaviourLibraryFantasy.TreeType)))
+            trees.Add(BLBehaviourLibraryFantasy.InstantiateTree(t, agent));
+        foreach (BLBehaviourLibraryNPC.TreeType t in System.Enum.GetValues(typeof(BLBehaviourLibraryNPC.TreeType)))
+            trees.Add(BLBehaviourLibraryNPC.InstantiateTree(t, agent));
+        trees.RemoveAll(t => t == null);   // the Unknown ones
+        Assert.Equal(13 + 11 + 56, trees.Count);
+        foreach (Tree t in trees)
+        {
+            Assert.True(t.Frequency > 0);
+            t.Tick();
+            t.Tick();
+        }
+    }
+
+    [Fact]
+    public void AttacksNeedRangeFacingAndAClearLineAndTargetsFollowTheKind()
+    {
+        Play("42");
+        StandOn(0, 0);
+        Vector3 p = Player.transform.position;
+        GameObject goblin = Spawn("Mobs/Goblin", p + new Vector3(0, 0, 2));
+        Spawn("Mobs/Sheep", p + new Vector3(0, 0, 8));
+        GameObject pet = Spawn("Pets/Wolf", p + new Vector3(0, 0, 4));
+        Run(1);
+        Seconds(1.1f);
+        // An enemy goes for the closest of animals, NPCs, the pet and the player; a pet never for the player.
+        BehaviourController c = goblin.GetComponent<BehaviourController>();
+        Assert.Same(Player, c.target);
+        Assert.Same(goblin, pet.GetComponent<BehaviourController>().target);
+
+        goblin.transform.position = p + new Vector3(0, 0, 2);
+        goblin.transform.rotation = Quaternion.LookRotation(new Vector3(0, 0, -1));
+        Assert.True(c.CanAttack());
+        goblin.transform.rotation = Quaternion.LookRotation(new Vector3(1, 0, 0));
+        Assert.False(c.CanAttack());
+        goblin.transform.rotation = Quaternion.LookRotation(new Vector3(0, 0, -1));
+        goblin.transform.position = p + new Vector3(0, 0, 3.2f);
+        Assert.False(c.CanAttack());
+        goblin.transform.position = p + new Vector3(0, 0, 2.5f);
+        Vector3i between = new Vector3i(Mathf.FloorToInt(p.x), Mathf.FloorToInt(p.y), Mathf.FloorToInt(p.z) + 1);
+        World[between.X, between.Y, between.Z] = new Block(BlockTypes.Rock);
+        Assert.False(c.CanAttack());
+        World[between.X, between.Y, between.Z] = new Block(BlockTypes.None);
+        Assert.True(c.CanAttack());
+    }
+
+    [Fact]
+    public void APetIsSummonedAndDismissedWithItsHealthAndHuntsAnimals()
+    {
+        Play("42");
+        StandOn(0, 0);
+        Give("Wolf Soul", 1, true);
+        UseTool("Summoner");
+        Click("HUD/Summon");
+        GameObject pet = GameObject.FindWithTag("Pet");
+        Assert.NotNull(pet);
+        Assert.True(Distance(pet, Player) > 4);
+        pet.GetComponent<Health>().curHealth = 40;
+
+        // Again: the pet goes, its health kept; a third time it comes back with it.
+        Click("HUD/Summon");
+        Run(1);
+        Assert.True(pet == null);
+        Click("HUD/Summon");
+        pet = GameObject.FindWithTag("Pet");
+        Assert.Equal(40, pet.GetComponent<Health>().curHealth);
+
+        // Its target is the nearest animal, looked up every 3 seconds.
+        GameObject sheep = Spawn("Mobs/Sheep", pet.transform.position + new Vector3(3, 0, 0));
+        Seconds(3.1f);
+        Assert.Same(sheep, pet.GetComponent<BehaviourController>().target);
+    }
+
+    [Fact]
+    public void PetExperienceLevelsItUpToThirtyAndIsKeptByName()
+    {
+        Play("42");
+        GameObject pet = Spawn("Pets/Wolf", Player.transform.position + new Vector3(0, 0, 30));
+        Run(2);
+        PetExperience exp = pet.GetComponent<PetExperience>();
+        BehaviourController c = pet.GetComponent<BehaviourController>();
+        Health health = pet.GetComponent<Health>();
+        float attack = c.attackDamage, hp = health.maxHealth;
+
+        // Past the threshold (not at it): a level, more attack and health, 5% more to the next.
+        exp.AddjustCurrentExperience(100);
+        Assert.Equal(0, exp.curLvl);
+        exp.AddjustCurrentExperience(1);
+        Assert.Equal(1, exp.curLvl);
+        Assert.Equal(1, exp.curExp);
+        Assert.Equal(105, exp.maxExp);
+        Assert.Equal(attack + 5, c.attackDamage);
+        Assert.Equal(hp + 20, health.maxHealth);
+        Assert.Equal("Lvl 1", exp.label.text);
+        Assert.Equal(1, CharPrefs.Current().GetInt(pet.name + " Current Level", 0));
+
+        // Losing is 5%, rounded down; levels stop at 30 with the bar full.
+        exp.AddjustCurrentExperience(40);
+        exp.LostExp();
+        Assert.Equal(39, exp.curExp);
+        exp.AddjustCurrentExperience(100000);
+        Assert.Equal(30, exp.curLvl);
+        Assert.Equal(exp.maxExp, exp.curExp);
+        Assert.Equal(exp.barLength, exp.expBar.transform.localScale.x);
+    }
+
+    [Fact]
+    public void AVikingIsNamedAndOffersItsQuestsInOrder()
+    {
+        Play("42");
+        GameObject viking = Spawn("Mobs/Viking", Player.transform.position + new Vector3(0, 0, 4));
+        Run(1);
+        string name = viking.GetComponent<NPCNames>().nameLable.text;
+        Assert.StartsWith("Erik ", name);
+        Assert.Contains(name.Substring(5), File.ReadAllText(Path.Combine(EngineHost.ResourcesPath, "NPCNames.xml")));
+        Seconds(1.1f);
+        Assert.True(Shown("Viking(Clone)/Quest"));
+
+        // A click takes the first quest: it shows in the quest list and the second waits for it.
+        Commands.Run("click Viking(Clone)");
+        QuestManager quests = GameObject.FindWithTag("Quests").GetComponent<QuestManager>();
+        Assert.True(quests["Meet the Vikings"].IsActive());
+        Assert.False(quests["Viking Trade"].IsAvailabel());
+        Assert.Equal("Meet the Vikings", Get<QuestEntry>("HUD/QuestList/List/QuestRow(Clone)").label.text);
+        Seconds(1.1f);
+        Assert.False(Shown("Viking(Clone)/Quest"));
+        quests["Meet the Vikings"].Complete();
+        Seconds(1.1f);
+        Assert.True(Shown("Viking(Clone)/Quest"));
+
+        // Through the talk button's quests (NPCButton): an angry NPC takes no click.
+        viking.GetComponent<CharacterQuest>().quests.Clear();
+        viking.GetComponent<NPCButton>().quests = new Quest[] { quests["Viking Trade"] };
+        viking.GetComponent<Health>().angry = true;
+        Commands.Run("click Viking(Clone)");
+        Assert.False(quests["Viking Trade"].IsActive());
+        viking.GetComponent<Health>().angry = false;
+        Commands.Run("click Viking(Clone)");
+        Assert.True(quests["Viking Trade"].IsActive());
+    }
+
+    [Fact]
+    public void TheBedListTeleportsToABedAndTheWorldListToAWorldOfTheSameMode()
+    {
+        Play("42");
+        Vector3i f = Feet();
+        World[f.X + 20, f.Y + 3, f.Z] = new Block(BlockTypes.Bed);
+        World[f.X - 30, f.Y + 5, f.Z + 4] = new Block(BlockTypes.Bed);
+        Click("HUD/OpenBeds");
+        UIBedItem[] rows = GameObject.Find("HUD/Beds/List").GetComponentsInChildren<UIBedItem>();
+        Assert.Equal(2, rows.Length);
+        UIBedItem far = rows[0].bed.coord.X == f.X - 30 ? rows[0] : rows[1];
+        UICamera.Click(far.gameObject);
+        Run(1);
+        Assert.False(Shown("HUD/Beds"));
+        Vector3 at = Player.transform.position;   // two blocks above the bed, falling since
+        Assert.True(at.x == f.X - 29.5f && at.z == f.Z + 4.5f && at.y > f.Y + 6.5f && at.y <= f.Y + 7, "at " + at);
+
+        // Worlds: only bought ones of this mode are listed; one is loaded in this one's place.
+        WorldManager manager = Object.FindObjectOfType<WorldManager>();
+        foreach (string[] w in new string[][] { new[] { "Other", "7", "Story" }, new[] { "Built", "8", "Creative" }, new[] { "Unpaid", "9", "Story" } })
+        {
+            IWorldPersistence made = manager.Create(w[0], w[1], (WorldMode)System.Enum.Parse(typeof(WorldMode), w[2]));
+            made.Save("last.pos", Vector3.zero);
+            if (w[0] != "Unpaid")
+                manager.iap.provisionKey(w[1]);
+        }
+        manager.iap.provisionKey("42");
+        Click("HUD/OpenWorlds");
+        UIWorldItem[] worlds = GameObject.Find("HUD/Worlds/List").GetComponentsInChildren<UIWorldItem>();
+        Assert.Equal(new[] { "Other", "Test" }, System.Array.ConvertAll(worlds, w => w.label.text).OrderBy(n => n));
+        UIWorldItem other = System.Array.Find(worlds, w => w.label.text == "Other");
+        UICamera.Click(other.gameObject);
+        Run(1);
+        WaitForWorld();
+        Assert.Equal("7", TerrainLoader.GlobalPersistence.seed);
+        Assert.True(World[Feet().X, Feet().Y - 1, Feet().Z].IsSolid);
+    }
+
+    [Fact]
+    public void JetPackAndFlyingLiftThePlayerWhileFuelOrManaLast()
+    {
+        Play("42");
+        StandOn(0, 0);
+        CharacterMotor motor = Player.GetComponent<CharacterMotor>();
+        InventoryCollector inventory = GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>();
+        float gravity = motor.flying.gravity;
+
+        // The jet pack flies on Graviton, one every 30 s; none, no flight.
+        UseTool("JetPack");
+        Run(2);
+        Assert.False(motor.flying.flying);
+        Give("Graviton", 2);
+        Seconds(3.1f);
+        Assert.True(motor.flying.flying);
+        Assert.Equal(-2, motor.flying.gravity);
+        Seconds(27);
+        Assert.Equal(1, inventory.Count("Graviton", 0));
+        Commands.Find("Tools/JetPack").SetActive(false);
+        Assert.False(motor.flying.flying);
+        Assert.Equal(gravity, motor.flying.gravity);
+
+        // The flying switch: flight costs 1 mana a second and ends with it; none, no flight.
+        CharStat mana = Player.GetComponent<FlyController>().mana;
+        Player.GetComponent<FlyController>().manaConsumingSpeed = 5;   // more than mana recovers
+        mana.Value = 12f;
+        Click("HUD/Flying");
+        Assert.True(motor.flying.flying);
+        Seconds(3.1f);
+        Assert.False(motor.flying.flying);
+        Assert.False(Get<UICheckbox>("HUD/Flying").isChecked);
+        mana.Value = 0;
+        Click("HUD/Flying");
+        Assert.False(motor.flying.flying);
+    }
+
+    [Fact]
+    public void TheDivingSuitPumpsAirOnFuelAndTheBoatCarriesThePlayer()
+    {
+        Play("42");
+        StandOn(0, 0);
+        Breathe breathe = Player.GetComponent<Breathe>();
+        CharStat breath = Player.GetComponent<PlayerHealth>().breath;
+        float air = breathe.airBreathAdj;
+        Give("Fuel", 1);
+        UseTool("Submarine");
+        Run(2);
+        // At full breath the pump idles: under water it drowns.
+        Assert.False(Get<SubmarineTool>("Tools/Submarine").enginePump);
+        Assert.Equal(-100, breathe.liquidBreathAdj);
+        breath.Value = 50;
+        Seconds(3.1f);
+        Assert.True(Get<SubmarineTool>("Tools/Submarine").enginePump);
+        Assert.Equal(100, breathe.airBreathAdj);
+        Commands.Find("Tools/Submarine").SetActive(false);
+        Assert.Equal(air, breathe.airBreathAdj);
+
+        // In a boat the player's own motor rests and the player rides on it.
+        GameObject boat = Spawn("Boat", Player.transform.position);
+        Run(1);
+        Assert.False(Player.GetComponent<CharacterMotor>().enabled);
+        boat.transform.position += new Vector3(3, 0, 0);
+        Run(1);
+        Assert.Equal(boat.transform.position.x, Player.transform.position.x, 2);
+        Object.Destroy(boat);
+        Run(1);
+        Assert.True(Player.GetComponent<CharacterMotor>().enabled);
+    }
+
+    [Fact]
+    public void TntBlowsASphereOfBlocksAndTheBossBreathesFire()
+    {
+        Play("42");
+        Vector3i f = Feet();
+        Vector3i at = new Vector3i(f.X + 12, f.Y - 3, f.Z);
+        World[at.X, at.Y, at.Z] = new Block(BlockTypes.GetByName("TNT"));
+        GameObject tnt = Spawn("Blocks/TNT", new Vector3(at.X + 0.5f, at.Y + 0.5f, at.Z + 0.5f));
+        Seconds(6.5f);   // first look after 3 s, then the delay of 4 s
+        Assert.Equal("TNT", World[at.X, at.Y, at.Z].type.name);
+        Seconds(1.5f);
+        Assert.Equal(BlockTypes.None, World[at.X, at.Y, at.Z].type);
+        Assert.Equal(BlockTypes.None, World[at.X + 5, at.Y, at.Z].type);   // 25 < 27
+        Assert.NotEqual(BlockTypes.None, World[at.X, at.Y - 6, at.Z].type);
+        Seconds(3.5f);
+        Assert.True(tnt == null);
+
+        // TNT whose block is dug away before the fuse goes with it.
+        World[at.X, at.Y - 6, at.Z] = new Block(BlockTypes.Rock);
+        tnt = Spawn("Blocks/TNT", new Vector3(at.X + 0.5f, at.Y - 5.5f, at.Z + 0.5f));
+        Seconds(3.5f);
+        Assert.True(tnt == null);
+
+        // The boss's breath shows for a second each time its tree enables it.
+        GameObject boss = Spawn("Mobs/GoblinBoss", Player.transform.position + new Vector3(0, 0, 30));
+        Run(1);
+        BehaviourController c = boss.GetComponent<BehaviourController>();
+        GameObject breath = c.breathEffect;
+        Assert.False(breath.activeSelf);
+        c.InitEnableBreathAction(null, "True", 0, c, null);
+        Run(1);
+        Assert.True(breath.activeSelf);
+        Seconds(1.1f);
+        Assert.False(breath.activeSelf);
+    }
+}
