@@ -49,7 +49,7 @@ namespace Host
             Add<ItemMotor>(particle);
             Add<ParticlesTexture>(particle, p => p.materials = blockMats);
             GameObject digEffect = Prefab("DigEffect");
-            Add<BlockDestroyParticle>(digEffect, d => { d.effectObject = particle; d.velocity = new Vector3(2, 3, 2); d.count = 8; d.size = 0.25f; });
+            Add<BlockDestroyParticle>(digEffect, d => { d.effectObject = particle; d.velocity = new Vector3(2, 3, 2); d.count = 8; d.size = 0.25f; d.startingRadius = 1f; });
             GameObject blockLoot = Prefab("BlockLoot");
             // The drop moves as a whole (its motor); its model bobs under it.
             GameObject lootModel = Obj("Model", blockLoot);
@@ -495,6 +495,7 @@ namespace Host
                 m.moga = moga; m.look = mogaLooks; m.buttons = new UISlicedSprite[0]; m.mogaWindow = mogaWindow;
                 m.sprite = Add<UISlicedSprite>(Obj("Sprite", mogaWindow)); m.settingsSprite = Add<UISlicedSprite>(Obj("SettingsSprite", mogaWindow)); m.lable = Label("Label", mogaWindow, "");
             });
+            Button("Close", mogaWindow, hud, "CloseMogaWindow");
         }
 
         // The windows that stop play while open: crafting book, chest, beds, worlds, quests, picture, death.
@@ -610,15 +611,15 @@ namespace Host
             Add<BoxCollider>(ladder, c => { c.isTrigger = true; c.center = new Vector3(0.5f, 0.5f, 0.5f); });
             GameObject fence = Prefab("Fence", "Blocks/Fence");
             // The plank between two fences and the coupler between two pipes: prefabs of their own, found by their
-            // (thin) colliders' tags near the cell's corner.
+            // (thin) colliders' tags near the cell's corner. The collider sits on a child, so the parent that Fence and
+            // Pipe destroy with their block is the plank or coupler. GeneratorPlacer refreshes a pipe by its connector.
             GameObject plank = Prefab("Plank");
-            plank.tag = "FencePlank";
-            Add<BoxCollider>(plank, c => c.size = new Vector3(0.3f, 1, 0.3f));
+            Add<BoxCollider>(Obj("Collider", plank, "FencePlank"), c => c.size = new Vector3(0.3f, 1, 0.3f));
             Add<Fence>(fence, f => f.planks = plank);
             GameObject pipe = Prefab("Pipe", "Blocks/Electric Pipe");
+            Add<BoxCollider>(Obj("Connector", pipe, "PipeConnector"), c => { c.center = new Vector3(0.5f, 0.5f, 0.5f); c.size = new Vector3(0.3f, 0.3f, 0.3f); });
             GameObject coupler = Prefab("Coupler");
-            coupler.tag = "Pipe";
-            Add<BoxCollider>(coupler, c => c.size = new Vector3(0.3f, 1, 0.3f));
+            Add<BoxCollider>(Obj("Collider", coupler, "Pipe"), c => c.size = new Vector3(0.3f, 1, 0.3f));
             Add<Pipe>(pipe, p => p.pipe = coupler);
             foreach (GameObject go in new GameObject[] { door, fence, pipe })
                 Add<MeshRenderer>(go).material = terrainMat;

@@ -179,13 +179,16 @@ public class PlayCharacterTests : PlayTest
         Play(mode: WorldMode.Hardcore);
         WorldManager.loadedWorldName = "Test";
         Seconds(10.2f);
-        Give("Dragon Heart", 1);
+        Give("Dragon Heart", 2);
         Give("Dirt", 5);
         Health.Attacked(-200, true);
-        Assert.Equal(0, Inventory.Count("Dragon Heart", 0));
+        Assert.Equal(1, Inventory.Count("Dragon Heart", 0));
         Assert.Equal(0, Inventory.Count("Dirt", 0));
         BlockLoot dropped = Assert.Single(Object.FindObjectsOfType<BlockLoot>());
         Assert.Equal(5, dropped.count);
+        Click("Die/Respawn");
+        Seconds(11.7f);
+        Health.Attacked(-200, true);
         Click("Die/Respawn");
         Seconds(11.7f);
 

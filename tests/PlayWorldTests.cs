@@ -40,6 +40,7 @@ public class PlayWorldTests : PlayTest
         Assert.Equal(BlockTypes.None, World[rock].type);
         Assert.Equal("Rock", Get<AudioSource>("Tools/Digger").clip.name);
         Assert.NotNull(GameObject.Find("DigEffect(Clone)"));
+        Assert.Contains(GameObject.Find("DigEffect(Clone)").GetComponentsInChildren<ItemMotor>(), m => Mathf.Abs(m.velocity.x) + Mathf.Abs(m.velocity.z) > 0.1f);   // they burst apart
         // The drop lands within the player's reach and goes into the inventory.
         Seconds(1f);
         Assert.Equal(1, Collector.Count("Rock", 0));
@@ -54,6 +55,15 @@ public class PlayWorldTests : PlayTest
         Seconds(2.5f);
         Release(-1);
         Assert.Equal("Rock", World[rock].type.name);
+
+        // With split touch controls a finger starts digging only once held past the firing timeout.
+        GameSettings.SplitTouchControls = Input.multiTouchEnabled = true;
+        Press(0);
+        Seconds(0.5f);
+        float dug = Get<Digger>("Tools/Digger").percentage;
+        Release(0);
+        GameSettings.SplitTouchControls = false;
+        Assert.Equal(0f, dug);
     }
 
     [Fact]
@@ -197,6 +207,9 @@ public class PlayWorldTests : PlayTest
         Assert.Equal(1, Collector.Count("Dirt", 0));
         Seconds(1f);
         Assert.True(drop == null, "the drop did not reach the player");
+        Spawn("Loot/Fuel", Player.transform.position);
+        Run(2);
+        Assert.Equal(1, Collector.Count("Fuel", 0));
     }
 
     // The cell on the ground two steps ahead, emptied over the given ground, with the player aiming at the ground's top.
@@ -369,6 +382,10 @@ public class PlayWorldTests : PlayTest
         Play();
         Assert.Equal(3, Count("Fence(Clone)"));
         Assert.Equal(2, Count("Plank(Clone)"));
+        // A fence dug out takes its planks, not its neighbours.
+        World[f.X + 1, f.Y, f.Z - 3] = new Block(BlockTypes.None);
+        Run(2);
+        Assert.Equal(2, Count("Fence(Clone)"));
 
         // A ladder's object is a trigger that the player climbs in.
         World[f] = new Block(BlockTypes.GetByName("Ladder"));

@@ -408,7 +408,7 @@ public class CharacterMotor : MonoBehaviour {
 			grounded = true;
 			jumping.jumping = false;
 			jumping.autojumping = false;
-			SubtractNewPlatformVelocity();		
+			StartCoroutine(SubtractNewPlatformVelocity());
 			gameObject.SendMessage("OnLand", SendMessageOptions.DontRequireReceiver);
 		}
 	}

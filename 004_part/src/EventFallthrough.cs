@@ -144,7 +144,7 @@ public class EventFallthrough : MonoBehaviour
             {
               touchState = TouchState.Looking;
             }
-            else if ( Time.time - touch.clickTime > firingTimeout )
+            else if ( Time.time - touch.startTime > firingTimeout )
             {
               touchState = TouchState.Firing;
             }

@@ -144,8 +144,8 @@ public class Fence : MonoBehaviour
   
   //Destroy planks
   void OnDisable(){
-      // Removes planks within 0.5 of this fence by destroying each plank's parent. A shared plank
-      // may be parented to the neighbouring fence, so that fence is destroyed along with it.
+      // Removes planks within 0.5 of this fence: each plank's collider sits on a child of the plank,
+      // so the parent destroyed is the plank.
       Collider[] plankObj = Physics.OverlapSphere(transform.position, 0.5f);
 
       foreach(Collider c in plankObj){

@@ -95,6 +95,14 @@ public class Loot : MonoBehaviour
         }
     }
 
+    void OnTriggerEnter(Collider hit)
+    {
+        if (hit.transform.tag == "Player")
+        {
+            GetCollected();
+        }
+    }
+
     void Update()
     {
         if (!flyToPlayer)

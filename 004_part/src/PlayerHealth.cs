@@ -264,7 +264,8 @@ public class PlayerHealth : MonoBehaviour
 
 		for(int i = 0; i < inventory.storage.size; i++)
 		{
-			inventory.storage[i] = null;
+			if(inventory.storage[i] == null || inventory.storage[i].baseItem.name != "Dragon Heart")
+				inventory.storage[i] = null;
 		}
 	}
 	
