@@ -26,7 +26,8 @@ public class Fade : MonoBehaviour
         Destroy(gameObject);
     }
 
-    IEnumerator To(GUITexture tex, float alpha, float seconds)
+    // Moves the texture's alpha to alpha over seconds (FadeDie uses it too).
+    public static IEnumerator To(GUITexture tex, float alpha, float seconds)
     {
         Color col = tex.color;
         float from = col.a;

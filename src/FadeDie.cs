@@ -19,28 +19,13 @@ public class FadeDie : MonoBehaviour
 
     IEnumerator FadeRespawn()
     {
-        yield return StartCoroutine(FadeTo(1f, fadeTime));
+        yield return StartCoroutine(Fade.To(GetComponent<GUITexture>(), 1f, fadeTime));
         GameObject.FindWithTag("Player").SendMessage("RespawnPlayer");
     }
 
     public void FadeBack(float seconds)
     {
         StopAllCoroutines();
-        StartCoroutine(FadeTo(0f, seconds));
-    }
-
-    IEnumerator FadeTo(float alpha, float seconds)
-    {
-        GUITexture tex = GetComponent<GUITexture>();
-        Color col = tex.color;
-        float from = col.a;
-        for (float t = 0f; t < seconds; t += Time.deltaTime)
-        {
-            col.a = Mathf.Lerp(from, alpha, t / seconds);
-            tex.color = col;
-            yield return null;
-        }
-        col.a = alpha;
-        tex.color = col;
+        StartCoroutine(Fade.To(GetComponent<GUITexture>(), 0f, seconds));
     }
 }
