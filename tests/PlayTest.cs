@@ -8,31 +8,16 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-// Each test gets a fresh engine and data folder; Play() opens a world with a character and builds
-// the PlayingMobile scene as the menu's load would, then waits for the terrain round the player.
-[Collection("Engine")]
-public abstract class PlayTest : IDisposable
+// Each test gets a fresh engine and data folder (MenuTest); Play() opens a world with a character and
+// builds the PlayingMobile scene as the menu's load would, then waits for the terrain round the player.
+public abstract class PlayTest : MenuTest
 {
-    protected readonly string data;
     protected DirectoryInfo worldDir;
 
     protected PlayTest()
     {
-        data = Path.Combine(Path.GetTempPath(), "play-test-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(data);
-        EngineHost.DataPath = data;
-        EngineHost.ResourcesPath = Path.Combine(RepoRoot(), "Resources");
-        EngineHost.Reset();
-        EngineHost.LevelLoader = name => Scenes.Load(name);
         Scenes.Register("Menu", MenuScene.Build);
         Scenes.Register("PlayingMobile", PlayScene.Build);
-    }
-
-    public void Dispose()
-    {
-        EngineHost.Reset();
-        TerrainLoader.GlobalPersistence = null;
-        Directory.Delete(data, true);
     }
 
     // Opens (or makes) the world "Test" and plays it as the character. A small view distance keeps
@@ -52,12 +37,6 @@ public abstract class PlayTest : IDisposable
         Terrain.ApplyVerDistance(verDistance);
         Run(1);
         WaitForWorld();
-    }
-
-    protected static void Run(int frames)
-    {
-        for (int i = 0; i < frames; i++)
-            EngineHost.Frame(1f / 30f);
     }
 
     protected static void Seconds(float seconds)
@@ -102,16 +81,9 @@ public abstract class PlayTest : IDisposable
         get { return GameObject.FindWithTag("Terrain").GetComponent<TerrainLoader>(); }
     }
 
-    protected static IWorld World
+    protected static new IWorld World
     {
         get { return Terrain.world; }
-    }
-
-    protected static T Get<T>(string path) where T : Component
-    {
-        GameObject go = Commands.Find(path);
-        Assert.NotNull(go);
-        return go.GetComponent<T>();
     }
 
     // The block the player's feet are in (the body's centre is half its height above them).
@@ -161,20 +133,6 @@ public abstract class PlayTest : IDisposable
     {
         UICamera.Release(touch);
         Run(1);
-    }
-
-    // A player's click on a shown object, then one frame.
-    protected static void Click(string path)
-    {
-        Assert.True(Shown(path), path + " is not shown");
-        Commands.Run("click " + path);
-    }
-
-    protected static bool Shown(string path)
-    {
-        GameObject go = Commands.Find(path);
-        Assert.NotNull(go);
-        return go.activeInHierarchy;
     }
 
     // Takes a hand tool (an object under Tools: "Digger", "Placer", "Hoe", "FarmPlacer", "JetPack" ...)
@@ -227,15 +185,5 @@ public abstract class PlayTest : IDisposable
     protected static float Angle(float degrees)
     {
         return (float)Math.IEEERemainder(degrees, 360);
-    }
-
-    static string RepoRoot()
-    {
-        for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-        {
-            if (File.Exists(Path.Combine(dir.FullName, "Game.csproj")))
-                return dir.FullName;
-        }
-        return Directory.GetCurrentDirectory();
     }
 }

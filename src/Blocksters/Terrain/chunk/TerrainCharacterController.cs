@@ -29,15 +29,37 @@ namespace Blocksters.Terrain.chunk
                 terrain = GameObject.FindWithTag("Terrain").GetComponent<TerrainLoader>();
             Vector3 middle = transform.position + body.center;
             Vector3 extent = new Vector3(body.radius, body.height / 2, body.radius);
+            Vector3 center = middle;
+            Vector3 velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : motion;
+            bool overlap = FirstSolid(terrain.world, new[] { middle.x, middle.y, middle.z }, new[] { extent.x, extent.y, extent.z }, -1, 0).HasValue;
+            CollisionFlags flags = Sweep(terrain.world, ref center, extent, motion, (v, normal, point) =>
+            {
+                TerrainColliderHit hit = new TerrainColliderHit();
+                hit.overlap = overlap;
+                hit.voxel = v;
+                hit.block = terrain.world[v.X, v.Y, v.Z];
+                hit.velocity = velocity;
+                hit.normal = normal;
+                hit.point = point;
+                SendMessage("OnTerrainColliderHit", hit, SendMessageOptions.DontRequireReceiver);
+                if (OnTouching != null)
+                    OnTouching(hit.block);
+            });
+            return flags | body.Move(center - middle);
+        }
+
+        /// <summary>
+        /// Moves a box (middle, half extents) by motion through the world's solid blocks: vertical first,
+        /// then the two horizontal axes, in steps of at most half a block so a fast body cannot pass
+        /// through a block. A hit backs the box off to the block's face and is told to onHit (voxel,
+        /// normal, point of contact) before the next axis moves. Returns the sides that were hit.
+        /// </summary>
+        public static CollisionFlags Sweep(IWorld world, ref Vector3 middle, Vector3 extent, Vector3 motion, System.Action<Vector3i, Vector3, Vector3> onHit)
+        {
             float[] center = { middle.x, middle.y, middle.z };
             float[] half = { extent.x, extent.y, extent.z };
             float[] move = { motion.x, motion.y, motion.z };
-            Vector3 velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : motion;
-            bool overlap = FirstSolid(center, half, -1, 0).HasValue;
             CollisionFlags flags = CollisionFlags.None;
-
-            // Vertical first, then the two horizontal axes, in steps of at most half a block so
-            // a fast body cannot pass through a block.
             foreach (int axis in new int[] { 1, 0, 2 })
             {
                 float left = move[axis];
@@ -46,36 +68,29 @@ namespace Blocksters.Terrain.chunk
                     float step = Mathf.Clamp(left, -0.5f, 0.5f);
                     left -= step;
                     center[axis] += step;
-                    Vector3i? voxel = FirstSolid(center, half, axis, step);
+                    Vector3i? voxel = FirstSolid(world, center, half, axis, step);
                     if (!voxel.HasValue)
                         continue;
-                    // Back off to the face of the block that was hit.
                     Vector3i v = voxel.Value;
                     int cell = axis == 0 ? v.X : axis == 1 ? v.Y : v.Z;
                     center[axis] = step > 0 ? cell - half[axis] - Skin : cell + 1 + half[axis] + Skin;
                     flags |= axis != 1 ? CollisionFlags.Sides : step > 0 ? CollisionFlags.Above : CollisionFlags.Below;
-
-                    float[] normal = new float[3];
-                    normal[axis] = step > 0 ? -1 : 1;
-                    TerrainColliderHit hit = new TerrainColliderHit();
-                    hit.overlap = overlap;
-                    hit.voxel = v;
-                    hit.block = terrain.world[v.X, v.Y, v.Z];
-                    hit.velocity = velocity;
-                    hit.normal = new Vector3(normal[0], normal[1], normal[2]);
-                    hit.point = new Vector3(center[0] - normal[0] * half[0], center[1] - normal[1] * half[1], center[2] - normal[2] * half[2]);
-                    SendMessage("OnTerrainColliderHit", hit, SendMessageOptions.DontRequireReceiver);
-                    if (OnTouching != null)
-                        OnTouching(hit.block);
+                    if (onHit != null)
+                    {
+                        float[] normal = new float[3];
+                        normal[axis] = step > 0 ? -1 : 1;
+                        onHit(v, new Vector3(normal[0], normal[1], normal[2]),
+                            new Vector3(center[0] - normal[0] * half[0], center[1] - normal[1] * half[1], center[2] - normal[2] * half[2]));
+                    }
                     break;
                 }
             }
-
-            return flags | body.Move(new Vector3(center[0], center[1], center[2]) - middle);
+            middle = new Vector3(center[0], center[1], center[2]);
+            return flags;
         }
 
         // The first solid block inside the box, looking at the leading side when moving along axis.
-        private Vector3i? FirstSolid(float[] center, float[] half, int axis, float step)
+        private static Vector3i? FirstSolid(IWorld world, float[] center, float[] half, int axis, float step)
         {
             int x0 = Mathf.FloorToInt(center[0] - half[0] + Skin), x1 = Mathf.FloorToInt(center[0] + half[0] - Skin);
             int y0 = Mathf.FloorToInt(center[1] - half[1] + Skin), y1 = Mathf.FloorToInt(center[1] + half[1] - Skin);
@@ -87,7 +102,7 @@ namespace Blocksters.Terrain.chunk
                 for (int y = y0; y <= y1; y++)
                     for (int z = z0; z <= z1; z++)
                     {
-                        if (terrain.world[x, y, z].IsSolid)
+                        if (world[x, y, z].IsSolid)
                             return new Vector3i(x, y, z);
                     }
             return null;
