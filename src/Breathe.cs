@@ -14,7 +14,7 @@ public class Breathe : MonoBehaviour
 
     public float airBreathAdj = 10f;
     public float liquidBreathAdj = -15f;
-    public float drownDamage = 5f;
+    const float drownDamage = 5f;
 
     float time;
 

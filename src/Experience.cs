@@ -16,7 +16,7 @@ public class Experience : MonoBehaviour
     public int curLvl;
     public int curExp;
     public int maxExp = 100;
-    public int pointsEachLvl = 1;
+    const int pointsEachLvl = 1;
 
     int _skillPoints;
     public int skillPoints

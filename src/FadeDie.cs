@@ -9,7 +9,7 @@ using UnityEngine;
 [RequireComponent(typeof(GUITexture))]
 public class FadeDie : MonoBehaviour
 {
-    public float fadeTime = 1f;
+    const float fadeTime = 1f;
 
     void FadeAndRespawn()
     {

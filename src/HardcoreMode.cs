@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -14,16 +13,6 @@ public class HardcoreMode : MonoBehaviour
         CharPrefs.Current().Reset();
         CharPrefs.Current().Save();
 
-        if (manager != null && WorldManager.loadedWorldName != null)
-        {
-            try
-            {
-                manager.Delete(WorldManager.loadedWorldName);
-            }
-            catch (Exception e)
-            {
-                Debug.LogError(e.Message);
-            }
-        }
+        manager.Delete(WorldManager.loadedWorldName);
     }
 }

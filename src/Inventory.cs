@@ -11,7 +11,7 @@ public class Inventory : MonoBehaviour
     public GameObject quickAccess;
     public GameObject diePanel;
     public GameObject pictureWindow;
-    public string menuLevel = "Menu";
+    const string menuLevel = "Menu";
 
     static Inventory instance;
 

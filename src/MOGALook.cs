@@ -9,16 +9,11 @@ public class MOGALook : InputLook
 {
     public MogaManager moga;
     public float speed = 120f;
-    public float deadZone = 0.1f;
+    const float deadZone = 0.1f;
 
     protected override Vector2 GetDelta(out bool update, out float deltaTime)
     {
-        if (moga == null)
-        {
-            moga = MogaManager.getInstance();
-        }
-        Vector2 stick = moga == null ? Vector2.zero
-            : new Vector2(moga.GetAxis(MogaManager.Axis.AXIS_Z), -moga.GetAxis(MogaManager.Axis.AXIS_RZ));
+        Vector2 stick = new Vector2(moga.GetAxis(MogaManager.Axis.AXIS_Z), -moga.GetAxis(MogaManager.Axis.AXIS_RZ));
         if (stick.sqrMagnitude < deadZone * deadZone)
         {
             update = false;

@@ -8,7 +8,7 @@ using UnityEngine;
 [System.Serializable]
 public class MouseSmoother2
 {
-    public float smoothTime = 0.1f;
+    const float smoothTime = 0.1f;
 
     List<Vector2> deltas = new List<Vector2>();
     List<float> times = new List<float>();

@@ -7,8 +7,8 @@ using UnityEngine;
 public class WeatherController : MonoBehaviour
 {
     public float humidity;
-    public float changeEvery = 300f;
-    public float changeSpeed = 0.01f;
+    const float changeEvery = 300f;
+    const float changeSpeed = 0.01f;
 
     float target;
     float time;

@@ -12,10 +12,6 @@ public class WorldTeleportTool : MonoBehaviour
 
     public void TeleportTo(string worldName)
     {
-        if (terrain == null)
-        {
-            terrain = GameObject.FindWithTag("Terrain").GetComponent<TerrainLoader>();
-        }
         GameObject player = GameObject.FindWithTag("Player");
 
         player.SendMessage("SaveLastPos", SendMessageOptions.DontRequireReceiver);
@@ -23,9 +19,6 @@ public class WorldTeleportTool : MonoBehaviour
         terrain.LoadWorld(worldName);
         player.SendMessage("Respawn");
 
-        if (worldList != null)
-        {
-            worldList.SetActive(false);
-        }
+        worldList.SetActive(false);
     }
 }

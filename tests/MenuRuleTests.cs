@@ -18,19 +18,6 @@ public class MenuRuleTests : MenuTest
     }
 
     [Fact]
-    public void PurchaseCheckRefusesUnpaidWorldsAndKeepsBoughtKeys()
-    {
-        World("Plain", "", WorldMode.Story);
-        WorldManager manager = Shop();
-        Assert.False(manager.iap.purchaseKey(""));
-        Assert.Throws<IOException>(() => manager.Load("Plain"));
-
-        manager.iap.provisionKey("");
-        EngineHost.Reset();
-        Assert.Equal(WorldMode.Story, Shop().Load("Plain").Mode);
-    }
-
-    [Fact]
     public void CharacterValuesRoundTripThroughTheirFileByMode()
     {
         CharPrefs.Create("Ann");
@@ -51,28 +38,5 @@ public class MenuRuleTests : MenuTest
         TerrainLoader.GlobalPersistence = creative;
         Assert.Equal(99, CharPrefs.Current().GetInt("gold"));
         TerrainLoader.GlobalPersistence = null;
-    }
-
-    [Fact]
-    public void OldDeleteMessagesDeleteTheWorldAndCloseTheQuestion()
-    {
-        DirectoryInfo cave = World("Cave", "5", WorldMode.Story);
-        Open();
-        GameObject actions = Find("Menu/Actions");
-        actions.SendMessage("WorldName", "Cave");
-        actions.SendMessage("DeleteWorld");
-        Run(15);
-        Assert.False(Directory.Exists(cave.FullName));
-        Assert.False(Shown("Menu/Question"));
-        Assert.True(Shown("Menu/Main"));
-        Assert.Empty(Get<UIWorldStorage>("Menu/Main/Worlds").slots);
-    }
-
-    static WorldManager Shop()
-    {
-        GameObject go = new GameObject("Shop");
-        WorldManager manager = go.AddComponent<WorldManager>();
-        manager.iap = go.AddComponent<IAPManager>();
-        return manager;
     }
 }

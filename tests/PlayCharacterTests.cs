@@ -177,7 +177,6 @@ public class PlayCharacterTests : PlayTest
     public void HardcoreDeathSpendsADragonHeartAndDropsTheInventoryThenEndsTheWorld()
     {
         Play(mode: WorldMode.Hardcore);
-        WorldManager.loadedWorldName = "Test";
         Seconds(10.2f);
         Give("Dragon Heart", 2);
         Give("Dirt", 5);
@@ -193,7 +192,6 @@ public class PlayCharacterTests : PlayTest
         Seconds(11.7f);
 
         Health.Attacked(-200, true);
-        WorldManager.loadedWorldName = null;
         Assert.False(Directory.Exists(worldDir.FullName));
         Assert.Equal("Game over", Get<UILabel>("Die/Text").text);
         Assert.Equal("Exit to menu", Get<UILabel>("Die/Respawn/Label").text);
@@ -274,6 +272,7 @@ public class PlayCharacterTests : PlayTest
         Vector3 position = Player.transform.position;
         float time = Object.FindObjectOfType<DayTimeManager>().time;
 
+        Object.FindObjectOfType<IAPManager>().provisionKey("42");   // the world key, bought
         Play();
         Run(2);
         Experience experience = Player.GetComponent<Experience>();

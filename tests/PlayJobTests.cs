@@ -41,6 +41,7 @@ public class PlayJobTests : PlayTest
         World.SetChestContent(new Vector3i(f.X - 2, f.Y, f.Z), new List<LootItem> { new LootItem { name = "Dirt", data = 0, count = 5 } });
         Seconds(3);   // the autosave, every "Save Every" seconds
 
+        Object.FindObjectOfType<IAPManager>().provisionKey("7");   // the world key, bought
         Play();
         Assert.Equal(BlockTypes.Bed, World[f.X + 2, f.Y, f.Z].type);
         Assert.Equal(BlockTypes.None, World[f.X, f.Y - 1, f.Z + 2].type);

@@ -20,15 +20,18 @@ public abstract class PlayTest : MenuTest
         Scenes.Register("PlayingMobile", PlayScene.Build);
     }
 
-    // Opens (or makes) the world "Test" and plays it as the character. A small view distance keeps
+    // Makes (or reopens) the world "Test" and plays it as the character. A small view distance keeps
     // the streaming short; the game's own ApplyHor/VerDistance set it before the first frame.
     protected void Play(string seed = "42", WorldMode mode = WorldMode.Story, int horDistance = 24, int verDistance = 16)
     {
         worldDir = new DirectoryInfo(Path.Combine(data, "worlds", "Test"));
+        // As the menu does: a new world is created; a saved one reopens behind the purchase check, with the key
+        // the test bought itself.
+        WorldManager worlds = UnityEngine.Object.FindObjectOfType<WorldManager>();
         if (File.Exists(Path.Combine(worldDir.FullName, "seed.txt")))
-            TerrainLoader.GlobalPersistence = new FSWorldPersistence(worldDir);
+            TerrainLoader.GlobalPersistence = worlds.Load("Test");
         else
-            TerrainLoader.GlobalPersistence = new FSWorldPersistence(worldDir, seed) { Mode = mode };
+            TerrainLoader.GlobalPersistence = new GameObject("Actions").AddComponent<WorldManager>().Create("Test", seed, mode);
         if (!File.Exists(Path.Combine(data, "characters", "Tester.chr")))
             CharPrefs.Create("Tester");
         CharPrefs.Load("Tester");

@@ -307,6 +307,7 @@ public class PlayWorldTests : PlayTest
         chest[1] = new InvGameItem(InvDatabase.FindItemID(InvDatabase.FindByName("Fuel"))) { count = 4 };
         Seconds(3);
 
+        Object.FindObjectOfType<IAPManager>().provisionKey("7");   // the world key, bought
         Play();
         Assert.Equal(3, Collector.Count("Dirt", 0));
         Assert.Equal(2, Collector.Count("Sand", 0));
@@ -379,6 +380,7 @@ public class PlayWorldTests : PlayTest
         Assert.Equal(2, Count("Pipe(Clone)"));
         // Saved and loaded again, the blocks get their objects back.
         Seconds(1.5f);
+        Object.FindObjectOfType<IAPManager>().provisionKey("42");   // the world key, bought
         Play();
         Assert.Equal(3, Count("Fence(Clone)"));
         Assert.Equal(2, Count("Plank(Clone)"));

@@ -177,17 +177,6 @@ public class MenuActions : MonoBehaviour
 		unlockWindow.SetActive(true);
 	}
 
-	// Sent by WorldRemuver once a world is deleted (HideQuestion) or its deletion failed (HideQuestionEx).
-	private void HideQuestion(){
-		question.gameObject.SetActive(false);
-		mainGamePanel.SetActive(true);
-	}
-
-	private void HideQuestionEx(){
-		question.gameObject.SetActive(false);
-		prevWindow = mainGamePanel;
-	}
-
 	private void HideUnlockWorld(){
 		mainGamePanel.SetActive(true);
 		unlockWindow.SetActive(false);

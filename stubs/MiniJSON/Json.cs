@@ -1,4 +1,4 @@
-// Stand-in for the MiniJSON serializer (BlockStory.MiniJSON.Json), handing on to System.Text.Json.
+// Stand-in for the MiniJSON serializer (its Json class, in the namespace the game imports), handing on to System.Text.Json.
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
