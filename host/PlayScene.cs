@@ -504,6 +504,8 @@ namespace Host
             GameObject book = Obj("CraftingBook");
             Add<UIButtonActivate>(Obj("Book", hud), a => a.target = book);
             Add<RecipeItemDescription>(book, d => { d.panel = Obj("Description", book); d.itemIcon = Add<UISlicedSprite>(Obj("Icon", d.panel)); d.itemName = Label("Name", d.panel, ""); d.itemDescription = Label("Text", d.panel, ""); });
+            // The description opens when an item is clicked.
+            book.GetComponent<RecipeItemDescription>().panel.SetActive(false);
             // Closing the book closes the item description with it.
             Add<Disabler>(book, d => d.disableWith = book.GetComponent<RecipeItemDescription>().panel);
             GameObject page = Obj("Recipe", book);
@@ -520,8 +522,17 @@ namespace Host
             });
             GameObject locked = Obj("Locked", book);
             Add<DisplayLockedRecipe>(locked, r => { r.titleLabel = Label("Title", locked, ""); r.descriptionLabel = Label("Text", locked, ""); });
-            GameObject creative = Obj("CreativeItem", book);
+            // The creative page: a copy of the item row for each item of the database.
+            GameObject creative = Prefab("CreativeItem");
             Add<DisplayCreativeItem>(creative, c => { c.icon = Add<UISlicedSprite>(creative); c.name = Label("Name", creative, ""); c.countLable = Label("Count", creative, ""); c.countByClick = 1; });
+            Add<CraftingBook>(book, b =>
+            {
+                b.recipePage = page.GetComponent<DisplayRecipe>(); b.lockedPage = locked.GetComponent<DisplayLockedRecipe>(); b.creativePage = Obj("Items", book); b.creativeTemplate = creative.GetComponent<DisplayCreativeItem>();
+                b.database = inventory.GetComponent<InvDatabase>(); b.quests = questManager; b.creativeButton = Button("Creative", book, book, "ShowCreative");
+            });
+            Button("Next", book, book, "NextPage");
+            Button("Previous", book, book, "PreviousPage");
+            Button("Recipes", book, book, "ShowRecipes");
 
             GameObject chest = Obj("Chest", hud);
             Add<ChestStorage>(chest, c => { c.terrain = terrain; c.size = 27; c.legacyChestName = "Chest"; c.legacyChestSlots = 27; });

@@ -8,11 +8,6 @@ using Xunit;
 // Jobs 19-23: the crafting book, health, stats and skills, the saved state, day and night.
 public class PlayCharacterTests : PlayTest
 {
-    static InvGameItem Item(string name, int count)
-    {
-        return new InvGameItem(InvDatabase.FindItemID(InvDatabase.FindByName(name))) { count = count };
-    }
-
     static PlayerHealth Health
     {
         get { return Player.GetComponent<PlayerHealth>(); }
@@ -34,55 +29,51 @@ public class PlayCharacterTests : PlayTest
     }
 
     [Fact]
-    public void CraftingBookShowsARecipeItsItemsAndALockedRecipeUntilItsQuestIsDone()
+    public void CraftingBookTurnsItsPagesAndShowsALockedRecipeWithItsQuest()
     {
         Play();
         Click("Book");
-        Recipe recipe = new Recipe { name = "Safebox", result = Item("Safebox", 1), ingredients = new InvGameItem[,] { { Item("Bark", 2), null }, { Item("Bark", 1), Item("Dirt", 1) } } };
-        Get<DisplayRecipe>("CraftingBook/Recipe").ShowRecipe(recipe);
+        Assert.Equal("Safebox", Get<UILabel>("Recipe/Title").text);
         Assert.Equal("Safebox", Get<UISprite>("Recipe/Result").spriteName);
-        Assert.Equal("", Get<UILabel>("Recipe/Result/Count").text);
         Assert.Equal("Bark", Get<UISprite>("Recipe/Cell0").spriteName);
-        Assert.Equal("2", Get<UILabel>("Recipe/Cell0/Count").text);
-        Assert.False(Get<UISprite>("Recipe/Cell1").enabled);
-        Assert.False(Get<UISprite>("Recipe/Cell2").enabled);
-        Assert.Equal("Dirt", Get<UISprite>("Recipe/Cell4").spriteName);
+        Assert.False(Get<UISprite>("Recipe/Cell4").enabled);
+        Click("CraftingBook/Next");
+        Assert.Equal("Hand Torch", Get<UILabel>("Recipe/Title").text);
+        Assert.Equal("4", Get<UILabel>("Recipe/Result/Count").text);
+        Assert.Equal("2", Get<UILabel>("Recipe/Cell3/Count").text);
+        Assert.False(Get<UISprite>("Recipe/Cell4").enabled);
 
         // A click on an item or the result shows it in the description.
-        Click("Recipe/Cell4");
-        Assert.Equal("Dirt", Get<UILabel>("Description/Name").text);
+        Click("Recipe/Cell3");
+        Assert.Equal("Bark", Get<UILabel>("Description/Name").text);
         Click("Recipe/Result");
-        Assert.Equal("Safebox", Get<UILabel>("Description/Name").text);
-        Assert.Equal("Safebox", Get<UISprite>("Description/Icon").spriteName);
+        Assert.Equal("Hand Torch", Get<UILabel>("Description/Name").text);
 
-        // Locked until every required quest is done: one line for each quest still open.
-        GameObject questGo = new GameObject("Quest");
-        questGo.transform.parent = new GameObject("Find the Goblin").transform;
-        questGo.transform.parent.parent = GameObject.FindWithTag("Quests").transform;
-        Quest quest = questGo.AddComponent<Quest>();
-        recipe.requiredQuests.Add(quest);
-        DisplayLockedRecipe locked = Get<DisplayLockedRecipe>("CraftingBook/Locked");
-        locked.ShowRecipe(recipe);
-        Assert.Equal("Safebox [FF0000](Locked)[-]", locked.titleLabel.text);
-        Assert.Equal("Complete the quest Find the Goblin\n", locked.descriptionLabel.text);
-        quest.Complete();
-        locked.OnCultureChange();
-        Assert.Equal("", locked.descriptionLabel.text);
-
-        // Closing the book closes the description with it.
-        Get<RecipeItemDescription>("CraftingBook").gameObject.SetActive(false);
-        Assert.False(Commands.Find("CraftingBook/Description").activeSelf);
+        // Back past the first page: the last recipe, locked until its quest is done.
+        Click("CraftingBook/Previous");
+        Click("CraftingBook/Previous");
+        Assert.False(Shown("CraftingBook/Recipe"));
+        Assert.Equal("Trident [FF0000](Locked)[-]", Get<UILabel>("Locked/Title").text);
+        Assert.Equal("Complete the quest Viking Trade\n", Get<UILabel>("Locked/Text").text);
+        GameObject.FindWithTag("Quests").GetComponent<QuestManager>()["Viking Trade"].Complete();
+        Click("CraftingBook/Recipes");
+        Assert.False(Shown("CraftingBook/Locked"));
+        Assert.Equal("Trident", Get<UILabel>("Recipe/Title").text);
+        // The creative page is a Creative world's only.
+        Assert.False(Shown("CraftingBook/Creative"));
     }
 
     [Fact]
-    public void CreativeItemsAreAddedByClickAndByHoldingUpToAFullStack()
+    public void CreativePageListsTheItemsAndAddsThemByClickAndByHoldingUpToAFullStack()
     {
-        Play();
+        Play(mode: WorldMode.Creative);
         Click("Book");
-        DisplayCreativeItem creative = Get<DisplayCreativeItem>("CraftingBook/CreativeItem");
-        creative.ShowItem(Item("Dirt", 1));
+        Click("CraftingBook/Creative");
+        Assert.Equal(Get<InvDatabase>("InventoryScript").items.Count, Commands.Find("CraftingBook/Items").transform.childCount);
+        DisplayCreativeItem creative = Get<DisplayCreativeItem>("Items/CreativeItem(Clone)#2");
+        Assert.Equal("Dirt", creative.name.text);
         Assert.Equal("", creative.countLable.text);
-        Click("CraftingBook/CreativeItem");
+        Click("Items/CreativeItem(Clone)#2");
         Assert.Equal(1, Inventory.Count("Dirt", 0));
         Assert.Equal("1", creative.countLable.text);
 
@@ -95,12 +86,13 @@ public class PlayCharacterTests : PlayTest
         Seconds(1);
         Assert.Equal(held, Inventory.Count("Dirt", 0));
 
-        // The stack stops at 9999.
+        // The stack stops at 9999 (as counted when the page was shown): then a click adds nothing.
         Give("Dirt", 9990 - held);
-        creative.ShowItem(Item("Dirt", 1));
+        Click("CraftingBook/Creative");
         Assert.True(creative.Add(16));
         Assert.Equal(9999, Inventory.Count("Dirt", 0));
-        Assert.False(creative.Add(1));
+        Click("Items/CreativeItem(Clone)#2");
+        Assert.Equal(9999, Inventory.Count("Dirt", 0));
     }
 
     [Fact]

@@ -330,7 +330,8 @@ public class PlayScreenTests : PlayTest, IDisposable
 
         GameObject book = Commands.Find("CraftingBook");
         GameObject description = Commands.Find("CraftingBook/Description");
-        book.SetActive(true);
+        Click("Book");
+        Click("Recipe/Result");
         Assert.True(Shown("CraftingBook/Description"));
         book.SetActive(false);
         book.SetActive(true);
