@@ -10,7 +10,7 @@ namespace Host
 {
     public static class Commands
     {
-        public const string List = "click PATH | type PATH TEXT | press KEY|BUTTON | release KEY|BUTTON | axis NAME VALUE | touch PATH|world [X Y] | drag X Y [PATH|world] | untouch | frames N | wait SECONDS | moga connect [0|1]|disconnect | show PATH | tree [PATH] | scene NAME | quit";
+        public const string List = "click PATH | type PATH TEXT | press KEY|BUTTON | release KEY|BUTTON | axis NAME VALUE | touch PATH|world [X Y] [ID] | drag X Y [PATH|world] [ID] | untouch [ID] | tilt X Y Z | frames N | wait SECONDS | moga connect [0|1]|disconnect | show PATH | tree [PATH] | scene NAME | quit";
 
         // Runs one command line; false when the program should end.
         public static bool Run(string line)
@@ -62,32 +62,52 @@ namespace Host
                     return true;
                 case "touch":
                 case "drag":
-                    // The mouse held down on an object (or on the world, where no widget is), and moved while held.
+                    // A mouse button or finger (ID) held down on an object (or on the world, where no widget is), and moved while held.
                     string target = command == "touch" ? Token(ref rest) : null;
+                    int id = TouchId(ref rest, command == "touch" && rest.Split(' ').Length % 2 == 1);
                     if (command == "drag" || rest.Length > 0)
                     {
                         float x, y;
                         if (!float.TryParse(Token(ref rest), NumberStyles.Float, CultureInfo.InvariantCulture, out x) || !float.TryParse(Token(ref rest), NumberStyles.Float, CultureInfo.InvariantCulture, out y))
                         {
-                            Console.WriteLine("usage: touch PATH|world [X Y] / drag X Y [PATH|world]");
+                            Console.WriteLine("usage: touch PATH|world [X Y] [ID] / drag X Y [PATH|world] [ID]");
                             return true;
                         }
                         EngineHost.SetMousePosition(new Vector3(x, y, 0));
                     }
                     if (command == "drag")
+                    {
+                        id = TouchId(ref rest, true);
                         target = rest.Length > 0 ? rest : "world";
+                    }
                     go = target == "world" ? null : Find(target);
                     if (target != "world" && (go == null || !Shown(go, target)))
                         return true;
                     Vector2 pos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
                     if (command == "touch")
-                        UICamera.Press(-1, go, pos);
+                        UICamera.Press(id, go, pos);
                     else
-                        UICamera.Move(-1, go, pos);
+                        UICamera.Move(id, go, pos);
+                    // A finger is also one of the device's touches.
+                    if (id >= 0 && UICamera.TryGetTouch(id) != null)
+                        EngineHost.SetTouch(id, pos, command == "touch" ? TouchPhase.Began : TouchPhase.Moved);
                     return Frames(1);
                 case "untouch":
-                    UICamera.Release(-1);
+                    id = TouchId(ref rest, true);
+                    if (id >= 0 && UICamera.TryGetTouch(id) != null)
+                        EngineHost.SetTouch(id, UICamera.TryGetTouch(id).pos, TouchPhase.Ended);
+                    UICamera.Release(id);
                     return Frames(1);
+                case "tilt":
+                    // The device's tilt as its accelerometer reads it (Input.acceleration, in g).
+                    string[] g = rest.Split(' ');
+                    float gx = 0, gy = 0, gz = 0;
+                    if (g.Length != 3 || !float.TryParse(g[0], NumberStyles.Float, CultureInfo.InvariantCulture, out gx) || !float.TryParse(g[1], NumberStyles.Float, CultureInfo.InvariantCulture, out gy)
+                        || !float.TryParse(g[2], NumberStyles.Float, CultureInfo.InvariantCulture, out gz))
+                        Console.WriteLine("usage: tilt X Y Z");
+                    else
+                        EngineHost.SetAcceleration(new Vector3(gx, gy, gz));
+                    return true;
                 case "frames":
                     int n;
                     if (!int.TryParse(rest, out n))
@@ -135,6 +155,17 @@ namespace Host
                     Console.WriteLine("unknown command " + command + "; commands: " + List);
                     return true;
             }
+        }
+
+        // The mouse button or finger that rest names at its end (named: -1 the left button, -2 the right, 0 and up
+        // fingers), else the first finger on a phone, the left button elsewhere.
+        static int TouchId(ref string rest, bool named)
+        {
+            int space = rest.LastIndexOf(' '), id;
+            if (!named || !int.TryParse(rest.Substring(space + 1), out id))
+                return Input.multiTouchEnabled ? 0 : -1;
+            rest = space < 0 ? "" : rest.Substring(0, space).Trim();
+            return id;
         }
 
         // A player reaches only what is shown.

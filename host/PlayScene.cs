@@ -11,9 +11,6 @@ namespace Host
     {
         public static void Build()
         {
-            // A desktop: mouse and keyboard, no multitouch (the mouse paths of the input code).
-            Input.multiTouchEnabled = false;
-
             Material terrainMat = Mat("Terrain/Blocks");
             // Block surfaces use material 0 (opaque) or 1 (see-through: leaves, plants, liquids).
             Material[] blockMats = { terrainMat, Mat("Terrain/Transparent") };

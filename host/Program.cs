@@ -12,15 +12,17 @@ namespace Host
             string data = "data";
             string resources = null;
             string scene = "Menu";
+            string platform = "desktop";
             for (int i = 0; i < args.Length; i++)
             {
                 string value = i + 1 < args.Length ? args[i + 1] : null;
                 if (args[i] == "--data" && value != null) data = args[++i];
                 else if (args[i] == "--resources" && value != null) resources = args[++i];
                 else if (args[i] == "--scene" && value != null) scene = args[++i];
+                else if (args[i] == "--platform" && (value == "mobile" || value == "desktop")) platform = args[++i];
                 else
                 {
-                    Console.Error.WriteLine("usage: Host [--data DIR] [--resources DIR] [--scene NAME]");
+                    Console.Error.WriteLine("usage: Host [--data DIR] [--resources DIR] [--scene NAME] [--platform mobile|desktop]");
                     return 2;
                 }
             }
@@ -29,6 +31,7 @@ namespace Host
             EngineHost.DataPath = Path.GetFullPath(data);
             EngineHost.ResourcesPath = resources != null ? Path.GetFullPath(resources) : FindResources();
             EngineHost.Reset();
+            Platform(platform == "mobile");
             EngineHost.LevelLoader = name => Scenes.Load(name);   // the engine asks at the end of a frame
 
             Scenes.Register("Menu", MenuScene.Build);
@@ -64,6 +67,14 @@ namespace Host
             if (EngineHost.QuitRequested)
                 Console.WriteLine("the game quit");
             return 0;
+        }
+
+        // The device the engine reports: a phone (Android: fingers, tilt, vibration) or a desktop (mouse and keyboard).
+        public static void Platform(bool mobile)
+        {
+            Application.platform = mobile ? RuntimePlatform.Android : RuntimePlatform.LinuxPlayer;
+            Input.multiTouchEnabled = mobile;
+            SystemInfo.supportsVibration = mobile;
         }
 
         // The repo's Resources/ folder: the first folder holding Resources/ and Game.csproj, walking up.

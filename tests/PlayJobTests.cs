@@ -109,4 +109,16 @@ public class PlayJobTests : PlayTest
         Run(30);
         Assert.True(Angle(Camera.localEulerAngles.x) >= -60.5f);
     }
+
+    [Fact]
+    public void OnAPhoneAFingerDragTurnsTheView()
+    {
+        Program.Platform(true);
+        Play("42");
+        float yaw = Player.transform.eulerAngles.y;
+        Commands.Run("touch world 640 360");
+        Commands.Run("drag 700 360");
+        Commands.Run("untouch");
+        Assert.True(Angle(Player.transform.eulerAngles.y - yaw) > 5f);
+    }
 }

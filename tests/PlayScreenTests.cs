@@ -15,11 +15,9 @@ public class PlayScreenTests : PlayTest, IDisposable
         FB.Requests.Clear();
     }
 
-    // The device (platform, vibration, controller) is static: each test leaves a desktop with no controller.
+    // The controller is static: each test leaves none connected.
     public new void Dispose()
     {
-        Application.platform = RuntimePlatform.LinuxPlayer;
-        SystemInfo.supportsVibration = false;
         MogaController.Disconnect();
         base.Dispose();
     }
@@ -261,10 +259,8 @@ public class PlayScreenTests : PlayTest, IDisposable
     [Fact]
     public void OnATouchPhoneTouchPartsStayAndTheCrosshairNeedsAWeaponOrController()
     {
-        Application.platform = RuntimePlatform.Android;
-        SystemInfo.supportsVibration = true;
+        Program.Platform(true);
         Play();
-        Input.multiTouchEnabled = true;
         Assert.True(Shown("HUD/TouchOnly"));
         Assert.True(Shown("HUD/Vibration"));
         Seconds(3.1f);

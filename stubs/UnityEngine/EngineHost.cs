@@ -53,6 +53,8 @@ namespace UnityEngine
             Resources.registered.Clear();
             Resources.cache.Clear();
             Input.Reset();
+            Application.platform = RuntimePlatform.LinuxPlayer;
+            SystemInfo.supportsVibration = false;
             Time.Reset();
             PlayerPrefs.Reload();
             Application.loadedLevelName = "";
@@ -66,6 +68,8 @@ namespace UnityEngine
         public static void SetButton(string name, bool down) { Input.Set("button:" + name, down); }
         public static void SetAxis(string name, float value) { Input.axes[name] = value; }
         public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }
+        public static void SetTouch(int fingerId, Vector2 position, TouchPhase phase) { Input.SetTouch(fingerId, position, phase); }
+        public static void SetAcceleration(Vector3 acceleration) { Input.acceleration = acceleration; }
     }
 
     internal static partial class Engine

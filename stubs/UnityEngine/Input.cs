@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input, fed by EngineHost.SetKey/SetButton/SetAxis/SetMousePosition (no touches, no tilt).
+// Stand-in for the Unity engine: Input, fed by EngineHost.SetKey/SetButton/SetAxis/SetMousePosition/SetTouch/SetAcceleration.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -29,23 +29,40 @@ namespace UnityEngine
     {
         static readonly HashSet<string> held = new HashSet<string>(), pressed = new HashSet<string>(), released = new HashSet<string>();
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+        static readonly List<Touch> touches = new List<Touch>();
 
         public static Vector3 mousePosition { get; internal set; }
-        public static Vector3 acceleration { get { return Vector3.zero; } }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static int touchCount { get { return 0; } }
-        public static Touch GetTouch(int index) { throw new System.IndexOutOfRangeException("Index out of bounds."); }
+        public static Vector3 acceleration { get; internal set; }
+        public static bool multiTouchEnabled { get; set; }
+        public static int touchCount { get { return touches.Count; } }
+        public static Touch GetTouch(int index) { return touches[index]; }
+
+        // A finger goes down (Began), moves (Moved), stays (Stationary) or lifts (Ended) at a position.
+        internal static void SetTouch(int id, Vector2 position, TouchPhase phase)
+        {
+            int i = touches.FindIndex(t => t.fingerId == id);
+            Touch touch = new Touch { fingerId = id, position = position, phase = phase };
+            if (i < 0) touches.Add(touch);
+            else touches[i] = touch;
+        }
 
         internal static void Set(string name, bool down)
         {
             if (down && held.Add(name)) pressed.Add(name);
             else if (!down && held.Remove(name)) released.Add(name);
         }
-        internal static void EndFrame() { pressed.Clear(); released.Clear(); }
+        internal static void EndFrame()
+        {
+            pressed.Clear(); released.Clear();
+            touches.RemoveAll(t => t.phase == TouchPhase.Ended);
+            for (int i = 0; i < touches.Count; i++)
+                touches[i] = new Touch { fingerId = touches[i].fingerId, position = touches[i].position, phase = TouchPhase.Stationary };
+        }
         internal static void Reset()
         {
-            held.Clear(); pressed.Clear(); released.Clear(); axes.Clear();
-            mousePosition = Vector3.zero;
+            held.Clear(); pressed.Clear(); released.Clear(); axes.Clear(); touches.Clear();
+            mousePosition = acceleration = Vector3.zero;
+            multiTouchEnabled = false;
         }
 
         public static bool GetKey(KeyCode key) { return held.Contains(key.ToString()); }
