@@ -10,7 +10,7 @@ namespace Host
 {
     public static class Commands
     {
-        public const string List = "click PATH | type PATH TEXT | press KEY|BUTTON | release KEY|BUTTON | axis NAME VALUE | touch PATH|world [X Y] [ID] | drag X Y [PATH|world] [ID] | untouch [ID] | tilt X Y Z | frames N | wait SECONDS | moga connect [0|1]|disconnect | show PATH | tree [PATH] | scene NAME | quit";
+        public const string List = "click PATH | type PATH TEXT | press KEY|BUTTON | release KEY|BUTTON | axis NAME VALUE | touch PATH|world [X Y] [ID] | drag X Y [PATH|world] [ID] | untouch [ID] | tilt X Y Z | frames N | wait SECONDS | moga connect [0|1]|disconnect | moga key NAME down|up | moga axis NAME VALUE | show PATH | tree [PATH] | scene NAME | quit";
 
         // Runs one command line; false when the program should end.
         public static bool Run(string line)
@@ -138,14 +138,21 @@ namespace Host
                         Tree(go, "");
                     return true;
                 case "moga":
-                    // The MOGA controller plugged in (version 0 pocket, 1 pro) or pulled out.
+                    // The MOGA controller plugged in (version 0 pocket, 1 pro) or pulled out; its keys (KeyEvent's
+                    // KEYCODE_ names, without the prefix) held or let go; its sticks (axes X, Y left, Z, RZ right) moved.
                     int version = 0;
+                    string[] moga = rest.Split(' ');
+                    FieldInfo code = moga.Length == 3 ? (moga[0] == "key" ? typeof(KeyEvent).GetField("KEYCODE_" + moga[1]) : typeof(MogaController).GetField("AXIS_" + moga[1])) : null;
                     if (rest == "disconnect")
                         MogaController.Disconnect();
                     else if (rest.StartsWith("connect") && (rest.Length == 7 || int.TryParse(rest.Substring(7), out version)))
                         MogaController.Connect(version);
+                    else if (code != null && moga[0] == "key" && (moga[2] == "down" || moga[2] == "up"))
+                        MogaController.SetKey((int)code.GetValue(null), moga[2] == "down");
+                    else if (code != null && moga[0] == "axis" && float.TryParse(moga[2], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+                        MogaController.SetAxis((int)code.GetValue(null), value);
                     else
-                        Console.WriteLine("usage: moga connect [0|1] | moga disconnect");
+                        Console.WriteLine("usage: moga connect [0|1] | moga disconnect | moga key NAME down|up | moga axis X|Y|Z|RZ VALUE");
                     return true;
                 case "scene":
                     if (Scenes.Load(Unquote(rest)))

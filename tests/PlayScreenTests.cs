@@ -241,6 +241,19 @@ public class PlayScreenTests : PlayTest, IDisposable
         Assert.True(Player.GetComponent<MOGAInput>().enabled);
         Assert.True(Player.GetComponent<MOGALook>().enabled);
         Assert.False(Player.GetComponent<TouchControl>().enabled);
+        // Its left stick walks (up is forward), its A key jumps.
+        StandOn(0, 0);
+        Vector3 start = Player.transform.position;
+        Commands.Run("moga axis Y -1");
+        Seconds(1);
+        Assert.True(Vector3.Dot(Player.transform.position - start, Camera.forward) > 1f);
+        Commands.Run("moga axis Y 0");
+        StandOn(0, 0);
+        float ground = Player.transform.position.y;
+        Commands.Run("moga key BUTTON_A down");
+        Run(8);
+        Assert.True(Player.transform.position.y > ground + 0.3f);
+        Commands.Run("moga key BUTTON_A up");
         // Gates check when shown again.
         Commands.Find("HUD/NoMoga").SetActive(false);
         Commands.Find("HUD/NoMoga").SetActive(true);

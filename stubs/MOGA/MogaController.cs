@@ -92,4 +92,6 @@ public static class KeyEvent
     public const int KEYCODE_DPAD_LEFT = 21;
     public const int KEYCODE_DPAD_RIGHT = 22;
     public const int KEYCODE_BUTTON_A = 96;
+    public const int KEYCODE_BUTTON_R1 = 103;
+    public const int KEYCODE_BUTTON_R2 = 105;
 }
