@@ -555,7 +555,9 @@ namespace Host
             health.dieButton = respawn.GetComponent<UIButtonMessage>();
             health.dieButtonLabel = Label("Label", respawn, "");
 
-            GameObject settings = GameSettingsWindow(hud, inventory.gameObject);
+            GameObject settings = GameSettingsWindow(hud, inventory.gameObject, health.gameObject);
+            Add<UIButtonActivate>(Obj("OpenSettings", hud), o => o.target = settings);
+            Add<UIButtonActivate>(Obj("Close", settings), c => { c.target = settings; c.state = false; });
             inventory.windows = new GameObject[] { book, chest, beds, worlds, questList, picture, die, settings };
             inventory.quickAccess = Obj("QuickAccess", hud);
             inventory.diePanel = die;
@@ -566,7 +568,7 @@ namespace Host
 
         // The in-game settings window, with the menu's keys: its preferences (always active, on
         // "Preferences") apply the saved values at start and whatever the window changes.
-        static GameObject GameSettingsWindow(GameObject hud, GameObject settingsGo)
+        static GameObject GameSettingsWindow(GameObject hud, GameObject settingsGo, GameObject player)
         {
             GameObject window = Obj("Settings", hud);
             GameObject prefs = Obj("Preferences");
@@ -589,6 +591,9 @@ namespace Host
             number("Volume", "SetVolume", 0f, 1f, 1f);
             number("View Distance", "SetViewDistance", 50f, 300f, 150f);
             number("Fog", "SetFog", 0f, 0.02f, 0.005f);
+            // How the view turns (MOGACheck.ResetControls: 0 touch look, 1 tilt, 2 a stick), and the tilt taken as rest.
+            Add<IntPreference>(Obj("Rotation Control", prefs), i => { i.slider = Add<UISlider>(Obj("Rotation Control", window)); i.eventReceiver = hud; i.functionName = "ResetControls"; i.Key = "RotationControl"; i.max = 2; });
+            Button("Calibrate", window, player, "Calibrate");
             return window;
         }
 

@@ -75,6 +75,12 @@ public class TouchControl : MonoBehaviour
         }
     }
 
+    // The calibrate control: the device's present tilt is taken as its rest.
+    public void Calibrate()
+    {
+        tilt.calibrate = Input.acceleration;
+    }
+
     // The first finger (or the mouse, id -1) held down on the stick's widget.
     void Read(Joystick stick)
     {

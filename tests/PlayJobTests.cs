@@ -111,7 +111,7 @@ public class PlayJobTests : PlayTest
     }
 
     [Fact]
-    public void OnAPhoneAFingerDragTurnsTheView()
+    public void OnAPhoneAFingerDragTurnsTheViewAndTiltDoesOnceChosenUntilCalibrated()
     {
         Program.Platform(true);
         Play("42");
@@ -120,5 +120,19 @@ public class PlayJobTests : PlayTest
         Commands.Run("drag 700 360");
         Commands.Run("untouch");
         Assert.True(Angle(Player.transform.eulerAngles.y - yaw) > 5f);
+
+        // Tilt turns the view once chosen in the settings (RotationControl 1, no touch look); calibrated, that tilt is rest.
+        Commands.Run("tilt 0.5 0 0");
+        Click("HUD/OpenSettings");
+        Get<UISlider>("Settings/Rotation Control").sliderValue = 0.5f;
+        Run(1);
+        Assert.False(Player.GetComponent<TouchLook>().enabled);
+        yaw = Player.transform.eulerAngles.y;
+        Run(10);
+        Assert.True(Angle(Player.transform.eulerAngles.y - yaw) > 5f);
+        Click("Settings/Calibrate");
+        yaw = Player.transform.eulerAngles.y;
+        Run(10);
+        Assert.Equal(yaw, Player.transform.eulerAngles.y, 3);
     }
 }
