@@ -34,8 +34,8 @@ namespace Host
             Add<BlockLogger>(Obj("BlockLogger"));
 
             // Prefabs (Resources paths in brackets): the chunk, the dig effect and its particles, block loot,
-            // item loot ("Loot/<item>"), mobs ("Mobs/<name>"), the pet ("Pets/Wolf"), block objects
-            // ("Blocks/<block>": door, fence, pipe, TNT) and the boat ("Boat").
+            // item loot ("Loot/<item>"), mobs ("Mobs/<name>"), the pet ("Pets/Wolf") and block objects
+            // ("Blocks/<block>": door, fence, pipe, TNT).
             GameObject chunk = EngineHost.Asset(Obj("Chunk"));
             Add<MeshFilter>(chunk);
             Add<MeshRenderer>(chunk).material = terrainMat;
@@ -78,11 +78,6 @@ namespace Host
             Add<PetTarget>(pet);
             Add<PetExperience>(pet, e => { e.expBar = Obj("ExpBar", pet); e.label = Label("Level", pet, ""); e.levelUpEffect = digEffect; });
             Blocks(terrainMat, selector, digEffect);
-            GameObject boat = Prefab("Boat");
-            Add<CharacterController>(boat);
-            Add<TerrainCharacterController>(boat);
-            CharacterMotor boatMotor = Add<CharacterMotor>(boat, m => m.useFixedUpdate = false);
-            Add<Boat>(boat, b => { b.boatMotor = boatMotor; b.offset = 0.5f; b.cameraoffset = new Vector3(0, 1, 0); });
 
             // The terrain: streamed chunks under it.
             GameObject terrainGo = Obj("Terrain", null, "Terrain");
@@ -184,7 +179,14 @@ namespace Host
                 d.digSounds = Clips("Dirt", "Farmer", "Gravel", "Jungle", "Rock", "Rockier", "Sand", "Snow", "Wood", "Lava");
             });
             Tool<Hoe>("Hoe", tools, selector, d => { d.terrain = terrain; d.inventoryCollector = collector; d.particleEffect = digEffect; d.selectorMaterial = selector; d.indicator = ring; d.digSounds = new AudioClip[0]; }).SetActive(false);
-            Placers(tools, selector, terrain, collector, equipment, hand, mouse);
+            // The boat, taken with its item: its own motor, steered as a tank, carries the player (on it, 0.5 above its centre).
+            GameObject boat = Obj("Boat");
+            Add<CharacterController>(boat, c => c.height = 0.8f);
+            Add<TerrainCharacterController>(boat, c => c.terrain = terrain);
+            CharacterMotor boatMotor = Add<CharacterMotor>(boat, m => { m.useFixedUpdate = false; m.swimming.isBoat = true; });
+            Add<FPSInputControllerMecanic>(boat);
+            Add<Boat>(boat, b => { b.boatMotor = boatMotor; b.offset = 0.5f; b.cameraoffset = new Vector3(0, 1, 0); b.smoothRotation = true; b.smoothRotationSpeed = 2f; });
+            Placers(tools, selector, terrain, collector, equipment, hand, mouse, boat);
             Add<Use>(Obj("Use", tools), u => u.terrain = terrain);
             GameObject summoner = Obj("Summoner", tools);
             Add<Summoner>(summoner, s => { s.player = player.transform; s.equipment = equipment; s.tool = Obj("Model", summoner); s.summonEffect = digEffect; s.useButton = Button("Summon", hud, summoner, "Summon"); });
@@ -203,7 +205,6 @@ namespace Host
             JumpController jumpButton = Add<JumpController>(jump, j => j.motor = motor);
             Add<FPSInputController>(player, f => { f.playerCamera = cameraGo.transform; f.inventory = inventory; f.jumpButton = jumpButton; });
             Add<MOGAInput>(player, m => { m.motor = motor; m.playerCamera = cameraGo.transform; m.inventory = inventory; m.moga = moga; }).enabled = false;
-            Add<FPSInputControllerMecanic>(player, f => { f.playerCamera = cameraGo.GetComponent<Camera>(); f.jumpButton = jumpButton; }).enabled = false;
             GameObject flyEffect = Obj("FlyEffect", player);
             Add<FlyController>(player, f => { f.mana = mana; f.flySound = Add<AudioSource>(flyEffect); f.flyEffect = flyEffect; f.manaConsumingSpeed = 1f; f.flyingIndicator = Add<UICheckbox>(Obj("Flying", hud), c => { c.startsChecked = false; c.eventReceiver = player; c.functionName = "OnFly"; }); });
             DayTimeManager dayTime = DayAndNight(player, terrain, sky, blockMats);
@@ -290,7 +291,7 @@ namespace Host
                 if (type != BlockTypes.None && type != BlockTypes.Unknown)
                     items.Add(new InvBaseItem { id16 = items.Count, name = type.name, slot = InvBaseItem.Slot.Weapon, collectable = true, iconName = type.name });
             }
-            foreach (string name in new string[] { "Hand Torch", "Candle", "Trident", "Graviton", "Fuel", "Dragon Heart", "Wheat Crop", "Shield", "Wolf Soul", "Hoe" })
+            foreach (string name in new string[] { "Hand Torch", "Candle", "Trident", "Graviton", "Fuel", "Dragon Heart", "Wheat Crop", "Shield", "Wolf Soul", "Hoe", "Boat" })
                 items.Add(new InvBaseItem { id16 = items.Count, name = name, slot = name == "Shield" ? InvBaseItem.Slot.LeftHand : InvBaseItem.Slot.Weapon, collectable = true, iconName = "item",
                                             soulResource = name == "Wolf Soul" ? "Pets/Wolf" : null });
             // Every icon is on the one item atlas.
@@ -353,8 +354,8 @@ namespace Host
             return go;
         }
 
-        // The placer and the special placers (one a sapling kind, in PlantType order), each taken while its item is held (EquippedTool).
-        static void Placers(GameObject tools, Material selector, TerrainLoader terrain, InventoryCollector collector, InvEquipment equipment, GameObject hand, MouseLook mouse)
+        // The placer and the special placers (one a sapling kind, in PlantType order), and the boat, each taken while its item is held (EquippedTool).
+        static void Placers(GameObject tools, Material selector, TerrainLoader terrain, InventoryCollector collector, InvEquipment equipment, GameObject hand, MouseLook mouse, GameObject boat)
         {
             System.Action<Placer> set = p => { p.terrain = terrain; p.collector = collector; p.equipment = equipment; p.handTool = hand; p.selectorMaterial = selector; p.mouse = mouse; p.placeSound = Clip("Place"); };
             List<EquippedTool.ItemTool> items = new List<EquippedTool.ItemTool>();
@@ -373,6 +374,7 @@ namespace Host
                 take(saplings[i], Tool<PlantPlacer>(kind + "Placer", tools, selector, p => { set(p); p.plantType = kind; }));
             }
             take("Hoe", tools.transform.Find("Hoe").gameObject);
+            take("Boat", boat);
             Add<EquippedTool>(tools, e => { e.equipment = equipment; e.itemTools = items.ToArray(); e.blockTool = placer; e.digger = tools.transform.Find("Digger").gameObject; e.handTool = hand; });
         }
 

@@ -318,7 +318,7 @@ public class PlayCreatureTests : PlayTest
     }
 
     [Fact]
-    public void TheDivingSuitPumpsAirOnFuelAndTheBoatCarriesThePlayer()
+    public void TheDivingSuitPumpsAirOnFuel()
     {
         Play("42");
         StandOn(0, 0);
@@ -337,16 +337,32 @@ public class PlayCreatureTests : PlayTest
         Assert.Equal(100, breathe.airBreathAdj);
         Commands.Find("Tools/Submarine").SetActive(false);
         Assert.Equal(air, breathe.airBreathAdj);
+    }
 
-        // In a boat the player's own motor rests and the player rides on it.
-        GameObject boat = Spawn("Boat", Player.transform.position);
+    [Fact]
+    public void TheBoatItemPutsThePlayerInABoatThatTheAxesDriveAndTurn()
+    {
+        Play("42");
+        StandOn(0, 0);
+        InvGameItem item = Give("Boat", 1, equip: true);
         Run(1);
+        Transform boat = Find("Boat").transform;
         Assert.False(Player.GetComponent<CharacterMotor>().enabled);
-        boat.transform.position += new Vector3(3, 0, 0);
-        Run(1);
-        Assert.Equal(boat.transform.position.x, Player.transform.position.x, 2);
-        Object.Destroy(boat);
-        Run(1);
+        float heading = boat.eulerAngles.y;
+        Vector3 start = boat.position;
+        EngineHost.SetAxis("Vertical", 1);
+        Seconds(1);
+        Vector3 moved = boat.position - start;
+        Assert.True(Vector3.Dot(moved, Quaternion.Euler(0, heading, 0) * Vector3.forward) > 1f, "moved " + moved);
+        Assert.Equal(boat.position.x, Player.transform.position.x, 2);
+        EngineHost.SetAxis("Vertical", 0);
+        EngineHost.SetAxis("Horizontal", 1);
+        Seconds(1);
+        Assert.Equal(50f, Angle(boat.eulerAngles.y - heading), 0);
+
+        // Put away, the boat goes and the player walks again.
+        Player.GetComponentInChildren<EquippedTool>().equipment.Unequip(item.baseItem.slot);
+        Assert.False(boat.gameObject.activeSelf);
         Assert.True(Player.GetComponent<CharacterMotor>().enabled);
     }
 
