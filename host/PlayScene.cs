@@ -120,7 +120,7 @@ namespace Host
             Add<CharacterController>(player, c => { c.height = 1.8f; c.radius = 0.3f; });
             Add<TerrainCharacterController>(player, c => c.terrain = terrain);
             // A fall can outrun the 28 per second at which PlayerHealth starts to hurt.
-            CharacterMotor motor = Add<CharacterMotor>(player, m => { m.soundReciever = player; m.useFixedUpdate = false; m.movement.maxFallSpeed = 40f; });
+            CharacterMotor motor = Add<CharacterMotor>(player, m => { m.soundReciever = player; m.useFixedUpdate = false; m.movement.maxFallSpeed = 40f; m.applyModifiers = true; });
             CharStat health = Stat<CharStat>(player, "Health", 100);
             CharStat breath = Stat<CharStat>(player, "Breath", 100);
             // Mana is a survival stat: a survival world keeps it full.

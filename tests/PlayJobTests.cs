@@ -111,6 +111,21 @@ public class PlayJobTests : PlayTest
     }
 
     [Fact]
+    public void AWalkSpeedPointMakesTheWalkFaster()
+    {
+        Play("42");
+        StandOn(0, 0);
+        CharacterMotor motor = Player.GetComponent<CharacterMotor>();
+        EngineHost.SetAxis("Vertical", 1);
+        Seconds(1);
+        float speed = motor.movement.velocity.magnitude;
+        Player.SendMessage("AddjustCurrentExperience", 150);
+        Click("Stats/MoveSpeedLevelUp");
+        Seconds(1);
+        Assert.Equal(speed + 0.05f, motor.movement.velocity.magnitude, 3);
+    }
+
+    [Fact]
     public void OnAPhoneAFingerDragTurnsTheViewAndTiltDoesOnceChosenUntilCalibrated()
     {
         Program.Platform(true);
