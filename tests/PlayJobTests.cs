@@ -110,4 +110,45 @@ public class PlayJobTests : PlayTest
         Run(30);
         Assert.True(Angle(Camera.localEulerAngles.x) >= -60.5f);
     }
+
+    [Fact]
+    public void AWalkSpeedPointMakesTheWalkFaster()
+    {
+        Play("42");
+        StandOn(0, 0);
+        CharacterMotor motor = Player.GetComponent<CharacterMotor>();
+        EngineHost.SetAxis("Vertical", 1);
+        Seconds(1);
+        float speed = motor.movement.velocity.magnitude;
+        Player.SendMessage("AddjustCurrentExperience", 150);
+        Click("Stats/MoveSpeedLevelUp");
+        Seconds(1);
+        Assert.Equal(speed + 0.05f, motor.movement.velocity.magnitude, 3);
+    }
+
+    [Fact]
+    public void OnAPhoneAFingerDragTurnsTheViewAndTiltDoesOnceChosenUntilCalibrated()
+    {
+        Program.Platform(true);
+        Play("42");
+        float yaw = Player.transform.eulerAngles.y;
+        Commands.Run("touch world 640 360");
+        Commands.Run("drag 700 360");
+        Commands.Run("untouch");
+        Assert.True(Angle(Player.transform.eulerAngles.y - yaw) > 5f);
+
+        // Tilt turns the view once chosen in the settings (RotationControl 1, no touch look); calibrated, that tilt is rest.
+        Commands.Run("tilt 0.5 0 0");
+        Click("HUD/OpenSettings");
+        Get<UISlider>("Settings/Rotation Control").sliderValue = 0.5f;
+        Run(1);
+        Assert.False(Player.GetComponent<TouchLook>().enabled);
+        yaw = Player.transform.eulerAngles.y;
+        Run(10);
+        Assert.True(Angle(Player.transform.eulerAngles.y - yaw) > 5f);
+        Click("Settings/Calibrate");
+        yaw = Player.transform.eulerAngles.y;
+        Run(10);
+        Assert.Equal(yaw, Player.transform.eulerAngles.y, 3);
+    }
 }
