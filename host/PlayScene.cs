@@ -338,6 +338,7 @@ namespace Host
                                                    b.dieEffect = effect; b.childEffect = effect; b.teleportEffect = effect; b.childRange = 4; });
             if (tag == "NPC")
             {
+                mob.layer = 20;   // a tap reaches it through Use's ray (its hitLayers)
                 Add<NPCNames>(mob, n => { n.nameLable = Label("Name", mob, ""); n.nameList = (TextAsset)Resources.Load("NPCNames"); n.firstName = "Erik"; });
                 Add<CharacterQuest>(mob, q => { q.button = Add<UISlicedSprite>(Obj("Quest", mob)); q.quests = new List<Quest>(); });
                 Add<NPCButton>(mob, b => { b.health = mob.GetComponent<Health>(); b.button = Add<UISlicedSprite>(Obj("Talk", mob)); b.questNames = new string[0]; b.quests = new Quest[0]; });

@@ -73,10 +73,34 @@ namespace UnityEngine
         public static implicit operator LayerMask(int i) { LayerMask m = new LayerMask(); m.mask = i; return m; }
     }
 
-    // No physics world: rays hit nothing; OverlapSphere tests the bounds of the enabled colliders of active scene objects.
+    // No physics world: the queries test the bounds of the enabled colliders of active scene objects.
     public static class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
+        // The nearest collider on the mask's layers that the ray enters within the distance (none that holds its origin).
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
+        {
+            hitInfo = new RaycastHit();
+            Vector3 o = ray.origin, d = ray.direction;
+            foreach (Object x in Object.FindObjectsOfType(typeof(Collider)))
+            {
+                Collider c = (Collider)x;
+                Bounds b = c.bounds;
+                float near = float.MinValue, far = distance;
+                if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && Slab(b.min.x, b.max.x, o.x, d.x, ref near, ref far)
+                    && Slab(b.min.y, b.max.y, o.y, d.y, ref near, ref far) && Slab(b.min.z, b.max.z, o.z, d.z, ref near, ref far)
+                    && near >= 0 && (hitInfo.collider == null || near < hitInfo.distance))
+                    hitInfo = new RaycastHit { point = o + d * near, distance = near, collider = c };
+            }
+            return hitInfo.collider != null;
+        }
+        // Narrows the ray's span [near, far] to where it is between min and max on one axis.
+        static bool Slab(float min, float max, float o, float d, ref float near, ref float far)
+        {
+            float t1 = (min - o) / d, t2 = (max - o) / d;
+            near = Math.Max(near, Math.Min(t1, t2));
+            far = Math.Min(far, Math.Max(t1, t2));
+            return near <= far;
+        }
         public static Collider[] OverlapSphere(Vector3 position, float radius)
         {
             List<Collider> l = new List<Collider>();
