@@ -187,7 +187,7 @@ namespace Host
                 d.digSounds = Clips("Dirt", "Farmer", "Gravel", "Jungle", "Rock", "Rockier", "Sand", "Snow", "Wood", "Lava");
             });
             Tool<Hoe>("Hoe", tools, selector, d => { d.terrain = terrain; d.inventoryCollector = collector; d.particleEffect = digEffect; d.selectorMaterial = selector; d.indicator = ring; d.digSounds = new AudioClip[0]; }).SetActive(false);
-            Placers(tools, selector, terrain, collector, equipment, hand, mouse);
+            List<EquippedTool.ItemTool> held = Placers(tools, selector, terrain, collector, equipment, hand, mouse);
             Add<Use>(Obj("Use", tools), u => u.terrain = terrain);
             GameObject summoner = Obj("Summoner", tools);
             Add<Summoner>(summoner, s => { s.player = player.transform; s.equipment = equipment; s.tool = Obj("Model", summoner); s.summonEffect = digEffect; s.useButton = Button("Summon", hud, summoner, "Summon"); });
@@ -198,6 +198,14 @@ namespace Host
             GameObject submarine = Obj("Submarine", tools);
             Add<SubmarineTool>(submarine, s => { s.breath = player.GetComponent<Breathe>(); s.stat = breath; s.model = Obj("Model", submarine); s.audioSource = Add<AudioSource>(submarine); s.inventory = collector; s.label = Label("Fuel", submarine, ""); s.coalCountObj = s.label.gameObject; });
             submarine.SetActive(false);
+            // The hand torch (its light is the item's, PlayerLight); the player's sounds put it out in water.
+            GameObject torch = Obj("Torch", tools);
+            torch.SetActive(false);
+            string[] heldItems = { "Wolf Soul", "Jet Pack", "Diving Suit", "Hand Torch" };
+            GameObject[] heldTools = { summoner, jetpack, submarine, torch };
+            for (int i = 0; i < heldTools.Length; i++)
+                held.Add(new EquippedTool.ItemTool { item = heldItems[i], tool = heldTools[i] });
+            Add<EquippedTool>(tools, e => { e.equipment = equipment; e.itemTools = held.ToArray(); e.blockTool = tools.transform.Find("Placer").gameObject; e.digger = tools.transform.Find("Digger").gameObject; e.handTool = hand; });
             Add<TeleportTool>(Obj("TeleportTool", tools, "TeleportTool"));
             Add<WorldTeleportTool>(Obj("WorldTeleportTool", tools, "WorldTeleportTool"));
 
@@ -211,7 +219,7 @@ namespace Host
             Add<FlyController>(player, f => { f.mana = mana; f.flySound = Add<AudioSource>(flyEffect); f.flyEffect = flyEffect; f.manaConsumingSpeed = 1f; f.flyingIndicator = Add<UICheckbox>(Obj("Flying", hud), c => { c.startsChecked = false; c.eventReceiver = player; c.functionName = "OnFly"; }); });
             DayTimeManager dayTime = DayAndNight(player, terrain, sky, blockMats);
             Add<PlayerLight>(player, l => { l.equipment = equipment; l.motor = navigator; l.materials = blockMats; });
-            PlayerSounds(player, terrain, motor, cameraEffect);
+            PlayerSounds(player, terrain, motor, cameraEffect, torch);
             PlayerHealth playerHealth = Add<PlayerHealth>(player, h =>
             {
                 h.equipment = equipment; h.health = health; h.breath = breath; h.mana = mana;
@@ -293,7 +301,7 @@ namespace Host
                 if (type != BlockTypes.None && type != BlockTypes.Unknown)
                     items.Add(new InvBaseItem { id16 = items.Count, name = type.name, slot = InvBaseItem.Slot.Weapon, collectable = true, iconName = type.name });
             }
-            foreach (string name in new string[] { "Hand Torch", "Candle", "Trident", "Graviton", "Fuel", "Dragon Heart", "Wheat Crop", "Shield", "Wolf Soul", "Hoe" })
+            foreach (string name in new string[] { "Hand Torch", "Candle", "Trident", "Graviton", "Fuel", "Dragon Heart", "Wheat Crop", "Shield", "Wolf Soul", "Hoe", "Jet Pack", "Diving Suit" })
                 items.Add(new InvBaseItem { id16 = items.Count, name = name, slot = name == "Shield" ? InvBaseItem.Slot.LeftHand : InvBaseItem.Slot.Weapon, collectable = true, iconName = "item",
                                             soulResource = name == "Wolf Soul" ? "Pets/Wolf" : null });
             // Every icon is on the one item atlas.
@@ -306,6 +314,8 @@ namespace Host
                 for (int i = 0; rgb != null && i < 3; i++)
                     item.stats.Add(new InvStat { id = InvStat.Identifier.RedLight + i, modifier = InvStat.Modifier.Added, amount = rgb[i] });
             }
+            // The armour: the shield in the left hand takes 12 off a hit (PlayerHealth.Attacked).
+            items.Find(i => i.name == "Shield").stats.Add(new InvStat { id = InvStat.Identifier.Armor, modifier = InvStat.Modifier.Added, amount = 12 });
             return items;
         }
 
@@ -358,7 +368,7 @@ namespace Host
         }
 
         // The placer and the special placers (one a sapling kind, in PlantType order), each taken while its item is held (EquippedTool).
-        static void Placers(GameObject tools, Material selector, TerrainLoader terrain, InventoryCollector collector, InvEquipment equipment, GameObject hand, MouseLook mouse)
+        static List<EquippedTool.ItemTool> Placers(GameObject tools, Material selector, TerrainLoader terrain, InventoryCollector collector, InvEquipment equipment, GameObject hand, MouseLook mouse)
         {
             System.Action<Placer> set = p => { p.terrain = terrain; p.collector = collector; p.equipment = equipment; p.handTool = hand; p.selectorMaterial = selector; p.mouse = mouse; p.placeSound = Clip("Place"); };
             List<EquippedTool.ItemTool> items = new List<EquippedTool.ItemTool>();
@@ -377,7 +387,7 @@ namespace Host
                 take(saplings[i], Tool<PlantPlacer>(kind + "Placer", tools, selector, p => { set(p); p.plantType = kind; }));
             }
             take("Hoe", tools.transform.Find("Hoe").gameObject);
-            Add<EquippedTool>(tools, e => { e.equipment = equipment; e.itemTools = items.ToArray(); e.blockTool = placer; e.digger = tools.transform.Find("Digger").gameObject; e.handTool = hand; });
+            return items;
         }
 
         static DayTimeManager DayAndNight(GameObject player, TerrainLoader terrain, Material sky, Material[] ground)
@@ -393,7 +403,7 @@ namespace Host
             });
         }
 
-        static void PlayerSounds(GameObject player, TerrainLoader terrain, CharacterMotor motor, CameraEffect cameraEffect)
+        static void PlayerSounds(GameObject player, TerrainLoader terrain, CharacterMotor motor, CameraEffect cameraEffect, GameObject torch)
         {
             GameObject sounds = Obj("Sounds", player);
             Add<PlayerSoundController>(player, p =>
@@ -412,7 +422,7 @@ namespace Host
                 p.morningSoundsSource = Source("Morning", sounds);
                 p.waterSoundsSource = Source("Water", sounds);
                 p.waterSplashSoundSource = Source("Splash", sounds);
-                p.torch = Obj("Torch", sounds);
+                p.torch = torch;
             });
         }
 

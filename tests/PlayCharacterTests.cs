@@ -118,8 +118,6 @@ public class PlayCharacterTests : PlayTest
         Assert.Equal(3f, Commands.Find("HUD/HealthMax").transform.localScale.x);
 
         // Armour takes its part of a hit, but a hit does at least 5.
-        InvBaseItem shield = InvDatabase.FindByName("Shield");
-        shield.stats.Add(new InvStat { id = InvStat.Identifier.Armor, amount = 12 });
         Give("Shield", 1, true);
         Health.Attacked(-20, true);
         Assert.Equal(72, health.Value);

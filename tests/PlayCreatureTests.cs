@@ -153,7 +153,6 @@ public class PlayCreatureTests : PlayTest
         Play("42");
         StandOn(0, 0);
         Give("Wolf Soul", 1, true);
-        UseTool("Summoner");
         Click("HUD/Summon");
         GameObject pet = GameObject.FindWithTag("Pet");
         Assert.NotNull(pet);
@@ -290,7 +289,7 @@ public class PlayCreatureTests : PlayTest
         float gravity = motor.flying.gravity;
 
         // The jet pack flies on Graviton, one every 30 s; none, no flight.
-        UseTool("JetPack");
+        Give("Jet Pack", 1, true);
         Run(2);
         Assert.False(motor.flying.flying);
         Give("Graviton", 2);
@@ -299,7 +298,7 @@ public class PlayCreatureTests : PlayTest
         Assert.Equal(-2, motor.flying.gravity);
         Seconds(27);
         Assert.Equal(1, inventory.Count("Graviton", 0));
-        Commands.Find("Tools/JetPack").SetActive(false);
+        inventory.equipment.Unequip(InvBaseItem.Slot.Weapon);
         Assert.False(motor.flying.flying);
         Assert.Equal(gravity, motor.flying.gravity);
 
@@ -326,7 +325,7 @@ public class PlayCreatureTests : PlayTest
         CharStat breath = Player.GetComponent<PlayerHealth>().breath;
         float air = breathe.airBreathAdj;
         Give("Fuel", 1);
-        UseTool("Submarine");
+        Give("Diving Suit", 1, true);
         Run(2);
         // At full breath the pump idles: under water it drowns.
         Assert.False(Get<SubmarineTool>("Tools/Submarine").enginePump);
@@ -335,7 +334,7 @@ public class PlayCreatureTests : PlayTest
         Seconds(3.1f);
         Assert.True(Get<SubmarineTool>("Tools/Submarine").enginePump);
         Assert.Equal(100, breathe.airBreathAdj);
-        Commands.Find("Tools/Submarine").SetActive(false);
+        GameObject.FindWithTag("Inventory").GetComponent<InvEquipment>().Unequip(InvBaseItem.Slot.Weapon);
         Assert.Equal(air, breathe.airBreathAdj);
 
         // In a boat the player's own motor rests and the player rides on it.

@@ -145,7 +145,6 @@ public class PlayScreenTests : PlayTest, IDisposable
         // Digging fills the ring with the block's icon.
         Vector3i f = Feet();
         World[f.X, f.Y - 1, f.Z + 1] = new Block(BlockTypes.Rock);
-        UseTool("Digger");
         AimAt(new Vector3i(f.X, f.Y - 1, f.Z + 1));
         Press();
         Run(10);

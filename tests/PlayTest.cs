@@ -135,24 +135,6 @@ public abstract class PlayTest : MenuTest
         Run(1);
     }
 
-    // Takes a hand tool (an object under Tools: "Digger", "Placer", "Hoe", "FarmPlacer", "JetPack" ...)
-    // in place of the others of its kind (diggers or placers), as holding its item would.
-    protected static void UseTool(string name)
-    {
-        GameObject tool = Commands.Find("Tools/" + name);
-        Assert.NotNull(tool);
-        Transform tools = tool.transform.parent;
-        bool placer = tool.GetComponent<Placer>() != null, digger = tool.GetComponent<Digger>() != null;
-        for (int i = 0; i < tools.childCount; i++)
-        {
-            GameObject other = tools.GetChild(i).gameObject;
-            if ((placer && other.GetComponent<Placer>() != null) || (digger && other.GetComponent<Digger>() != null))
-                other.SetActive(false);
-        }
-        tool.SetActive(true);
-        Run(1);
-    }
-
     // A live copy of a scene prefab (Resources path: "Mobs/Goblin", "Pets/Wolf", "Blocks/TNT", "Loot/Fuel" ...) at a position.
     protected static GameObject Spawn(string path, Vector3 position)
     {
