@@ -244,7 +244,7 @@ namespace Host
             blockLootScript.player = player.transform;
 
             Hud(hud, terrain, health, mana, motor, new TouchLook[] { touchLook, touchLookY }, moga, new MOGALook[] { mogaLookX, mogaLookY });
-            Windows(hud, inventory, terrain, worldManager, questManager, tools, playerHealth, fade);
+            Windows(hud, inventory, terrain, worldManager, questManager, tools, playerHealth, fade, collector);
 
             // Effects.
             GameObject effects = Obj("Effects");
@@ -509,8 +509,9 @@ namespace Host
             Button("Close", mogaWindow, hud, "CloseMogaWindow");
         }
 
-        // The windows that stop play while open: crafting book, chest, beds, worlds, quests, picture, death.
-        static void Windows(GameObject hud, Inventory inventory, TerrainLoader terrain, WorldManager worldManager, QuestManager questManager, GameObject tools, PlayerHealth health, GameObject fade)
+        // The windows that stop play while open: crafting book, chest, beds, worlds, quests, picture, death, inventory.
+        static void Windows(GameObject hud, Inventory inventory, TerrainLoader terrain, WorldManager worldManager, QuestManager questManager, GameObject tools, PlayerHealth health, GameObject fade,
+                            InventoryCollector collector)
         {
             GameObject book = Obj("CraftingBook");
             Add<UIButtonActivate>(Obj("Book", hud), a => a.target = book);
@@ -570,12 +571,38 @@ namespace Host
             health.dieButtonLabel = Label("Label", respawn, "");
 
             GameObject settings = GameSettingsWindow(hud, inventory.gameObject);
-            inventory.windows = new GameObject[] { book, chest, beds, worlds, questList, picture, die, settings };
+            GameObject bag = InventoryWindow(hud, collector);
+            // The windows a HUD button opens close with a button of their own.
+            foreach (GameObject w in new GameObject[] { book, beds, worlds, questList, picture, bag })
+                Add<UIButtonActivate>(Obj("Close", w), a => { a.target = w; a.state = false; });
+            inventory.windows = new GameObject[] { book, chest, beds, worlds, questList, picture, die, settings, bag };
             inventory.quickAccess = Obj("QuickAccess", hud);
             inventory.diePanel = die;
             inventory.pictureWindow = picture;
             foreach (GameObject w in inventory.windows)
                 w.SetActive(false);
+        }
+
+        // The inventory window, opened from the HUD: a slot for each of the player's storage slots and the equip
+        // slots, the hand's (the collector's) and the left hand's (the shield); slots are tagged for EventFallthrough's drop.
+        static GameObject InventoryWindow(GameObject hud, InventoryCollector collector)
+        {
+            GameObject window = Obj("InventoryWindow", hud);
+            Add<UIButtonActivate>(Obj("OpenInventory", hud), a => a.target = window);
+            for (int i = 0; i < collector.storage.size; i++)
+            {
+                GameObject slot = Obj("Slot" + i, window, "InventorySlot");
+                int n = i;
+                Add<UIStorageSlot>(slot, s => { s.storage = collector.storage; s.slot = n; s.icon = Add<UISlicedSprite>(Obj("Icon", slot)); s.label = Label("Count", slot, ""); });
+            }
+            foreach (InvBaseItem.Slot kind in new InvBaseItem.Slot[] { InvBaseItem.Slot.Weapon, InvBaseItem.Slot.LeftHand })
+            {
+                GameObject slot = Obj(kind.ToString(), window, "InventorySlot");
+                UIEquipmentSlot equip = Add<UIEquipmentSlot>(slot, s => { s.equipment = collector.equipment; s.slot = kind; s.icon = Add<UISlicedSprite>(Obj("Icon", slot)); });
+                if (kind == InvBaseItem.Slot.Weapon)
+                    collector.equipSlot = equip;
+            }
+            return window;
         }
 
         // The in-game settings window, with the menu's keys: its preferences (always active, on

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's inventory example (InvStat, InvBaseItem, InvGameItem, InvDatabase, InvEquipment, UIItemSlot) with the members the game added to it.
+// Stand-in for NGUI's inventory example (InvStat, InvBaseItem, InvGameItem, InvDatabase, InvEquipment, UIItemSlot, UIEquipmentSlot) with the members the game added to it.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -285,6 +285,7 @@ public class InvEquipment : MonoBehaviour
 public abstract class UIItemSlot : MonoBehaviour
 {
     static InvGameItem mDraggedItem;
+    static UIItemSlot mOrigin;
 
     protected abstract InvGameItem observedItem { get; }
 
@@ -311,7 +312,7 @@ public abstract class UIItemSlot : MonoBehaviour
         }
         else if (observedItem != null)
         {
-            mDraggedItem = Replace(null);
+            Pick();
         }
     }
 
@@ -319,12 +320,64 @@ public abstract class UIItemSlot : MonoBehaviour
     {
         if (mDraggedItem == null && observedItem != null)
         {
-            mDraggedItem = Replace(null);
+            Pick();
         }
+    }
+
+    void Pick()
+    {
+        mOrigin = this;
+        mDraggedItem = Replace(null);
     }
 
     void OnDrop(GameObject go)
     {
         mDraggedItem = Replace(mDraggedItem);
+    }
+
+    // Puts the carried item back in the slot it was picked from and returns what was there.
+    protected static InvGameItem PutBack(InvGameItem item)
+    {
+        return mOrigin.Replace(item);
+    }
+}
+
+// The slot of one kind of the equipment. The equipped item stays in its storage slot: a dropped item of this
+// kind is equipped and goes back where it was picked from; one of another kind stays carried; picking unequips.
+public class UIEquipmentSlot : UIItemSlot
+{
+    public InvEquipment equipment;
+    public InvBaseItem.Slot slot;
+    public UISprite icon;
+
+    protected override InvGameItem observedItem
+    {
+        get { return equipment.GetItem(slot); }
+    }
+
+    void Start()
+    {
+        equipment.ItemEquipped += (kind, item) => Show();
+        Show();
+    }
+
+    void Show()
+    {
+        icon.spriteName = observedItem != null ? observedItem.baseItem.iconName : "";
+    }
+
+    protected override InvGameItem Replace(InvGameItem item)
+    {
+        if (item == null)
+        {
+            equipment.Unequip(slot);
+            return null;
+        }
+        if (item.baseItem.slot != slot)
+        {
+            return item;
+        }
+        equipment.Equip(item);
+        return PutBack(item);
     }
 }
