@@ -186,7 +186,7 @@ namespace Host
             CharacterMotor boatMotor = Add<CharacterMotor>(boat, m => { m.useFixedUpdate = false; m.swimming.isBoat = true; });
             Add<FPSInputControllerMecanic>(boat);
             Add<Boat>(boat, b => { b.boatMotor = boatMotor; b.offset = 0.5f; b.cameraoffset = new Vector3(0, 1, 0); b.smoothRotation = true; b.smoothRotationSpeed = 2f; });
-            Placers(tools, selector, terrain, collector, equipment, hand, mouse, boat);
+            List<EquippedTool.ItemTool> held = Placers(tools, selector, terrain, collector, equipment, hand, mouse, boat);
             Add<Use>(Obj("Use", tools), u => u.terrain = terrain);
             GameObject summoner = Obj("Summoner", tools);
             Add<Summoner>(summoner, s => { s.player = player.transform; s.equipment = equipment; s.tool = Obj("Model", summoner); s.summonEffect = digEffect; s.useButton = Button("Summon", hud, summoner, "Summon"); });
@@ -197,6 +197,14 @@ namespace Host
             GameObject submarine = Obj("Submarine", tools);
             Add<SubmarineTool>(submarine, s => { s.breath = player.GetComponent<Breathe>(); s.stat = breath; s.model = Obj("Model", submarine); s.audioSource = Add<AudioSource>(submarine); s.inventory = collector; s.label = Label("Fuel", submarine, ""); s.coalCountObj = s.label.gameObject; });
             submarine.SetActive(false);
+            // The hand torch (its light is the item's, PlayerLight); the player's sounds put it out in water.
+            GameObject torch = Obj("Torch", tools);
+            torch.SetActive(false);
+            string[] heldItems = { "Wolf Soul", "Jet Pack", "Diving Suit", "Hand Torch" };
+            GameObject[] heldTools = { summoner, jetpack, submarine, torch };
+            for (int i = 0; i < heldTools.Length; i++)
+                held.Add(new EquippedTool.ItemTool { item = heldItems[i], tool = heldTools[i] });
+            Add<EquippedTool>(tools, e => { e.equipment = equipment; e.itemTools = held.ToArray(); e.blockTool = tools.transform.Find("Placer").gameObject; e.digger = tools.transform.Find("Digger").gameObject; e.handTool = hand; });
             Add<TeleportTool>(Obj("TeleportTool", tools, "TeleportTool"));
             Add<WorldTeleportTool>(Obj("WorldTeleportTool", tools, "WorldTeleportTool"));
 
@@ -209,7 +217,7 @@ namespace Host
             Add<FlyController>(player, f => { f.mana = mana; f.flySound = Add<AudioSource>(flyEffect); f.flyEffect = flyEffect; f.manaConsumingSpeed = 1f; f.flyingIndicator = Add<UICheckbox>(Obj("Flying", hud), c => { c.startsChecked = false; c.eventReceiver = player; c.functionName = "OnFly"; }); });
             DayTimeManager dayTime = DayAndNight(player, terrain, sky, blockMats);
             Add<PlayerLight>(player, l => { l.equipment = equipment; l.motor = navigator; l.materials = blockMats; });
-            PlayerSounds(player, terrain, motor, cameraEffect);
+            PlayerSounds(player, terrain, motor, cameraEffect, torch);
             PlayerHealth playerHealth = Add<PlayerHealth>(player, h =>
             {
                 h.equipment = equipment; h.health = health; h.breath = breath; h.mana = mana;
@@ -234,7 +242,7 @@ namespace Host
             blockLootScript.player = player.transform;
 
             Hud(hud, terrain, health, mana, motor, new TouchLook[] { touchLook, touchLookY }, moga, new MOGALook[] { mogaLookX, mogaLookY });
-            Windows(hud, inventory, terrain, worldManager, questManager, tools, playerHealth, fade);
+            Windows(hud, inventory, terrain, worldManager, questManager, tools, playerHealth, fade, collector);
 
             // Effects.
             GameObject effects = Obj("Effects");
@@ -291,7 +299,7 @@ namespace Host
                 if (type != BlockTypes.None && type != BlockTypes.Unknown)
                     items.Add(new InvBaseItem { id16 = items.Count, name = type.name, slot = InvBaseItem.Slot.Weapon, collectable = true, iconName = type.name });
             }
-            foreach (string name in new string[] { "Hand Torch", "Candle", "Trident", "Graviton", "Fuel", "Dragon Heart", "Wheat Crop", "Shield", "Wolf Soul", "Hoe", "Boat" })
+            foreach (string name in new string[] { "Hand Torch", "Candle", "Trident", "Graviton", "Fuel", "Dragon Heart", "Wheat Crop", "Shield", "Wolf Soul", "Hoe", "Jet Pack", "Diving Suit", "Boat" })
                 items.Add(new InvBaseItem { id16 = items.Count, name = name, slot = name == "Shield" ? InvBaseItem.Slot.LeftHand : InvBaseItem.Slot.Weapon, collectable = true, iconName = "item",
                                             soulResource = name == "Wolf Soul" ? "Pets/Wolf" : null });
             // Every icon is on the one item atlas.
@@ -304,6 +312,8 @@ namespace Host
                 for (int i = 0; rgb != null && i < 3; i++)
                     item.stats.Add(new InvStat { id = InvStat.Identifier.RedLight + i, modifier = InvStat.Modifier.Added, amount = rgb[i] });
             }
+            // The armour: the shield in the left hand takes 12 off a hit (PlayerHealth.Attacked).
+            items.Find(i => i.name == "Shield").stats.Add(new InvStat { id = InvStat.Identifier.Armor, modifier = InvStat.Modifier.Added, amount = 12 });
             return items;
         }
 
@@ -336,6 +346,7 @@ namespace Host
                                                    b.dieEffect = effect; b.childEffect = effect; b.teleportEffect = effect; b.childRange = 4; });
             if (tag == "NPC")
             {
+                mob.layer = 20;   // a tap reaches it through Use's ray (its hitLayers)
                 Add<NPCNames>(mob, n => { n.nameLable = Label("Name", mob, ""); n.nameList = (TextAsset)Resources.Load("NPCNames"); n.firstName = "Erik"; });
                 Add<CharacterQuest>(mob, q => { q.button = Add<UISlicedSprite>(Obj("Quest", mob)); q.quests = new List<Quest>(); });
                 Add<NPCButton>(mob, b => { b.health = mob.GetComponent<Health>(); b.button = Add<UISlicedSprite>(Obj("Talk", mob)); b.questNames = new string[0]; b.quests = new Quest[0]; });
@@ -355,7 +366,7 @@ namespace Host
         }
 
         // The placer and the special placers (one a sapling kind, in PlantType order), and the boat, each taken while its item is held (EquippedTool).
-        static void Placers(GameObject tools, Material selector, TerrainLoader terrain, InventoryCollector collector, InvEquipment equipment, GameObject hand, MouseLook mouse, GameObject boat)
+        static List<EquippedTool.ItemTool> Placers(GameObject tools, Material selector, TerrainLoader terrain, InventoryCollector collector, InvEquipment equipment, GameObject hand, MouseLook mouse, GameObject boat)
         {
             System.Action<Placer> set = p => { p.terrain = terrain; p.collector = collector; p.equipment = equipment; p.handTool = hand; p.selectorMaterial = selector; p.mouse = mouse; p.placeSound = Clip("Place"); };
             List<EquippedTool.ItemTool> items = new List<EquippedTool.ItemTool>();
@@ -375,7 +386,7 @@ namespace Host
             }
             take("Hoe", tools.transform.Find("Hoe").gameObject);
             take("Boat", boat);
-            Add<EquippedTool>(tools, e => { e.equipment = equipment; e.itemTools = items.ToArray(); e.blockTool = placer; e.digger = tools.transform.Find("Digger").gameObject; e.handTool = hand; });
+            return items;
         }
 
         static DayTimeManager DayAndNight(GameObject player, TerrainLoader terrain, Material sky, Material[] ground)
@@ -391,7 +402,7 @@ namespace Host
             });
         }
 
-        static void PlayerSounds(GameObject player, TerrainLoader terrain, CharacterMotor motor, CameraEffect cameraEffect)
+        static void PlayerSounds(GameObject player, TerrainLoader terrain, CharacterMotor motor, CameraEffect cameraEffect, GameObject torch)
         {
             GameObject sounds = Obj("Sounds", player);
             Add<PlayerSoundController>(player, p =>
@@ -410,7 +421,7 @@ namespace Host
                 p.morningSoundsSource = Source("Morning", sounds);
                 p.waterSoundsSource = Source("Water", sounds);
                 p.waterSplashSoundSource = Source("Splash", sounds);
-                p.torch = Obj("Torch", sounds);
+                p.torch = torch;
             });
         }
 
@@ -497,8 +508,9 @@ namespace Host
             Button("Close", mogaWindow, hud, "CloseMogaWindow");
         }
 
-        // The windows that stop play while open: crafting book, chest, beds, worlds, quests, picture, death.
-        static void Windows(GameObject hud, Inventory inventory, TerrainLoader terrain, WorldManager worldManager, QuestManager questManager, GameObject tools, PlayerHealth health, GameObject fade)
+        // The windows that stop play while open: crafting book, chest, beds, worlds, quests, picture, death, inventory.
+        static void Windows(GameObject hud, Inventory inventory, TerrainLoader terrain, WorldManager worldManager, QuestManager questManager, GameObject tools, PlayerHealth health, GameObject fade,
+                            InventoryCollector collector)
         {
             GameObject book = Obj("CraftingBook");
             Add<UIButtonActivate>(Obj("Book", hud), a => a.target = book);
@@ -570,13 +582,38 @@ namespace Host
 
             GameObject settings = GameSettingsWindow(hud, inventory.gameObject, health.gameObject);
             Add<UIButtonActivate>(Obj("OpenSettings", hud), o => o.target = settings);
-            Add<UIButtonActivate>(Obj("Close", settings), c => { c.target = settings; c.state = false; });
-            inventory.windows = new GameObject[] { book, chest, beds, worlds, questList, picture, die, settings };
+            GameObject bag = InventoryWindow(hud, collector);
+            // The windows a HUD button opens close with a button of their own.
+            foreach (GameObject w in new GameObject[] { book, beds, worlds, questList, picture, bag, settings })
+                Add<UIButtonActivate>(Obj("Close", w), a => { a.target = w; a.state = false; });
+            inventory.windows = new GameObject[] { book, chest, beds, worlds, questList, picture, die, settings, bag };
             inventory.quickAccess = Obj("QuickAccess", hud);
             inventory.diePanel = die;
             inventory.pictureWindow = picture;
             foreach (GameObject w in inventory.windows)
                 w.SetActive(false);
+        }
+
+        // The inventory window, opened from the HUD: a slot for each of the player's storage slots and the equip
+        // slots, the hand's (the collector's) and the left hand's (the shield); slots are tagged for EventFallthrough's drop.
+        static GameObject InventoryWindow(GameObject hud, InventoryCollector collector)
+        {
+            GameObject window = Obj("InventoryWindow", hud);
+            Add<UIButtonActivate>(Obj("OpenInventory", hud), a => a.target = window);
+            for (int i = 0; i < collector.storage.size; i++)
+            {
+                GameObject slot = Obj("Slot" + i, window, "InventorySlot");
+                int n = i;
+                Add<UIStorageSlot>(slot, s => { s.storage = collector.storage; s.slot = n; s.icon = Add<UISlicedSprite>(Obj("Icon", slot)); s.label = Label("Count", slot, ""); });
+            }
+            foreach (InvBaseItem.Slot kind in new InvBaseItem.Slot[] { InvBaseItem.Slot.Weapon, InvBaseItem.Slot.LeftHand })
+            {
+                GameObject slot = Obj(kind.ToString(), window, "InventorySlot");
+                UIEquipmentSlot equip = Add<UIEquipmentSlot>(slot, s => { s.equipment = collector.equipment; s.slot = kind; s.icon = Add<UISlicedSprite>(Obj("Icon", slot)); });
+                if (kind == InvBaseItem.Slot.Weapon)
+                    collector.equipSlot = equip;
+            }
+            return window;
         }
 
         // The in-game settings window, with the menu's keys: its preferences (always active, on
