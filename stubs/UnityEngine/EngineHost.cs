@@ -66,6 +66,8 @@ namespace UnityEngine
         public static void SetButton(string name, bool down) { Input.Set("button:" + name, down); }
         public static void SetAxis(string name, float value) { Input.axes[name] = value; }
         public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }
+        // A material's values by name (textures, colours, vectors, offsets as "<texture>_Offset").
+        public static Dictionary<string, object> Properties(Material m) { return m.props; }
     }
 
     internal static partial class Engine

@@ -55,12 +55,19 @@ namespace UnityEngine
     public class Shader : Object
     {
         public int maximumLOD = 600;
-        public static Shader Find(string name) { return new Shader { name = name }; }
+        static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
+        // One shader a name, as the engine has (a new one once the engine is reset).
+        public static Shader Find(string name)
+        {
+            Shader s;
+            if (!found.TryGetValue(name, out s) || s == null) found[name] = s = new Shader { name = name };
+            return s;
+        }
     }
 
     public class Material : Object
     {
-        readonly Dictionary<string, object> props = new Dictionary<string, object>();
+        internal readonly Dictionary<string, object> props = new Dictionary<string, object>();
         public Shader shader;
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material source) { shader = source.shader; props = new Dictionary<string, object>(source.props); }
