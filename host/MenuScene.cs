@@ -21,7 +21,7 @@ namespace Host
             });
 
             GameObject background = Obj("Background", menu);
-            Add<MeshRenderer>(background).material = new Material(NewShader("Menu/Background"));
+            Add<MeshRenderer>(background).material = new Material(Shader.Find("Menu/Background"));
             Add<MenuBackground>(background);
 
             GameObject inventoryScript = Obj("InventoryScript", menu, "Settings");
@@ -31,14 +31,8 @@ namespace Host
             AudioSource musicSource = Add<AudioSource>(music, a => { a.clip = new AudioClip { name = "Menu Music" }; a.loop = true; });
             Add<MenuSoundController>(music, m => { m.backgroundSoundsSource = musicSource; m.settings = gameSettings; });
 
-            // The block texture and the terrain material (a normal atlas, no specular one).
-            Texture2D blocks = new Texture2D(256, 256) { name = "Blocks" };
-            Material terrainMat = new Material(NewShader("Terrain/Blocks")) { name = "Terrain" };
-            terrainMat.SetTexture("_MainTex", blocks);
-            terrainMat.SetTexture("_NormalAtlas", new Texture2D(256, 256) { name = "Normals" });
-            GameObject theme = Obj("Theme", menu);
-            Add<ThemeManager>(theme, t => t.texture = blocks);
-            Add<AtlasLoader>(theme, a => { a.material = terrainMat; a.HorizontalTextures = 16; a.VerticalTextures = 16; a.Padding = 0.1f; });
+            Material terrainMat = Theme(menu);
+            Texture2D blocks = (Texture2D)terrainMat.mainTexture;
 
             // Prefabs.
             GameObject progressBar = EngineHost.Asset(Obj("ProgressBar"));
@@ -187,11 +181,11 @@ namespace Host
             Add<MenuSettings>(prefs, m =>
             {
                 m.earthShader = terrainMat.shader;
-                m.waterShader = NewShader("Terrain/Water");
-                m.selectorShader = NewShader("Terrain/Selector");
-                m.skyboxMaterials = new Material[] { new Material(NewShader("Skybox/Day")) { name = "Plain sky" },
-                                                     new Material(NewShader("Skybox/Clouds")) { name = "Cloudy sky" },
-                                                     new Material(NewShader("Skybox/Stars")) { name = "Starry sky" } };
+                m.waterShader = Shader.Find("Terrain/Water");
+                m.selectorShader = Shader.Find("Terrain/Selector");
+                m.skyboxMaterials = new Material[] { new Material(Shader.Find("Skybox/Day")) { name = "Plain sky" },
+                                                     new Material(Shader.Find("Skybox/Clouds")) { name = "Cloudy sky" },
+                                                     new Material(Shader.Find("Skybox/Stars")) { name = "Starry sky" } };
             });
 
             Bool("Sound", settings, prefs, inventoryScript, "SetSound");
@@ -208,7 +202,7 @@ namespace Host
             Float("Volume", settings, prefs, prefs, "SetVolume", 0f, 1f, 1f);
             Float("View Distance", settings, prefs, prefs, "SetViewDistance", 50f, 300f, 150f);
             Float("Fog", settings, prefs, prefs, "SetFog", 0f, 0.02f, 0.005f);
-            // GUI scale and the autosave period are read by the play scene.
+            // The autosave period is read by the play scene; GUI Scale is only saved (no code of the game reads it).
             GameObject guiScale = Float("GUI Scale", settings, prefs, null, null, 0.8f, 1.6f, 1f);
             Add<DefaultGuiScale>(guiScale, d => d.guiScale = guiScale.GetComponent<FloatPreference>());
             Float("Save Every", settings, prefs, null, null, 60f, 600f, 300f);
@@ -222,11 +216,6 @@ namespace Host
 
             Button("Reset", settings, actions, "ShowResetQuestion");
             Switch("Back", settings, main, settings);
-        }
-
-        static Shader NewShader(string name)
-        {
-            return new Shader { name = name };
         }
 
         // A button that shows one panel and hides another, as the scene's NGUI activate buttons do.
@@ -256,7 +245,7 @@ namespace Host
 
         static GameObject Int(string name, GameObject panel, GameObject prefs, string function, int min, int max, int value)
         {
-            UISlider slider = Add<UISlider>(Obj(name, panel));
+            UISlider slider = Slider(name, panel);
             GameObject go = Obj(name, prefs);
             Add<IntPreference>(go, p => { p.slider = slider; p.eventReceiver = prefs; p.functionName = function; p.Key = name; p.min = min; p.max = max; p.DefaultValue = value; });
             return go;
@@ -264,7 +253,7 @@ namespace Host
 
         static GameObject Float(string name, GameObject panel, GameObject prefs, GameObject receiver, string function, float min, float max, float value)
         {
-            UISlider slider = Add<UISlider>(Obj(name, panel));
+            UISlider slider = Slider(name, panel);
             GameObject go = Obj(name, prefs);
             Add<FloatPreference>(go, p => { p.slider = slider; p.eventReceiver = receiver; p.functionName = function; p.Key = name; p.min = min; p.max = max; p.DefaultValue = value; });
             return go;

@@ -14,7 +14,7 @@ namespace Host
             // A desktop: mouse and keyboard, no multitouch (the mouse paths of the input code).
             Input.multiTouchEnabled = false;
 
-            Material terrainMat = Mat("Terrain/Blocks");
+            Material terrainMat = Theme(null);
             // Block surfaces use material 0 (opaque) or 1 (see-through: leaves, plants, liquids).
             Material[] blockMats = { terrainMat, Mat("Terrain/Transparent") };
             Material selector = Mat("Terrain/Selector");
@@ -262,7 +262,7 @@ namespace Host
 
         static Material Mat(string shader)
         {
-            return new Material(new Shader { name = shader }) { name = shader };
+            return new Material(Shader.Find(shader)) { name = shader };
         }
 
         // A sound of a few seconds (a played source is busy that long).
@@ -575,7 +575,7 @@ namespace Host
             GameObject prefs = Obj("Preferences");
             Add<MenuSettings>(prefs, m =>
             {
-                m.earthShader = new Shader { name = "Terrain/Blocks" }; m.waterShader = new Shader { name = "Terrain/Water" }; m.selectorShader = new Shader { name = "Terrain/Selector" };
+                m.earthShader = Shader.Find("Terrain/Blocks"); m.waterShader = Shader.Find("Terrain/Water"); m.selectorShader = Shader.Find("Terrain/Selector");
                 m.skyboxMaterials = new Material[] { Mat("Skybox/Day"), Mat("Skybox/Clouds"), Mat("Skybox/Stars") };
             });
             foreach (string name in new string[] { "Sound", "Background Sound" })
@@ -586,9 +586,9 @@ namespace Host
             GameObject particles = Obj("Dig Particles", window);
             Add<UICheckbox>(particles, c => { c.eventReceiver = settingsGo; c.functionName = "SetDigParticles"; });
             Add<UICheckboxSave>(particles, c => { c.key = "Dig Particles"; c.defaultValue = true; });
-            Add<IntPreference>(Obj("Sky", prefs), i => { i.slider = Add<UISlider>(Obj("Sky", window)); i.eventReceiver = prefs; i.functionName = "SetSkyboxLOD"; i.Key = "Sky"; i.max = 2; });
+            Add<IntPreference>(Obj("Sky", prefs), i => { i.slider = Slider("Sky", window); i.eventReceiver = prefs; i.functionName = "SetSkyboxLOD"; i.Key = "Sky"; i.max = 2; });
             System.Action<string, string, float, float, float> number = (name, function, min, max, value) =>
-                Add<FloatPreference>(Obj(name, prefs), p => { p.slider = Add<UISlider>(Obj(name, window)); p.eventReceiver = prefs; p.functionName = function; p.Key = name; p.min = min; p.max = max; p.DefaultValue = value; });
+                Add<FloatPreference>(Obj(name, prefs), p => { p.slider = Slider(name, window); p.eventReceiver = prefs; p.functionName = function; p.Key = name; p.min = min; p.max = max; p.DefaultValue = value; });
             number("Volume", "SetVolume", 0f, 1f, 1f);
             number("View Distance", "SetViewDistance", 50f, 300f, 150f);
             number("Fog", "SetFog", 0f, 0.02f, 0.005f);
