@@ -258,7 +258,7 @@ namespace Host
         static void Show(GameObject go)
         {
             Console.WriteLine(PathOf(go) + ": active " + go.activeSelf + ", in hierarchy " + go.activeInHierarchy + ", tag " + go.tag + ", layer " + go.layer);
-            Console.WriteLine("  position " + go.transform.position + ", local " + go.transform.localPosition);
+            Console.WriteLine("  position " + go.transform.position + ", local " + go.transform.localPosition + ", rotation " + go.transform.eulerAngles + ", scale " + go.transform.localScale);
             foreach (Component c in go.GetComponents<Component>())
             {
                 if (c == null)
@@ -267,7 +267,7 @@ namespace Host
                 if (c is Transform)
                     continue;
                 List<Type> levels = new List<Type>();
-                for (Type t = c.GetType(); t != null && (t == c.GetType() || t.Namespace != "UnityEngine"); t = t.BaseType)
+                for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
                     levels.Insert(0, t);
                 BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly;
                 HashSet<string> seen = new HashSet<string>();
@@ -303,6 +303,18 @@ namespace Host
             UnityEngine.Object o = value as UnityEngine.Object;
             if (value == null || value is UnityEngine.Object && o == null)
                 return "null";
+            if (o is Texture)
+                return "\"" + o.name + "\" (" + o.GetType().Name + " " + ((Texture)o).width + "x" + ((Texture)o).height + ")";
+            if (o is Material)
+            {
+                List<string> values = new List<string> { "shader " + Format(((Material)o).shader, false), "color " + ((Material)o).color };
+                foreach (KeyValuePair<string, object> p in EngineHost.Properties((Material)o))
+                {
+                    if (p.Key != "_Color")
+                        values.Add(p.Key + " " + Format(p.Value, false));
+                }
+                return "\"" + o.name + "\" (Material: " + string.Join(", ", values.ToArray()) + ")";
+            }
             if (o != null)
                 return "\"" + o.name + "\" (" + o.GetType().Name + ")";
             if (value is string)

@@ -61,6 +61,8 @@ namespace Host
                 if (!go)
                     break;
             }
+            // The engine saves PlayerPrefs when the game ends.
+            PlayerPrefs.Save();
             if (EngineHost.QuitRequested)
                 Console.WriteLine("the game quit");
             return 0;
