@@ -160,8 +160,7 @@ public class MenuJobTests : MenuTest
         Run(1);
         Assert.Equal(1, PlayerPrefs.GetInt("Sound"));
         Assert.True(Get<AudioSource>("Menu/Music").isPlaying);
-        Get<UISlider>("Menu/Settings/Volume").sliderValue = 0.5f;
-        Run(1);
+        Commands.Run("touch Menu/Settings/Volume 100 0");
         Assert.Equal(0.5f, AudioListener.volume);
         Assert.Equal(0.5f, PlayerPrefs.GetFloat("Volume"));
 
@@ -171,6 +170,40 @@ public class MenuJobTests : MenuTest
         Assert.False(PlayerPrefs.HasKey("Volume"));
         Assert.True(Get<IAPManager>("Menu/Actions").isProvisioned("9"));
         Assert.True(Shown("Menu/Settings"));
+    }
+
+    // Moved in the menu, then the host ends: the next start shows the values; play takes the view distance, the
+    // water quality and the chosen texture pack.
+    [Fact]
+    public void SettingsAreSavedOnQuitAndReachTheNextStartAndPlay()
+    {
+        Directory.CreateDirectory(Path.Combine(data, "Themes", "Dark"));
+        Png(Path.Combine(data, "Themes", "Dark", "textures.png"), 512);
+        Host("wait 1.2", "click Menu/Main/Settings", "touch Menu/Settings/Volume 100 0", "untouch",
+             "touch \"Menu/Settings/View Distance\" 0 0", "drag 40 0", "untouch", "click Menu/Settings/Sound", "quit");
+        Host("wait 1.2");
+        Assert.Equal(0.5f, Get<UISlider>("Menu/Settings/Volume").sliderValue);
+        Assert.False(Get<AudioSource>("Menu/Music").isPlaying);
+
+        Click("Menu/Main/Settings");
+        Click("Menu/Settings/TexturePacks/Pack(Clone)/Apply");
+        Click("Menu/Settings/Back");
+        Click("Menu/Main/NewWorld");
+        Click("Menu/NewWorld/Create");
+        Click("Menu/Profiles/List/NewProfile(Clone)");
+        Type("Menu/ProfileName/Name", "Ann");
+        Click("Menu/ProfileName/Create");
+        Run(90);
+        Assert.Equal(100f, GameObject.FindWithTag("MainCamera").GetComponent<Camera>().farClipPlane, 3);
+        Assert.Equal(512, GameObject.FindWithTag("Terrain").GetComponent<TerrainLoader>().chunkPrefab.GetComponent<MeshRenderer>().material.mainTexture.width);
+        Assert.Equal(300, Get<MeshRenderer>("Effects/Water").material.shader.maximumLOD);
+    }
+
+    // The host's run with these lines as its input.
+    void Host(params string[] lines)
+    {
+        Console.SetIn(new StringReader(string.Join("\n", lines)));
+        Program.Main(new string[] { "--data", data });
     }
 
     [Fact]
