@@ -140,8 +140,8 @@ public class PlayJobTests : PlayTest
         // Tilt turns the view once chosen in the settings (RotationControl 1, no touch look); calibrated, that tilt is rest.
         Commands.Run("tilt 0.5 0 0");
         Click("HUD/OpenSettings");
-        Get<UISlider>("Settings/Rotation Control").sliderValue = 0.5f;
-        Run(1);
+        Commands.Run("touch \"Settings/Rotation Control\" 100 0");
+        Commands.Run("untouch");
         Assert.False(Player.GetComponent<TouchLook>().enabled);
         yaw = Player.transform.eulerAngles.y;
         Run(10);

@@ -70,6 +70,8 @@ namespace UnityEngine
         public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }
         public static void SetTouch(int fingerId, Vector2 position, TouchPhase phase) { Input.SetTouch(fingerId, position, phase); }
         public static void SetAcceleration(Vector3 acceleration) { Input.acceleration = acceleration; }
+        // A material's values by name (textures, colours, vectors, offsets as "<texture>_Offset").
+        public static Dictionary<string, object> Properties(Material m) { return m.props; }
     }
 
     internal static partial class Engine
