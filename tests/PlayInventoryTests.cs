@@ -83,6 +83,7 @@ public class PlayInventoryTests : PlayTest
         Assert.Equal(3, GameObject.Find("BlockLoot(Clone)").GetComponentInChildren<BlockLoot>().count);
 
         CharPrefs.Current().Save();
+        Object.FindObjectOfType<IAPManager>().provisionKey("42");   // the world key, bought
         Play();
         Assert.Equal("Shield", Equipment.GetItem(InvBaseItem.Slot.LeftHand).name);
     }
