@@ -148,8 +148,6 @@ namespace Host
             GameObject tools = Obj("Tools", cameraGo, "Tools");
             SkillsModifier skills = Add<SkillsModifier>(tools);
             Add<EventFallthrough>(tools, e => { e.lootObj = blockLoot; e.player = player.transform; e.inventory = inventory; e.moga = moga; });
-            // Using a bed sleeps the night away.
-            Add<UseBlock>(tools, u => u.blockAction = new UseBlock.BlockAction[] { new UseBlock.BlockAction { name = "Bed", target = player, message = "Sleep" } });
             Add<MouseLook>(cameraGo, l => { l.axes = InputLook.RotationAxes.MouseY; l.inventory = inventory; l.toolsEffect = true; l.handTools = tools.transform; });
             Add<TouchLook>(cameraGo, l => { l.axes = InputLook.RotationAxes.MouseY; l.inventory = inventory; });
             // The MOGA look and input wait, disabled, for MOGACheck to switch them on when a controller connects.
@@ -187,7 +185,12 @@ namespace Host
             Add<FPSInputControllerMecanic>(boat);
             Add<Boat>(boat, b => { b.boatMotor = boatMotor; b.offset = 0.5f; b.cameraoffset = new Vector3(0, 1, 0); b.smoothRotation = true; b.smoothRotationSpeed = 2f; });
             List<EquippedTool.ItemTool> held = Placers(tools, selector, terrain, collector, equipment, hand, mouse, boat);
-            Add<Use>(Obj("Use", tools), u => u.terrain = terrain);
+            GameObject use = Obj("Use", tools);
+            Add<Use>(use, u => u.terrain = terrain);
+            // Using a bed sleeps the night away; using a chest opens it where Use found it.
+            Add<UseBlock>(tools, u => u.blockAction = new UseBlock.BlockAction[] { new UseBlock.BlockAction { name = "Bed", target = player, message = "Sleep" },
+                                                                                   new UseBlock.BlockAction { name = "Safebox", target = use, message = "OpenChest" } });
+            Add<ChestOpener>(use, o => o.use = use.GetComponent<Use>());
             GameObject summoner = Obj("Summoner", tools);
             Add<Summoner>(summoner, s => { s.player = player.transform; s.equipment = equipment; s.tool = Obj("Model", summoner); s.summonEffect = digEffect; s.useButton = Button("Summon", hud, summoner, "Summon"); });
             summoner.SetActive(false);
@@ -546,7 +549,9 @@ namespace Host
             Button("Recipes", book, book, "ShowRecipes");
 
             GameObject chest = Obj("Chest", hud);
-            Add<ChestStorage>(chest, c => { c.terrain = terrain; c.size = 27; c.legacyChestName = "Chest"; c.legacyChestSlots = 27; });
+            ChestStorage chestStorage = Add<ChestStorage>(chest, c => { c.terrain = terrain; c.size = 27; c.legacyChestName = "Chest"; c.legacyChestSlots = 27; });
+            Slots(chest, chestStorage);
+            tools.GetComponentInChildren<ChestOpener>().chest = chestStorage;
             // Each list rebuilds all the children of its table, so the table ("List") and the background are siblings in the window.
             GameObject beds = Obj("Beds", hud);
             Add<UIBedList>(Obj("List", beds), b => { b.terrain = terrain; b.template = BedRow(); b.background = Add<UISlicedSprite>(Obj("Background", beds)); });
@@ -584,7 +589,7 @@ namespace Host
             Add<UIButtonActivate>(Obj("OpenSettings", hud), o => o.target = settings);
             GameObject bag = InventoryWindow(hud, collector);
             // The windows a HUD button opens close with a button of their own.
-            foreach (GameObject w in new GameObject[] { book, beds, worlds, questList, picture, bag, settings })
+            foreach (GameObject w in new GameObject[] { book, chest, beds, worlds, questList, picture, bag, settings })
                 Add<UIButtonActivate>(Obj("Close", w), a => { a.target = w; a.state = false; });
             inventory.windows = new GameObject[] { book, chest, beds, worlds, questList, picture, die, settings, bag };
             inventory.quickAccess = Obj("QuickAccess", hud);
@@ -596,16 +601,22 @@ namespace Host
 
         // The inventory window, opened from the HUD: a slot for each of the player's storage slots and the equip
         // slots, the hand's (the collector's) and the left hand's (the shield); slots are tagged for EventFallthrough's drop.
+        // A window's slot for each of the storage's slots, tagged as a drop into the world expects.
+        static void Slots(GameObject window, ItemStorage storage)
+        {
+            for (int i = 0; i < storage.size; i++)
+            {
+                GameObject slot = Obj("Slot" + i, window, "InventorySlot");
+                int n = i;
+                Add<UIStorageSlot>(slot, s => { s.storage = storage; s.slot = n; s.icon = Add<UISlicedSprite>(Obj("Icon", slot)); s.label = Label("Count", slot, ""); });
+            }
+        }
+
         static GameObject InventoryWindow(GameObject hud, InventoryCollector collector)
         {
             GameObject window = Obj("InventoryWindow", hud);
             Add<UIButtonActivate>(Obj("OpenInventory", hud), a => a.target = window);
-            for (int i = 0; i < collector.storage.size; i++)
-            {
-                GameObject slot = Obj("Slot" + i, window, "InventorySlot");
-                int n = i;
-                Add<UIStorageSlot>(slot, s => { s.storage = collector.storage; s.slot = n; s.icon = Add<UISlicedSprite>(Obj("Icon", slot)); s.label = Label("Count", slot, ""); });
-            }
+            Slots(window, collector.storage);
             foreach (InvBaseItem.Slot kind in new InvBaseItem.Slot[] { InvBaseItem.Slot.Weapon, InvBaseItem.Slot.LeftHand })
             {
                 GameObject slot = Obj(kind.ToString(), window, "InventorySlot");

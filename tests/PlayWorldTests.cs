@@ -284,27 +284,31 @@ public class PlayWorldTests : PlayTest
         Assert.Equal(BlockTypes.None, World[at].type);
     }
 
-    static ChestStorage OpenChest(Vector3i at)
+    [Fact]
+    public void ATapOnAChestOpensItsWindowAndItsStacksMoveToTheInventory()
     {
-        ChestStorage chest = Get<ChestStorage>("HUD/Chest");
-        chest.gameObject.SetActive(true);
-        chest.LoadChest(at);
-        return chest;
+        Play("42");
+        Vector3i safe = Ahead("Safebox");
+        World.SetChestContent(safe, new List<LootItem> { new LootItem { name = "Fuel", count = 4 } });
+        Press();
+        Release();
+        Assert.True(Shown("HUD/Chest"));
+        Assert.Equal("4", Get<UILabel>("Chest/Slot0/Count").text);
+        Click("Chest/Slot0");
+        Click("HUD/OpenInventory");
+        Click("InventoryWindow/Slot0");
+        Assert.Equal(4, Collector.Count("Fuel", 0));
+        Assert.Equal(0, World.GetChestContent(safe)[0].count);
     }
 
     [Fact]
-    public void TheInventoryTheHeldItemAndChestContentsComeBackAfterReload()
+    public void TheInventoryAndTheHeldItemComeBackAfterReload()
     {
         PlayerPrefs.SetFloat("Save Every", 2);
         Play("7");
         Give("Dirt", 5, true);
         Give("Sand", 2);
         Collector.Remove("Dirt", 0, 2);
-        Vector3i f = Feet();
-        Vector3i at = new Vector3i(f.X - 2, f.Y, f.Z);
-        World[at] = new Block(BlockTypes.Safebox);
-        ChestStorage chest = OpenChest(at);
-        chest[1] = new InvGameItem(InvDatabase.FindItemID(InvDatabase.FindByName("Fuel"))) { count = 4 };
         Seconds(3);
 
         Object.FindObjectOfType<IAPManager>().provisionKey("7");   // the world key, bought
@@ -313,10 +317,6 @@ public class PlayWorldTests : PlayTest
         Assert.Equal(2, Collector.Count("Sand", 0));
         Assert.Equal("Dirt", Collector.equiped().baseItem.name);
         Assert.True(Shown("Tools/Placer"));
-        chest = OpenChest(at);
-        Assert.Null(chest[0]);
-        Assert.Equal("Fuel", chest[1].baseItem.name);
-        Assert.Equal(4, chest[1].count);
     }
 
     [Fact]
