@@ -29,6 +29,29 @@ public class PlayJobTests : PlayTest
         Assert.True(World[feet.X, feet.Y - 1, feet.Z].type == BlockTypes.Unknown);
     }
 
+    // After a move the chunk the player is in is shown first (the nearest is made first and queued first);
+    // moving back drops the chunks there, those whose showing was still queued too.
+    [Fact]
+    public void AMoveShowsThePlayersChunkFirstAndAMoveBackLeavesNoneBehind()
+    {
+        Play("42");
+        Vector3 home = Player.transform.position;
+        List<Vector3i> shown = new List<Vector3i>();
+        Terrain.chunkLoaded += (x, y, z) => shown.Add(new Vector3i(x, y, z));
+        Player.transform.position = new Vector3(296, 24, 8);   // the middle of chunk (288, 16, 0)
+        Run(1);
+        System.Threading.Thread.Sleep(500);
+        while (shown.Count == 0)
+            Run(1);
+        Assert.Equal(new Vector3i(288, 16, 0), shown[0]);
+
+        Player.transform.position = home;
+        WaitForWorld();
+        // Every chunk object shows a chunk the world still holds.
+        foreach (ChunkLoader chunk in Terrain.GetComponentsInChildren<ChunkLoader>())
+            Assert.True(World[chunk.chunk.Origin].type != BlockTypes.Unknown, chunk.name + " is left behind");
+    }
+
     [Fact]
     public void ChangedBlocksBedsAndChestsComeBackAfterReload()
     {

@@ -20,6 +20,9 @@ namespace Blocksters.Terrain.chunk
         private readonly object sync = new object();
         private readonly Dictionary<Vector3i, Chunk> chunks = new Dictionary<Vector3i, Chunk>(new Vector3iEqualityComparer());
         private readonly List<Vector3i> pending = new List<Vector3i>();
+        // Dropped chunks, announced from the worker thread in order with the loads (a main-thread
+        // announcement would run at once, before a load still queued for the chunk).
+        private readonly List<Chunk> drops = new List<Chunk>();
         private readonly Block unknown = new Block(BlockTypes.Unknown);
         private IWorldPersistence store;
         private Dictionary<Vector3i, Block> changed;
@@ -151,6 +154,7 @@ namespace Blocksters.Terrain.chunk
                 }
                 foreach (Chunk chunk in dropped)
                     chunks.Remove(chunk.Origin);
+                drops.AddRange(dropped);
                 pending.RemoveAll(o => !Within(o, minRadius));
 
                 Vector3i low = Chunk.OriginOf(point.X - minRadius.X, point.Y - minRadius.Y, point.Z - minRadius.Z);
@@ -163,11 +167,6 @@ namespace Blocksters.Terrain.chunk
                                 pending.Add(o);
                         }
                 Monitor.PulseAll(sync);
-            }
-            foreach (Chunk chunk in dropped)
-            {
-                if (ChunkDroppedEvent != null)
-                    ChunkDroppedEvent(chunk);
             }
         }
 
@@ -190,12 +189,25 @@ namespace Blocksters.Terrain.chunk
             while (true)
             {
                 Vector3i o;
+                Chunk[] gone;
                 lock (sync)
                 {
-                    while (!stopped && pending.Count == 0)
+                    while (!stopped && pending.Count == 0 && drops.Count == 0)
                         Monitor.Wait(sync);
                     if (stopped)
                         return;
+                    gone = drops.ToArray();
+                    drops.Clear();
+                }
+                foreach (Chunk dropped in gone)
+                {
+                    if (ChunkDroppedEvent != null)
+                        ChunkDroppedEvent(dropped);
+                }
+                lock (sync)
+                {
+                    if (pending.Count == 0)
+                        continue;
                     int best = 0;
                     for (int i = 1; i < pending.Count; i++)
                     {
@@ -210,7 +222,6 @@ namespace Blocksters.Terrain.chunk
                 Chunk chunk = new Chunk(o);
                 chunk.World = this;
                 generator.Generate(chunk);
-                int priority;
                 lock (sync)
                 {
                     working--;
@@ -224,13 +235,13 @@ namespace Blocksters.Terrain.chunk
                             chunk[p.X - o.X, p.Y - o.Y, p.Z - o.Z] = pair.Value;
                     }
                     chunks[o] = chunk;
-                    // The chunk the player is in gets 10, each chunk further away one less.
-                    priority = 10 - (int)Math.Sqrt(DistanceSquared(o)) / Chunk.Size;
                 }
                 try
                 {
+                    // Streamed chunks queue in the order they are made (nearest first); only a changed
+                    // chunk's redraw (Modify, 10) goes to the front.
                     if (ChunkLoadedEvent != null)
-                        ChunkLoadedEvent(chunk, priority);
+                        ChunkLoadedEvent(chunk, 0);
                 }
                 catch (Exception e)
                 {
@@ -264,7 +275,7 @@ namespace Blocksters.Terrain.chunk
         {
             lock (sync)
             {
-                return pending.Count + working;
+                return pending.Count + working + drops.Count;
             }
         }
 
