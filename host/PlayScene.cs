@@ -51,14 +51,19 @@ namespace Host
             GameObject digEffect = Prefab("DigEffect");
             Add<BlockDestroyParticle>(digEffect, d => { d.effectObject = particle; d.velocity = new Vector3(2, 3, 2); d.count = 8; d.size = 0.25f; d.startingRadius = 1f; });
             GameObject blockLoot = Prefab("BlockLoot");
-            // The drop moves as a whole (its motor); its model bobs under it.
+            // The drop moves as a whole (its motor); its model bobs under it. It spawns at the cell's corner, so its
+            // body, trigger and model (the corner-based cube at the body's size) sit in the cell's middle.
+            Vector3 middle = new Vector3(0.5f, 0.5f, 0.5f);
             GameObject lootModel = Obj("Model", blockLoot);
+            lootModel.transform.localPosition = new Vector3(0.375f, 0.375f, 0.375f);
+            lootModel.transform.localScale = new Vector3(0.25f, 0.25f, 0.25f);
             Add<MeshFilter>(lootModel);
             Add<MeshRenderer>(lootModel).material = terrainMat;
+            Add<AABBCharacterController>(blockLoot, c => c.center = middle);
             Add<ItemMotor>(blockLoot);
-            Add<LootHowering>(lootModel, h => h.motor = blockLoot.GetComponent<ItemMotor>());
+            Add<LootHowering>(lootModel, h => { h.motor = blockLoot.GetComponent<ItemMotor>(); h.initialLocalPos = lootModel.transform.localPosition; });
             // The drop's pickup trigger; it sits on a lasting particle root (no particles), which DestroyLoot ends.
-            Add<BoxCollider>(blockLoot, c => c.isTrigger = true);
+            Add<BoxCollider>(blockLoot, c => { c.isTrigger = true; c.center = middle; });
             Add<BlockDestroyParticle>(blockLoot, d => d.count = 0);
             BlockLoot blockLootScript = Add<BlockLoot>(blockLoot, b => { b.minDistance = 1.5f; b.speed = 5f; b.lootSoundSource = lootSounds; b.countlabel = Label("Count", blockLoot, ""); });
             Add<HandBlock>(lootModel, h => { h.materials = blockMats; h.cubeMesh = new Mesh(); });

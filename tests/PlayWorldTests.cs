@@ -194,8 +194,12 @@ public class PlayWorldTests : PlayTest
         BlockLoot drop = Object.FindObjectOfType<BlockLoot>();
         Assert.Equal("Dirt", drop.GetComponentInChildren<HandBlock>().selected);
         Seconds(2f);
+        // At rest on the ground, frame after frame (the body's middle is half a block above the drop's corner).
+        float rest = drop.transform.position.y;
+        Assert.InRange(rest + 0.5f, f.Y, f.Y + 0.2f);
+        Run(2);
         Assert.True(drop.GetComponent<ItemMotor>().grounded);
-        Assert.InRange(drop.transform.position.y, f.Y, f.Y + 0.2f);
+        Assert.Equal(rest, drop.transform.position.y);
         Transform model = drop.transform.Find("Model");
         float bob = model.localPosition.y;
         Run(5);
