@@ -624,7 +624,8 @@ namespace Host
             GameObject pipe = Prefab("Pipe", "Blocks/Electric Pipe");
             Add<BoxCollider>(Obj("Connector", pipe, "PipeConnector"), c => { c.center = new Vector3(0.5f, 0.5f, 0.5f); c.size = new Vector3(0.3f, 0.3f, 0.3f); });
             GameObject coupler = Prefab("Coupler");
-            Add<BoxCollider>(Obj("Collider", coupler, "Pipe"), c => c.size = new Vector3(0.3f, 1, 0.3f));
+            // A coupler sits half a block past the face it joins (Pipe probes that face; its x axis turns along the pipe's).
+            Add<BoxCollider>(Obj("Collider", coupler, "Pipe"), c => { c.size = new Vector3(0.3f, 1, 0.3f); c.center = new Vector3(-0.5f, 0, 0); });
             Add<Pipe>(pipe, p => p.pipe = coupler);
             foreach (GameObject go in new GameObject[] { door, fence, pipe })
                 Add<MeshRenderer>(go).material = terrainMat;

@@ -384,6 +384,7 @@ public class PlayWorldTests : PlayTest
         // Saved and loaded again, the blocks get their objects back.
         Seconds(1.5f);
         Play();
+        Assert.Equal(1, Count("Coupler(Clone)"));
         Assert.Equal(3, Count("Fence(Clone)"));
         Assert.Equal(2, Count("Plank(Clone)"));
         // A fence dug out takes its planks, not its neighbours.
