@@ -288,6 +288,28 @@ public class PlayWorldTests : PlayTest
         Assert.Equal(BlockTypes.None, World[at].type);
     }
 
+    [Fact]
+    public void ASavedSaplingStartsGrowingAgainAfterReloadOnItsGroundOnly()
+    {
+        PlayerPrefs.SetFloat("Save Every", 1);
+        Play("42");
+        Vector3i at = OnGround("Grass");
+        Give("Oak Tree Plant", 1, true);
+        Press(-2);
+        Release(-2);
+        World[at.X + 2, at.Y - 1, at.Z] = new Block(BlockTypes.GetByName("Sand"));
+        World[at.X + 2, at.Y, at.Z] = new Block(BlockTypes.GetByName("Oak Tree Plant"));
+        Seconds(1.5f);
+        Assert.Single(Object.FindObjectsOfType<OakPlant>());   // a redrawn chunk starts none
+
+        Play();
+        Seconds(2.5f);   // past the plant's first check of its block
+        OakPlant[] plants = Object.FindObjectsOfType<OakPlant>();
+        Assert.Single(plants);
+        Assert.Equal(new Vector3(at.X, at.Y, at.Z), plants[0].transform.position);
+        Assert.Equal(60f, plants[0].growEvery);
+    }
+
     static ChestStorage OpenChest(Vector3i at)
     {
         ChestStorage chest = Get<ChestStorage>("HUD/Chest");
