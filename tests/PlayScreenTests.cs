@@ -256,6 +256,10 @@ public class PlayScreenTests : PlayTest, IDisposable
         Assert.False(Shown("HUD/MogaWindow"));
         Assert.False(Player.GetComponent<MOGALook>().enabled);
         Assert.True(Player.GetComponent<TouchControl>().enabled);
+        // Connected again, the window shows whole.
+        Commands.Run("moga connect 1");
+        Run(1);
+        Assert.True(Shown("HUD/MogaWindow/Label"));
     }
 
     [Fact]

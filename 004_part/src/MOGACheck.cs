@@ -89,11 +89,11 @@ public class MOGACheck : MonoBehaviour
 		ResetControls();
 		touchControl.enabled= true;
 		input.enabled = false;
-		mogaWindow.SetActiveRecursively(false);
+		mogaWindow.SetActive(false);
 	}
 
 	void CloseMogaWindow(){
-		mogaWindow.SetActiveRecursively(false);
+		mogaWindow.SetActive(false);
 	}
 
 	/// <summary>
