@@ -172,7 +172,13 @@ public class PlayScreenTests : PlayTest, IDisposable
         Run(2);
         UILabel note = Get<UILabel>("HUD/Notify/Text");
         Assert.Equal("Hello", note.text);
+        // It comes into place in its colour, then leaves.
+        Seconds(1f);
+        Assert.Equal(Color.red, note.color);
+        Assert.Equal(Vector3.zero, note.transform.parent.localPosition);
         Seconds(3f);
+        Assert.Equal(0f, note.color.a);
+        Assert.NotEqual(Vector3.zero, note.transform.parent.localPosition);
         Notify.Notification("Again", Color.red);
         Run(2);
         Assert.Equal("Again", note.text);
