@@ -210,6 +210,9 @@ public class PlayCharacterTests : PlayTest
         CharStat mana = Stat("Mana");
         Assert.False(Shown("Stats/SkillPoints"));
         Assert.Equal("Skill points: 0", Get<UILabel>("Stats/Skills").text);
+        // The labels show the character's loaded skills from the start.
+        Assert.Equal("Fly speed [00FF00]+1.0", Get<UILabel>("Stats/FlySpeed").text);
+        Assert.Equal("Dig speed [00FF00]0.0", Get<UILabel>("Stats/DigSpeed").text);
         Player.SendMessage("AddjustCurrentExperience", 150);
         Assert.Equal(1, experience.curLvl);
         Assert.True(Shown("Stats/SkillPoints"));

@@ -103,6 +103,7 @@ public class PlayerStateSave : MonoBehaviour
 		LoadTime();
 
 		skills.LoadModifiers();
+		stats.CollectStats();
 		
 		GameObject p = GameObject.FindWithTag("Player");
 		TouchControl touch = p.GetComponent<TouchControl>();
