@@ -213,7 +213,8 @@ namespace Host
             Add<MOGAInput>(player, m => { m.motor = motor; m.playerCamera = cameraGo.transform; m.inventory = inventory; m.moga = moga; }).enabled = false;
             Add<FPSInputControllerMecanic>(player, f => { f.playerCamera = cameraGo.GetComponent<Camera>(); f.jumpButton = jumpButton; }).enabled = false;
             GameObject flyEffect = Obj("FlyEffect", player);
-            Add<FlyController>(player, f => { f.mana = mana; f.flySound = Add<AudioSource>(flyEffect); f.flyEffect = flyEffect; f.manaConsumingSpeed = 1f; f.flyingIndicator = Add<UICheckbox>(Obj("Flying", hud), c => { c.startsChecked = false; c.eventReceiver = player; c.functionName = "OnFly"; }); });
+            // Flight drains mana faster than it recovers (1 a second).
+            Add<FlyController>(player, f => { f.mana = mana; f.flySound = Add<AudioSource>(flyEffect); f.flyEffect = flyEffect; f.manaConsumingSpeed = 5f; f.flyingIndicator = Add<UICheckbox>(Obj("Flying", hud), c => { c.startsChecked = false; c.eventReceiver = player; c.functionName = "OnFly"; }); });
             DayTimeManager dayTime = DayAndNight(player, terrain, sky, blockMats);
             Add<PlayerLight>(player, l => { l.equipment = equipment; l.motor = navigator; l.materials = blockMats; });
             PlayerSounds(player, terrain, motor, cameraEffect);

@@ -303,9 +303,8 @@ public class PlayCreatureTests : PlayTest
         Assert.False(motor.flying.flying);
         Assert.Equal(gravity, motor.flying.gravity);
 
-        // The flying switch: flight costs 1 mana a second and ends with it; none, no flight.
+        // The flying switch: flight costs 5 mana a second (1 comes back) and ends with it; none, no flight.
         CharStat mana = Player.GetComponent<FlyController>().mana;
-        Player.GetComponent<FlyController>().manaConsumingSpeed = 5;   // more than mana recovers
         mana.Value = 12f;
         Click("HUD/Flying");
         Assert.True(motor.flying.flying);
