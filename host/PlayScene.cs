@@ -559,6 +559,8 @@ namespace Host
                 p.buttonBar = Obj("Buttons", picture); p.messageBar = Obj("MessageBar", picture); p.messageOk = Obj("Ok", picture);
                 p.messageLabel = Label("Message", picture, ""); p.caption = Label("Caption", picture, ""); p.settings = inventory;
             });
+            // The HUD's button that takes a screenshot and shows it in the window.
+            Add<ScreenShot>(Obj("ScreenShot", hud), s => s.pictureWindow = picture.GetComponent<PictureWindow>());
             // The message bar shows only while a post is under way.
             picture.GetComponent<PictureWindow>().messageBar.SetActive(false);
             GameObject bar = picture.GetComponent<PictureWindow>().buttonBar;

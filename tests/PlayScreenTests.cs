@@ -207,14 +207,21 @@ public class PlayScreenTests : PlayTest, IDisposable
     public void ScreenshotIsSharedOnTwitterWhileFacebookPostsNothing()
     {
         Play();
-        Texture2D shot = new Texture2D(4, 4);
-        Get<PictureWindow>("HUD/Picture").Show(new byte[] { 1, 2, 3 }, shot, "/tmp/shot.png");
+        Click("HUD/ScreenShot");
+        Run(1);
         Assert.True(Shown("HUD/Picture"));
-        Assert.Equal("file:///tmp/shot.png", Get<UIButtonLink>("Picture/Link").url);
+        // The screen's picture, saved in the data folder as a PNG of the screen's size.
+        string path = data + "/screenShot.png";
+        Assert.Equal("file://" + path, Get<UIButtonLink>("Picture/Link").url);
+        Texture shot = Get<UITexture>("Picture/Texture").mainTexture;
+        Assert.Equal(Screen.width, shot.width);
+        Texture2D saved = new Texture2D(0, 0);
+        Assert.True(saved.LoadImage(File.ReadAllBytes(path)));
+        Assert.Equal(Screen.height, saved.height);
         Click("Picture/Buttons/Twitter");
         Assert.Equal(Language.Get("twitter picture"), Get<UILabel>("Picture/Caption").text);
         Click("Picture/Buttons/Share");
-        Assert.Equal(new[] { "PostImage 3 bytes: " + Language.Get("twitter picture") }, TwitterSNS.Requests);
+        Assert.Equal(new[] { "PostImage " + new FileInfo(path).Length + " bytes: " + Language.Get("twitter picture") }, TwitterSNS.Requests);
 
         // Facebook's sign-in fails: no message, nothing posted.
         Click("Picture/Buttons/Facebook");

@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine: renderers, meshes, materials, textures, cameras, GUI textures, gizmos, animation: plain holders.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
 
 namespace UnityEngine
 {
@@ -112,6 +114,62 @@ namespace UnityEngine
             return false;
         }
         static int Big(byte[] d, int i) { return (d[i] << 24) | (d[i + 1] << 16) | (d[i + 2] << 8) | d[i + 3]; }
+
+        // Reads the rect of the drawn frame; the renderer stand-in draws nothing, so it reads blank (opaque black).
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            for (int y = 0; y < (int)source.height; y++)
+                for (int x = 0; x < (int)source.width; x++)
+                    SetPixel(destX + x, destY + y, new Color(0, 0, 0, 1));
+        }
+
+        // A real PNG: 8-bit RGBA rows, top row first (pixel rows count from the bottom), zlib-compressed.
+        public byte[] EncodeToPNG()
+        {
+            MemoryStream rows = new MemoryStream();
+            for (int y = height - 1; y >= 0; y--)
+            {
+                rows.WriteByte(0);
+                for (int x = 0; x < width; x++)
+                {
+                    Color32 c = pixels[y * width + x];
+                    rows.Write(new byte[] { c.r, c.g, c.b, c.a }, 0, 4);
+                }
+            }
+            MemoryStream packed = new MemoryStream();
+            using (ZLibStream z = new ZLibStream(packed, CompressionLevel.Optimal, true))
+                rows.WriteTo(z);
+            MemoryStream png = new MemoryStream();
+            png.Write(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10 }, 0, 8);
+            byte[] header = new byte[13];
+            BigEndian(header, 0, (uint)width);
+            BigEndian(header, 4, (uint)height);
+            header[8] = 8;
+            header[9] = 6;
+            PngChunk(png, "IHDR", header);
+            PngChunk(png, "IDAT", packed.ToArray());
+            PngChunk(png, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+        static void PngChunk(MemoryStream png, string type, byte[] data)
+        {
+            byte[] typed = new byte[4 + data.Length], number = new byte[4];
+            System.Text.Encoding.ASCII.GetBytes(type, 0, 4, typed, 0);
+            Array.Copy(data, 0, typed, 4, data.Length);
+            BigEndian(number, 0, (uint)data.Length);
+            png.Write(number, 0, 4);
+            png.Write(typed, 0, typed.Length);
+            uint crc = 0xFFFFFFFF;
+            foreach (byte b in typed)
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++)
+                    crc = (crc >> 1) ^ (0xEDB88320u & (uint)-(int)(crc & 1));
+            }
+            BigEndian(number, 0, ~crc);
+            png.Write(number, 0, 4);
+        }
+        static void BigEndian(byte[] d, int i, uint v) { d[i] = (byte)(v >> 24); d[i + 1] = (byte)(v >> 16); d[i + 2] = (byte)(v >> 8); d[i + 3] = (byte)v; }
     }
 
     public class Camera : Behaviour
