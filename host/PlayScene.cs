@@ -247,16 +247,16 @@ namespace Host
             // Effects.
             GameObject effects = Obj("Effects");
             GameObject water = Obj("Water", effects);
-            // The water material's wave scale and speeds (x, y the first layer, z, w the second); the plain waves have their own.
-            Material waterMat = Mat("Terrain/Water");
+            // Both wave the material the liquid blocks draw with (Water's surface material, the see-through one):
+            // its wave scale and speeds (x, y the first layer, z, w the second).
+            Material waterMat = blockMats[BlockTypes.Water.GetSurface(0, 0).Material];
             waterMat.SetFloat("_WaveScale", 0.07f);
             waterMat.SetVector("_Speed", new Vector4(19, 9, -16, -7));
             Add<MeshRenderer>(water).material = waterMat;
             Add<WaterBrain>(water, w => { w.material = waterMat; w.caustics = new Texture[] { new Texture2D(64, 64), new Texture2D(64, 64), new Texture2D(64, 64) }; });
             GameObject waves = Obj("Waves", effects);
-            Material wavesMat = Mat("Terrain/Water Simple");
-            Add<MeshRenderer>(waves).material = wavesMat;
-            Add<Water>(waves, w => { w.material = wavesMat; w.waveSpeed = 1f; });
+            Add<MeshRenderer>(waves).material = waterMat;
+            Add<Water>(waves, w => { w.material = waterMat; w.waveSpeed = 1f; });
             Add<FacePlayer>(Obj("Billboard", effects));
             Add<RandomRotation>(Obj("RandomTilt", effects));
             GameObject ghost = Obj("MotionBlur", cameraGo);

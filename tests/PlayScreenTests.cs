@@ -301,6 +301,10 @@ public class PlayScreenTests : PlayTest, IDisposable
         Play();
         Material water = Get<WaterBrain>("Effects/Water").material;
         Material waves = Get<Water>("Effects/Waves").material;
+        // The material the liquid blocks draw with, as the hand's block shows it.
+        Material liquid = Get<HandBlock>("Tools/Hand").materials[BlockTypes.Water.GetSurface(0, 0).Material];
+        Assert.Same(liquid, water);
+        Assert.Same(liquid, waves);
         Vector4 offset = water.GetVector("_WaveOffset");
         float wave = waves.GetVector("_WaveOffset").z;
         Texture caustic = water.GetTexture("_Caustics");
