@@ -33,7 +33,8 @@ namespace Host
             Add<HardcoreMode>(settingsGo, h => h.manager = worldManager);
             MogaManager moga = Add<MogaManager>(Obj("MOGA"));
             Add<KeepOnLoad>(Obj("Keep"));
-            Add<Cleanup>(Obj("Cleanup"), c => c.assets = new Object[0]);
+            // The files the scene reads (the help page, the NPC names): Cleanup unloads them once the scene has them.
+            Add<Cleanup>(Obj("Cleanup"), c => c.assets = new Object[] { Resources.Load("Help"), Resources.Load("NPCNames") });
             Add<BlockLogger>(Obj("BlockLogger"));
 
             // Prefabs (Resources paths in brackets): the chunk, the dig effect and its particles, block loot,

@@ -348,6 +348,10 @@ public class PlayScreenTests : PlayTest, IDisposable
             Console.SetError(error);
         }
         Assert.Contains("Rock = 0x02\n", log.ToString());
+        // The help page the scene read is unloaded: a later load reads the file anew.
+        TextAsset help = Get<TextDisplay>("HUD/Page").text;
+        Assert.NotSame(help, Resources.Load("Help"));
+        Assert.Equal(help.text, ((TextAsset)Resources.Load("Help")).text);
 
         GameObject book = Commands.Find("CraftingBook");
         GameObject description = Commands.Find("CraftingBook/Description");

@@ -206,7 +206,12 @@ namespace UnityEngine
             }
             return null;
         }
-        public static void UnloadAsset(Object assetToUnload) { }
+        // An unloaded asset is read anew by a later Load.
+        public static void UnloadAsset(Object assetToUnload)
+        {
+            foreach (string path in new List<string>(cache.Keys))
+                if (ReferenceEquals(cache[path], assetToUnload)) cache.Remove(path);
+        }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1 }; }
     }
 
