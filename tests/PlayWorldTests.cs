@@ -41,13 +41,17 @@ public class PlayWorldTests : PlayTest
         Assert.Equal("Rock", Get<AudioSource>("Tools/Digger").clip.name);
         Assert.NotNull(GameObject.Find("DigEffect(Clone)"));
         Assert.Contains(GameObject.Find("DigEffect(Clone)").GetComponentsInChildren<ItemMotor>(), m => Mathf.Abs(m.velocity.x) + Mathf.Abs(m.velocity.z) > 0.1f);   // they burst apart
-        // The drop lands within the player's reach and goes into the inventory.
+        // The drop lands in the rock's cell and goes into the inventory once the player steps up to it.
+        Seconds(1f);
+        Assert.Equal(0, Collector.Count("Rock", 0));
+        Player.transform.position += new Vector3(0, 0, 1);
         Seconds(1f);
         Assert.Equal(1, Collector.Count("Rock", 0));
 
         // A short press breaks nothing and starts the next one afresh.
         World[rock] = new Block(BlockTypes.Rock);
         Run(2);
+        AimAt(rock);
         Press(-1);
         Seconds(1f);
         Release(-1);
