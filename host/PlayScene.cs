@@ -467,13 +467,14 @@ namespace Host
             Add<HUDFPS>(Label("FPS", hud, "").gameObject, f => f.terrain = terrain);
             GameObject notify = Obj("Notify", hud);
             // At rest the note is see-through and above its place; the tweens (the colour one on the label) bring it in and out.
-            notify.transform.localPosition = new Vector3(0, 100, 0);
+            Vector3 above = new Vector3(0, 100, 0);
             Add<Notify>(notify, n =>
             {
                 n.lable = Label("Text", notify, ""); n.lable.color = new Color(1, 1, 1, 0); n.controller = Add<UIButtonTween>(notify, b => b.includeChildren = true);
                 n.colorTween = Add<TweenColor>(n.lable.gameObject, t => { t.from = new Color(1, 1, 1, 0); t.enabled = false; });
-                n.positionTween = Add<TweenPosition>(notify, t => { t.from = notify.transform.localPosition; t.to = Vector3.zero; t.enabled = false; });
+                n.positionTween = Add<TweenPosition>(notify, t => { t.from = above; t.to = Vector3.zero; t.enabled = false; });
             });
+            notify.transform.localPosition = above;
             GameObject attention = Obj("Attention", hud);
             Add<Attention>(attention, a => { a.button = Add<UISlicedSprite>(attention); a.normalColor = Color.white; a.attentionColor = Color.yellow; });
             // A message window hides the main HUD while shown, so it sits beside it.

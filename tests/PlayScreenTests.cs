@@ -175,10 +175,10 @@ public class PlayScreenTests : PlayTest, IDisposable
         // It comes into place in its colour, then leaves.
         Seconds(1f);
         Assert.Equal(Color.red, note.color);
-        Assert.Equal(Vector3.zero, note.transform.parent.localPosition);
+        Assert.Equal(Vector3.zero, note.transform.position);
         Seconds(3f);
         Assert.Equal(0f, note.color.a);
-        Assert.NotEqual(Vector3.zero, note.transform.parent.localPosition);
+        Assert.NotEqual(Vector3.zero, note.transform.position);
         Notify.Notification("Again", Color.red);
         Run(2);
         Assert.Equal("Again", note.text);
