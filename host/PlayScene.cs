@@ -30,7 +30,8 @@ namespace Host
             Add<HardcoreMode>(settingsGo, h => h.manager = worldManager);
             MogaManager moga = Add<MogaManager>(Obj("MOGA"));
             Add<KeepOnLoad>(Obj("Keep"));
-            Add<Cleanup>(Obj("Cleanup"), c => c.assets = new Object[0]);
+            // The files the scene reads (the help page, the NPC names): Cleanup unloads them once the scene has them.
+            Add<Cleanup>(Obj("Cleanup"), c => c.assets = new Object[] { Resources.Load("Help"), Resources.Load("NPCNames") });
             Add<BlockLogger>(Obj("BlockLogger"));
 
             // Prefabs (Resources paths in brackets): the chunk, the dig effect and its particles, block loot,
@@ -48,14 +49,19 @@ namespace Host
             GameObject digEffect = Prefab("DigEffect");
             Add<BlockDestroyParticle>(digEffect, d => { d.effectObject = particle; d.velocity = new Vector3(2, 3, 2); d.count = 8; d.size = 0.25f; d.startingRadius = 1f; });
             GameObject blockLoot = Prefab("BlockLoot");
-            // The drop moves as a whole (its motor); its model bobs under it.
+            // The drop moves as a whole (its motor); its model bobs under it. It spawns at the cell's corner, so its
+            // body, trigger and model (the corner-based cube at the body's size) sit in the cell's middle.
+            Vector3 middle = new Vector3(0.5f, 0.5f, 0.5f);
             GameObject lootModel = Obj("Model", blockLoot);
+            lootModel.transform.localPosition = new Vector3(0.375f, 0.375f, 0.375f);
+            lootModel.transform.localScale = new Vector3(0.25f, 0.25f, 0.25f);
             Add<MeshFilter>(lootModel);
             Add<MeshRenderer>(lootModel).material = terrainMat;
+            Add<AABBCharacterController>(blockLoot, c => c.center = middle);
             Add<ItemMotor>(blockLoot);
-            Add<LootHowering>(lootModel, h => h.motor = blockLoot.GetComponent<ItemMotor>());
+            Add<LootHowering>(lootModel, h => { h.motor = blockLoot.GetComponent<ItemMotor>(); h.initialLocalPos = lootModel.transform.localPosition; });
             // The drop's pickup trigger; it sits on a lasting particle root (no particles), which DestroyLoot ends.
-            Add<BoxCollider>(blockLoot, c => c.isTrigger = true);
+            Add<BoxCollider>(blockLoot, c => { c.isTrigger = true; c.center = middle; });
             Add<BlockDestroyParticle>(blockLoot, d => d.count = 0);
             BlockLoot blockLootScript = Add<BlockLoot>(blockLoot, b => { b.minDistance = 1.5f; b.speed = 5f; b.lootSoundSource = lootSounds; b.countlabel = Label("Count", blockLoot, ""); });
             Add<HandBlock>(lootModel, h => { h.materials = blockMats; h.cubeMesh = new Mesh(); });
@@ -217,7 +223,8 @@ namespace Host
             Add<FPSInputController>(player, f => { f.playerCamera = cameraGo.transform; f.inventory = inventory; f.jumpButton = jumpButton; });
             Add<MOGAInput>(player, m => { m.motor = motor; m.playerCamera = cameraGo.transform; m.inventory = inventory; m.moga = moga; }).enabled = false;
             GameObject flyEffect = Obj("FlyEffect", player);
-            Add<FlyController>(player, f => { f.mana = mana; f.flySound = Add<AudioSource>(flyEffect); f.flyEffect = flyEffect; f.manaConsumingSpeed = 1f; f.flyingIndicator = Add<UICheckbox>(Obj("Flying", hud), c => { c.startsChecked = false; c.eventReceiver = player; c.functionName = "OnFly"; }); });
+            // Flight drains mana faster than it recovers (1 a second).
+            Add<FlyController>(player, f => { f.mana = mana; f.flySound = Add<AudioSource>(flyEffect); f.flyEffect = flyEffect; f.manaConsumingSpeed = 5f; f.flyingIndicator = Add<UICheckbox>(Obj("Flying", hud), c => { c.startsChecked = false; c.eventReceiver = player; c.functionName = "OnFly"; }); });
             DayTimeManager dayTime = DayAndNight(player, terrain, sky, blockMats);
             Add<PlayerLight>(player, l => { l.equipment = equipment; l.motor = navigator; l.materials = blockMats; });
             PlayerSounds(player, terrain, motor, cameraEffect, torch);
@@ -250,16 +257,16 @@ namespace Host
             // Effects.
             GameObject effects = Obj("Effects");
             GameObject water = Obj("Water", effects);
-            // The water material's wave scale and speeds (x, y the first layer, z, w the second); the plain waves have their own.
-            Material waterMat = Mat("Terrain/Water");
+            // Both wave the material the liquid blocks draw with (Water's surface material, the see-through one):
+            // its wave scale and speeds (x, y the first layer, z, w the second).
+            Material waterMat = blockMats[BlockTypes.Water.GetSurface(0, 0).Material];
             waterMat.SetFloat("_WaveScale", 0.07f);
             waterMat.SetVector("_Speed", new Vector4(19, 9, -16, -7));
             Add<MeshRenderer>(water).material = waterMat;
             Add<WaterBrain>(water, w => { w.material = waterMat; w.caustics = new Texture[] { new Texture2D(64, 64), new Texture2D(64, 64), new Texture2D(64, 64) }; });
             GameObject waves = Obj("Waves", effects);
-            Material wavesMat = Mat("Terrain/Water Simple");
-            Add<MeshRenderer>(waves).material = wavesMat;
-            Add<Water>(waves, w => { w.material = wavesMat; w.waveSpeed = 1f; });
+            Add<MeshRenderer>(waves).material = waterMat;
+            Add<Water>(waves, w => { w.material = waterMat; w.waveSpeed = 1f; });
             Add<FacePlayer>(Obj("Billboard", effects));
             Add<RandomRotation>(Obj("RandomTilt", effects));
             GameObject ghost = Obj("MotionBlur", cameraGo);
@@ -472,7 +479,15 @@ namespace Host
             Add<Crosshair>(crosshair, c => { c.crosshair = Obj("Cross", crosshair); c.gun = Obj("Gun", crosshair); c.bow = Obj("Bow", crosshair); c.gun.SetActive(false); c.bow.SetActive(false); });
             Add<HUDFPS>(Label("FPS", hud, "").gameObject, f => f.terrain = terrain);
             GameObject notify = Obj("Notify", hud);
-            Add<Notify>(notify, n => { n.lable = Label("Text", notify, ""); n.controller = Add<UIButtonTween>(notify); n.colorTween = Add<TweenColor>(notify); n.positionTween = Add<TweenPosition>(notify); });
+            // At rest the note is see-through and above its place; the tweens (the colour one on the label) bring it in and out.
+            Vector3 above = new Vector3(0, 100, 0);
+            Add<Notify>(notify, n =>
+            {
+                n.lable = Label("Text", notify, ""); n.lable.color = new Color(1, 1, 1, 0); n.controller = Add<UIButtonTween>(notify, b => b.includeChildren = true);
+                n.colorTween = Add<TweenColor>(n.lable.gameObject, t => { t.from = new Color(1, 1, 1, 0); t.enabled = false; });
+                n.positionTween = Add<TweenPosition>(notify, t => { t.from = above; t.to = Vector3.zero; t.enabled = false; });
+            });
+            notify.transform.localPosition = above;
             GameObject attention = Obj("Attention", hud);
             Add<Attention>(attention, a => { a.button = Add<UISlicedSprite>(attention); a.normalColor = Color.white; a.attentionColor = Color.yellow; });
             // A message window hides the main HUD while shown, so it sits beside it.
@@ -573,6 +588,8 @@ namespace Host
                 p.buttonBar = Obj("Buttons", picture); p.messageBar = Obj("MessageBar", picture); p.messageOk = Obj("Ok", picture);
                 p.messageLabel = Label("Message", picture, ""); p.caption = Label("Caption", picture, ""); p.settings = inventory;
             });
+            // The HUD's button that takes a screenshot and shows it in the window.
+            Add<ScreenShot>(Obj("ScreenShot", hud), s => s.pictureWindow = picture.GetComponent<PictureWindow>());
             // The message bar shows only while a post is under way.
             picture.GetComponent<PictureWindow>().messageBar.SetActive(false);
             GameObject bar = picture.GetComponent<PictureWindow>().buttonBar;
@@ -682,7 +699,8 @@ namespace Host
             GameObject pipe = Prefab("Pipe", "Blocks/Electric Pipe");
             Add<BoxCollider>(Obj("Connector", pipe, "PipeConnector"), c => { c.center = new Vector3(0.5f, 0.5f, 0.5f); c.size = new Vector3(0.3f, 0.3f, 0.3f); });
             GameObject coupler = Prefab("Coupler");
-            Add<BoxCollider>(Obj("Collider", coupler, "Pipe"), c => c.size = new Vector3(0.3f, 1, 0.3f));
+            // A coupler sits half a block past the face it joins (Pipe probes that face; its x axis turns along the pipe's).
+            Add<BoxCollider>(Obj("Collider", coupler, "Pipe"), c => { c.size = new Vector3(0.3f, 1, 0.3f); c.center = new Vector3(-0.5f, 0, 0); });
             Add<Pipe>(pipe, p => p.pipe = coupler);
             foreach (GameObject go in new GameObject[] { door, fence, pipe })
                 Add<MeshRenderer>(go).material = terrainMat;

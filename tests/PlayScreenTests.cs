@@ -169,7 +169,13 @@ public class PlayScreenTests : PlayTest, IDisposable
         Run(2);
         UILabel note = Get<UILabel>("HUD/Notify/Text");
         Assert.Equal("Hello", note.text);
+        // It comes into place in its colour, then leaves.
+        Seconds(1f);
+        Assert.Equal(Color.red, note.color);
+        Assert.Equal(Vector3.zero, note.transform.position);
         Seconds(3f);
+        Assert.Equal(0f, note.color.a);
+        Assert.NotEqual(Vector3.zero, note.transform.position);
         Notify.Notification("Again", Color.red);
         Run(2);
         Assert.Equal("Again", note.text);
@@ -198,14 +204,21 @@ public class PlayScreenTests : PlayTest, IDisposable
     public void ScreenshotIsSharedOnTwitterWhileFacebookPostsNothing()
     {
         Play();
-        Texture2D shot = new Texture2D(4, 4);
-        Get<PictureWindow>("HUD/Picture").Show(new byte[] { 1, 2, 3 }, shot, "/tmp/shot.png");
+        Click("HUD/ScreenShot");
+        Run(1);
         Assert.True(Shown("HUD/Picture"));
-        Assert.Equal("file:///tmp/shot.png", Get<UIButtonLink>("Picture/Link").url);
+        // The screen's picture, saved in the data folder as a PNG of the screen's size.
+        string path = data + "/screenShot.png";
+        Assert.Equal("file://" + path, Get<UIButtonLink>("Picture/Link").url);
+        Texture shot = Get<UITexture>("Picture/Texture").mainTexture;
+        Assert.Equal(Screen.width, shot.width);
+        Texture2D saved = new Texture2D(0, 0);
+        Assert.True(saved.LoadImage(File.ReadAllBytes(path)));
+        Assert.Equal(Screen.height, saved.height);
         Click("Picture/Buttons/Twitter");
         Assert.Equal(Language.Get("twitter picture"), Get<UILabel>("Picture/Caption").text);
         Click("Picture/Buttons/Share");
-        Assert.Equal(new[] { "PostImage 3 bytes: " + Language.Get("twitter picture") }, TwitterSNS.Requests);
+        Assert.Equal(new[] { "PostImage " + new FileInfo(path).Length + " bytes: " + Language.Get("twitter picture") }, TwitterSNS.Requests);
 
         // Facebook's sign-in fails: no message, nothing posted.
         Click("Picture/Buttons/Facebook");
@@ -266,6 +279,10 @@ public class PlayScreenTests : PlayTest, IDisposable
         Assert.False(Shown("HUD/MogaWindow"));
         Assert.False(Player.GetComponent<MOGALook>().enabled);
         Assert.True(Player.GetComponent<TouchControl>().enabled);
+        // Connected again, the window shows whole.
+        Commands.Run("moga connect 1");
+        Run(1);
+        Assert.True(Shown("HUD/MogaWindow/Label"));
     }
 
     [Fact]
@@ -292,6 +309,10 @@ public class PlayScreenTests : PlayTest, IDisposable
         Play();
         Material water = Get<WaterBrain>("Effects/Water").material;
         Material waves = Get<Water>("Effects/Waves").material;
+        // The material the liquid blocks draw with, as the hand's block shows it.
+        Material liquid = Get<HandBlock>("Tools/Hand").materials[BlockTypes.Water.GetSurface(0, 0).Material];
+        Assert.Same(liquid, water);
+        Assert.Same(liquid, waves);
         Vector4 offset = water.GetVector("_WaveOffset");
         float wave = waves.GetVector("_WaveOffset").z;
         Texture caustic = water.GetTexture("_Caustics");
@@ -335,6 +356,10 @@ public class PlayScreenTests : PlayTest, IDisposable
             Console.SetError(error);
         }
         Assert.Contains("Rock = 0x02\n", log.ToString());
+        // The help page the scene read is unloaded: a later load reads the file anew.
+        TextAsset help = Get<TextDisplay>("HUD/Page").text;
+        Assert.NotSame(help, Resources.Load("Help"));
+        Assert.Equal(help.text, ((TextAsset)Resources.Load("Help")).text);
 
         GameObject book = Commands.Find("CraftingBook");
         GameObject description = Commands.Find("CraftingBook/Description");

@@ -41,13 +41,17 @@ public class PlayWorldTests : PlayTest
         Assert.Equal("Rock", Get<AudioSource>("Tools/Digger").clip.name);
         Assert.NotNull(GameObject.Find("DigEffect(Clone)"));
         Assert.Contains(GameObject.Find("DigEffect(Clone)").GetComponentsInChildren<ItemMotor>(), m => Mathf.Abs(m.velocity.x) + Mathf.Abs(m.velocity.z) > 0.1f);   // they burst apart
-        // The drop lands within the player's reach and goes into the inventory.
+        // The drop lands in the rock's cell and goes into the inventory once the player steps up to it.
+        Seconds(1f);
+        Assert.Equal(0, Collector.Count("Rock", 0));
+        Player.transform.position += new Vector3(0, 0, 1);
         Seconds(1f);
         Assert.Equal(1, Collector.Count("Rock", 0));
 
         // A short press breaks nothing and starts the next one afresh.
         World[rock] = new Block(BlockTypes.Rock);
         Run(2);
+        AimAt(rock);
         Press(-1);
         Seconds(1f);
         Release(-1);
@@ -194,8 +198,12 @@ public class PlayWorldTests : PlayTest
         BlockLoot drop = Object.FindObjectOfType<BlockLoot>();
         Assert.Equal("Dirt", drop.GetComponentInChildren<HandBlock>().selected);
         Seconds(2f);
+        // At rest on the ground, frame after frame (the body's middle is half a block above the drop's corner).
+        float rest = drop.transform.position.y;
+        Assert.InRange(rest + 0.5f, f.Y, f.Y + 0.2f);
+        Run(2);
         Assert.True(drop.GetComponent<ItemMotor>().grounded);
-        Assert.InRange(drop.transform.position.y, f.Y, f.Y + 0.2f);
+        Assert.Equal(rest, drop.transform.position.y);
         Transform model = drop.transform.Find("Model");
         float bob = model.localPosition.y;
         Run(5);
@@ -282,6 +290,29 @@ public class PlayWorldTests : PlayTest
         Seconds(3.5f);
         Assert.True(cactus == null, "a sapling gone before its first step still grows");
         Assert.Equal(BlockTypes.None, World[at].type);
+    }
+
+    [Fact]
+    public void ASavedSaplingStartsGrowingAgainAfterReloadOnItsGroundOnly()
+    {
+        PlayerPrefs.SetFloat("Save Every", 1);
+        Play("42");
+        Vector3i at = OnGround("Grass");
+        Give("Oak Tree Plant", 1, true);
+        Press(-2);
+        Release(-2);
+        World[at.X + 2, at.Y - 1, at.Z] = new Block(BlockTypes.GetByName("Sand"));
+        World[at.X + 2, at.Y, at.Z] = new Block(BlockTypes.GetByName("Oak Tree Plant"));
+        Seconds(1.5f);
+        Assert.Single(Object.FindObjectsOfType<OakPlant>());   // a redrawn chunk starts none
+
+        Object.FindObjectOfType<IAPManager>().provisionKey("42");   // the world key, bought
+        Play();
+        Seconds(2.5f);   // past the plant's first check of its block
+        OakPlant[] plants = Object.FindObjectsOfType<OakPlant>();
+        Assert.Single(plants);
+        Assert.Equal(new Vector3(at.X, at.Y, at.Z), plants[0].transform.position);
+        Assert.Equal(60f, plants[0].growEvery);
     }
 
     [Fact]
@@ -382,6 +413,7 @@ public class PlayWorldTests : PlayTest
         Seconds(1.5f);
         Object.FindObjectOfType<IAPManager>().provisionKey("42");   // the world key, bought
         Play();
+        Assert.Equal(1, Count("Coupler(Clone)"));
         Assert.Equal(3, Count("Fence(Clone)"));
         Assert.Equal(2, Count("Plank(Clone)"));
         // A fence dug out takes its planks, not its neighbours.
