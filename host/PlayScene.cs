@@ -12,8 +12,9 @@ namespace Host
         public static void Build()
         {
             Material terrainMat = Theme(null);
-            // Block surfaces use material 0 (opaque) or 1 (see-through: leaves, plants, liquids).
-            Material[] blockMats = { terrainMat, Mat("Terrain/Transparent") };
+            // Block surfaces use material 0 (opaque) or 1 (see-through: leaves, plants, liquids), whose shader is the
+            // water's (the settings' Water Quality).
+            Material[] blockMats = { terrainMat, Mat("Terrain/Water") };
             Material selector = Mat("Terrain/Selector");
             Material sky = Mat("Skybox/Day");
             GameObject lootSounds = Obj("LootSounds", null, "LootSounds");
