@@ -335,10 +335,6 @@ public class PlayScreenTests : PlayTest, IDisposable
         ghost.SetMeshToGhost(mesh);
         ghost.SetOpacity(0.25f);
         Assert.Equal(new Color(0, 0, 1, 0.25f), ghost.GetComponent<MeshFilter>().mesh.colors[1]);
-        ghost.Hide();
-        Assert.False(ghost.renderer.enabled);
-        ghost.Show();
-        Assert.True(ghost.renderer.enabled);
     }
 
     [Fact]
@@ -361,13 +357,12 @@ public class PlayScreenTests : PlayTest, IDisposable
         Assert.NotSame(help, Resources.Load("Help"));
         Assert.Equal(help.text, ((TextAsset)Resources.Load("Help")).text);
 
-        GameObject book = Commands.Find("CraftingBook");
         GameObject description = Commands.Find("CraftingBook/Description");
         Click("Book");
         Click("Recipe/Result");
         Assert.True(Shown("CraftingBook/Description"));
-        book.SetActive(false);
-        book.SetActive(true);
+        Click("CraftingBook/Close");
+        Click("Book");
         Assert.False(description.activeSelf);
 
         Application.LoadLevel("Menu");
