@@ -85,11 +85,6 @@ public class InvGameItem
         mBaseItem = baseItem;
     }
 
-    public int baseItemID
-    {
-        get { return mBaseItemID; }
-    }
-
     public InvBaseItem baseItem
     {
         get

@@ -25,7 +25,6 @@ public class UICamera : MonoBehaviour
     // Receives a copy of every event.
     public static GameObject genericEventHandler;
 
-    public static GameObject hoveredObject;
 
     // A press farther than this (in pixels) from its start is a drag, not a click.
     public static float clickThreshold = 10f;
@@ -89,7 +88,6 @@ public class UICamera : MonoBehaviour
             currentTouch = GetTouch(-1);
             currentTouch.current = go;
             currentTouch.pressed = go;
-            hoveredObject = go;
         }
         go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
         if (genericEventHandler != null && genericEventHandler != go)
@@ -117,7 +115,6 @@ public class UICamera : MonoBehaviour
         touch.current = go;
         touch.pressed = go;
         touch.startTime = Time.time;
-        hoveredObject = go;
         currentTouchID = id;
         currentTouch = touch;
         mInEvent = true;
@@ -138,7 +135,6 @@ public class UICamera : MonoBehaviour
         touch.totalDelta += touch.delta;
         touch.pos = pos;
         touch.current = (over != null) ? over : fallThrough;
-        hoveredObject = touch.current;
         currentTouchID = id;
         currentTouch = touch;
         mInEvent = true;

@@ -5,13 +5,8 @@ public class UICheckbox : MonoBehaviour
 {
     public delegate void OnStateChange(bool state);
 
-    // The checkbox whose change is being reported.
-    public static UICheckbox current;
-
-    public UISprite checkSprite;
     public bool startsChecked = true;
     public Transform radioButtonRoot;
-    public bool optionCanBeNone = false;
     public GameObject eventReceiver;
     public string functionName = "OnActivate";
     public OnStateChange onStateChange;
@@ -24,8 +19,8 @@ public class UICheckbox : MonoBehaviour
         get { return mStarted ? mChecked : startsChecked; }
         set
         {
-            // A radio button cannot be turned off by hand unless the group may have none on.
-            if (radioButtonRoot == null || value || optionCanBeNone || !mStarted)
+            // A radio button cannot be turned off by hand.
+            if (radioButtonRoot == null || value || !mStarted)
             {
                 Set(value);
             }
@@ -54,7 +49,6 @@ public class UICheckbox : MonoBehaviour
         if (!mStarted)
         {
             startsChecked = state;
-            ShowState(state);
             return;
         }
         if (mChecked == state)
@@ -72,8 +66,6 @@ public class UICheckbox : MonoBehaviour
             }
         }
         mChecked = state;
-        ShowState(state);
-        current = this;
         if (onStateChange != null)
         {
             onStateChange(state);
@@ -81,15 +73,6 @@ public class UICheckbox : MonoBehaviour
         if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
         {
             eventReceiver.SendMessage(functionName, state, SendMessageOptions.DontRequireReceiver);
-        }
-        current = null;
-    }
-
-    void ShowState(bool state)
-    {
-        if (checkSprite != null)
-        {
-            checkSprite.alpha = state ? 1f : 0f;
         }
     }
 }

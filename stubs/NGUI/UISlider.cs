@@ -4,12 +4,7 @@ using UnityEngine;
 
 public class UISlider : MonoBehaviour
 {
-    public delegate void OnValueChange(float val);
-
     public Transform foreground;
-    public GameObject eventReceiver;
-    public string functionName = "OnSliderChange";
-    public OnValueChange onValueChange;
 
     float mValue = 1f;
     Vector3 mFullScale;
@@ -34,14 +29,6 @@ public class UISlider : MonoBehaviour
                     mMeasured = true;
                 }
                 foreground.localScale = new Vector3(mFullScale.x * value, mFullScale.y, mFullScale.z);
-            }
-            if (onValueChange != null)
-            {
-                onValueChange(value);
-            }
-            if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
-            {
-                eventReceiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
             }
         }
     }

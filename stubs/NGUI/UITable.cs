@@ -1,58 +1,23 @@
-// Stand-in for NGUI's UITable: lays its children out in rows and columns by the size of their widgets.
-using System.Collections.Generic;
+// Stand-in for NGUI's UITable: lays its children out in a column by the size of their widgets.
 using UnityEngine;
 
 public class UITable : MonoBehaviour
 {
-    // Children a row; 0 puts them all in one row.
-    public int columns = 1;
-    public Vector2 padding = Vector2.zero;
-    public bool sorted = false;
-    public bool hideInactive = true;
-
-    // Places the children top-left first, row after row (sorted by name when sorted), each cell as
-    // wide as its column's widest child and as high as its row's highest.
+    // Places the shown children in one column, top first, each as high as its widgets.
     public void Reposition()
     {
-        List<Transform> children = new List<Transform>();
+        float y = 0f;
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform child = transform.GetChild(i);
-            if (!hideInactive || child.gameObject.activeSelf)
+            if (!child.gameObject.activeSelf)
             {
-                children.Add(child);
+                continue;
             }
-        }
-        if (sorted)
-        {
-            children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-        }
-        int cols = (columns > 0) ? columns : Mathf.Max(1, children.Count);
-        int rows = (children.Count + cols - 1) / cols;
-        Vector2[] min = new Vector2[children.Count];
-        Vector2[] max = new Vector2[children.Count];
-        float[] width = new float[cols];
-        float[] height = new float[rows];
-        for (int i = 0; i < children.Count; i++)
-        {
-            Measure(children[i], out min[i], out max[i]);
-            width[i % cols] = Mathf.Max(width[i % cols], max[i].x - min[i].x);
-            height[i / cols] = Mathf.Max(height[i / cols], max[i].y - min[i].y);
-        }
-        float y = 0f;
-        for (int row = 0; row < rows; row++)
-        {
-            float x = 0f;
-            for (int col = 0; col < cols && row * cols + col < children.Count; col++)
-            {
-                int i = row * cols + col;
-                Vector3 pos = children[i].localPosition;
-                pos.x = x + padding.x - min[i].x;
-                pos.y = -(y + padding.y) - max[i].y;
-                children[i].localPosition = pos;
-                x += width[col] + padding.x * 2f;
-            }
-            y += height[row] + padding.y * 2f;
+            Vector2 min, max;
+            Measure(child, out min, out max);
+            child.localPosition = new Vector3(-min.x, -y - max.y, child.localPosition.z);
+            y += max.y - min.y;
         }
     }
 

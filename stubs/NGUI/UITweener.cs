@@ -5,7 +5,6 @@ public abstract class UITweener : MonoBehaviour
 {
     public float delay = 0f;
     public float duration = 1f;
-    public int tweenGroup = 0;
 
     float mFactor = 0f;
     float mDirection = 0f;
@@ -109,21 +108,15 @@ public class TweenPosition : UITweener
 
 public class UIButtonTween : MonoBehaviour
 {
-    public GameObject tweenTarget;
-    public int tweenGroup = 0;
     public bool includeChildren = false;
 
-    // Each click turns the target's tweens of this group around (public: the game calls it too).
+    // Each click turns the object's tweens around (public: the game calls it too).
     public void OnClick()
     {
-        GameObject go = (tweenTarget != null) ? tweenTarget : gameObject;
-        UITweener[] tweens = includeChildren ? go.GetComponentsInChildren<UITweener>(true) : go.GetComponents<UITweener>();
+        UITweener[] tweens = includeChildren ? GetComponentsInChildren<UITweener>(true) : GetComponents<UITweener>();
         foreach (UITweener tween in tweens)
         {
-            if (tween.tweenGroup == tweenGroup)
-            {
-                tween.Toggle();
-            }
+            tween.Toggle();
         }
     }
 }

@@ -7,8 +7,6 @@ public static class StoreStandIn
     // Every product asked for, in order.
     public static readonly List<string> Requests = new List<string>();
 
-    static HashSet<string> mPurchased = new HashSet<string>();
-
     // Raised when a purchase completes: only a test's MarkPurchasedForTest does that.
     public static event System.Action<string> ProductPurchased;
 
@@ -20,15 +18,9 @@ public static class StoreStandIn
         return false;
     }
 
-    public static bool IsPurchased(string sku)
-    {
-        return mPurchased.Contains(sku);
-    }
-
-    // For tests only: the product counts as bought and the purchase is reported complete.
+    // For tests only: the purchase is reported complete.
     public static void MarkPurchasedForTest(string sku)
     {
-        mPurchased.Add(sku);
         if (ProductPurchased != null)
         {
             ProductPurchased(sku);

@@ -18,8 +18,6 @@ namespace UnityEngine
         public static string persistentDataPath { get { return EngineHost.DataPath; } }
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static bool isPlaying { get { return true; } }
-        public static string loadedLevelName { get; internal set; } = "";
-
         public static void LoadLevel(string name) { Engine.pendingLevel = name; }
         public static AsyncOperation LoadLevelAsync(string name)
         {

@@ -57,7 +57,6 @@ namespace UnityEngine
             SystemInfo.supportsVibration = false;
             Time.Reset();
             PlayerPrefs.Reload();
-            Application.loadedLevelName = "";
             QuitRequested = false;
         }
         public static List<GameObject> Roots()
@@ -119,7 +118,6 @@ namespace UnityEngine
                 AsyncOperation op = pendingAsync;
                 pendingLevel = null;
                 pendingAsync = null;
-                Application.loadedLevelName = level;
                 if (EngineHost.LevelLoader != null) EngineHost.LevelLoader(level);
                 else Debug.LogError("Level '" + level + "' couldn't be loaded: no level loader");
                 if (op != null) { op.isDone = true; op.progress = 1; }

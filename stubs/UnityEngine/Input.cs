@@ -27,7 +27,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly HashSet<string> held = new HashSet<string>(), pressed = new HashSet<string>(), released = new HashSet<string>();
+        static readonly HashSet<string> held = new HashSet<string>(), pressed = new HashSet<string>();
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static readonly List<Touch> touches = new List<Touch>();
 
@@ -49,25 +49,24 @@ namespace UnityEngine
         internal static void Set(string name, bool down)
         {
             if (down && held.Add(name)) pressed.Add(name);
-            else if (!down && held.Remove(name)) released.Add(name);
+            else if (!down) held.Remove(name);
         }
         internal static void EndFrame()
         {
-            pressed.Clear(); released.Clear();
+            pressed.Clear();
             touches.RemoveAll(t => t.phase == TouchPhase.Ended);
             for (int i = 0; i < touches.Count; i++)
                 touches[i] = new Touch { fingerId = touches[i].fingerId, position = touches[i].position, phase = TouchPhase.Stationary };
         }
         internal static void Reset()
         {
-            held.Clear(); pressed.Clear(); released.Clear(); axes.Clear(); touches.Clear();
+            held.Clear(); pressed.Clear(); axes.Clear(); touches.Clear();
             mousePosition = acceleration = Vector3.zero;
             multiTouchEnabled = false;
         }
 
         public static bool GetKey(KeyCode key) { return held.Contains(key.ToString()); }
         public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key.ToString()); }
-        public static bool GetKeyUp(KeyCode key) { return released.Contains(key.ToString()); }
         public static bool GetButton(string name) { return held.Contains("button:" + name); }
         public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0; }
     }

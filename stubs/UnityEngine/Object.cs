@@ -46,7 +46,6 @@ namespace UnityEngine
         }
         public static void DestroyObject(Object obj) { Destroy(obj, 0); }
         public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {

@@ -101,7 +101,6 @@ namespace UnityEngine
         public Texture2D(int width, int height) { Resize(width, height); }
         public void Resize(int w, int h) { width = w; height = h; pixels = new Color[w * h]; }
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
-        public Color GetPixel(int x, int y) { return pixels.Length == 0 ? new Color() : pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
         public void Apply() { }
         public bool LoadImage(byte[] data)
         {
