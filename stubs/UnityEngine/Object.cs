@@ -64,7 +64,10 @@ namespace UnityEngine
                 foreach (Component c in go.components) if (type.IsInstanceOfType(c)) found.Add(c);
             }
             lock (Engine.assets) foreach (Object o in Engine.assets) if (!o.destroyed && type.IsInstanceOfType(o)) found.Add(o);
-            return found.ToArray();
+            // Typed as the engine's: an array of the type asked for.
+            Object[] typed = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(typed);
+            return typed;
         }
         public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
         public static Object FindObjectOfType(Type type) { Object[] all = FindObjectsOfType(type); return all.Length > 0 ? all[0] : null; }
