@@ -68,16 +68,21 @@ namespace Host
                 if (item.iconName == "item")
                     item.loot = ItemLoot(item.name);
             }
-            GameObject[] mobs = { Mob(digEffect, "Sheep", "Animal", BehaviourController.LibraryType.Countryside, BehaviourController.MobType.Animal, "COUNTRYSIDE_SheepBehaviour"),
+            // The kinds of mob in MOBTypes order: a spawner block's data indexes them (0 is no mob).
+            GameObject[] mobs = { null,
+                                  Mob(digEffect, "Bat", "Animal", BehaviourController.LibraryType.Byrds, BehaviourController.MobType.Animal, "BYRDS_ChickenBehaviour"),
+                                  Mob(digEffect, "DesertBird", "Animal", BehaviourController.LibraryType.Byrds, BehaviourController.MobType.Animal, "BYRDS_ChickenBehaviour"),
+                                  Mob(digEffect, "Sheep", "Animal", BehaviourController.LibraryType.Countryside, BehaviourController.MobType.Animal, "COUNTRYSIDE_SheepBehaviour"),
                                   Mob(digEffect, "Goblin", "Enemy", BehaviourController.LibraryType.Fantasy, BehaviourController.MobType.Enemy, "FANTASY_GoblinWarriorBehaviour"),
                                   Mob(digEffect, "Viking", "NPC", BehaviourController.LibraryType.NPC, BehaviourController.MobType.NPC, "NPC_VikingBehaviour"),
-                                  Mob(digEffect, "GoblinBoss", "Enemy", BehaviourController.LibraryType.Fantasy, BehaviourController.MobType.Enemy, "FANTASY_GoblinAgressive") };
-            Add<BossSoundCheck>(mobs[3]);
-            GameObject breathEffect = Obj("Breath", mobs[3]);
+                                  Mob(digEffect, "GoblinBoss", "Enemy", BehaviourController.LibraryType.Epic, BehaviourController.MobType.Enemy, "EPIC_BossBehaviour") };
+            GameObject boss = mobs[(int)MOBTypes.Goblin_Boss];
+            Add<BossSoundCheck>(boss);
+            GameObject breathEffect = Obj("Breath", boss);
             Add<DragonBreath>(breathEffect, d => d.source = Add<AudioSource>(breathEffect));
-            mobs[3].GetComponent<BehaviourController>().breathEffect = breathEffect;
+            boss.GetComponent<BehaviourController>().breathEffect = breathEffect;
             EngineHost.Asset(breathEffect);   // part of the prefab, shown in its copies until their DragonBreath starts
-            GameObject pet = Mob(digEffect, "Wolf", "Pet", BehaviourController.LibraryType.Fantasy, BehaviourController.MobType.Pet, "FANTASY_GoblinWarriorBehaviour", "Pets/Wolf");
+            GameObject pet = Mob(digEffect, "Wolf", "Pet", BehaviourController.LibraryType.Pets, BehaviourController.MobType.Pet, "PETS_WolfBehaviour", "Pets/Wolf");
             Add<PetTarget>(pet);
             Add<PetExperience>(pet, e => { e.expBar = Obj("ExpBar", pet); e.label = Label("Level", pet, ""); e.levelUpEffect = digEffect; });
             Blocks(terrainMat, selector, digEffect);
@@ -95,7 +100,7 @@ namespace Host
 
             // Mobs, quests, the fade.
             GameObject mobManager = Obj("MOBManager", null, "MOBManager");
-            Add<MOBManagement>(mobManager, m => m.mobs = System.Array.ConvertAll(mobs, g => new MOBManagement.Mob { resource = "Mobs/" + g.name }));
+            Add<MOBManagement>(mobManager, m => m.mobs = System.Array.ConvertAll(mobs, g => new MOBManagement.Mob { resource = g == null ? null : "Mobs/" + g.name }));
             Add<AudioSource>(mobManager);
             Add<MobsSoundController>(mobManager, s => s.sounds = new AudioClip[] { Clip("Mob") });
             GameObject quests = Obj("Quests", null, "Quests");
@@ -103,6 +108,7 @@ namespace Host
             // The Vikings' quests (every live Viking is a copy of the prefab, so named): the second once the first is done.
             Quest meet = Add<Quest>(Obj("Quest", Obj("Meet the Vikings", quests)), q => q.mobs.Add("Viking(Clone)"));
             Add<Quest>(Obj("Quest", Obj("Viking Trade", quests)), q => { q.mobs.Add("Viking(Clone)"); q.order = 1; q.requiredQuests = new Quest[] { meet }; });
+            mobs[(int)MOBTypes.Viking].GetComponent<NPCButton>().questNames = System.Array.ConvertAll(quests.GetComponentsInChildren<Quest>(), q => q.questName);
             GameObject epic = Obj("BossMusic", null, "Epic");
             Add<AudioSource>(epic, a => a.loop = true);
             Add<BossSoundController>(epic, b => b.sounds = new AudioClip[] { Clip("Boss") });
@@ -192,6 +198,9 @@ namespace Host
             GameObject summoner = Obj("Summoner", tools);
             Add<Summoner>(summoner, s => { s.player = player.transform; s.equipment = equipment; s.tool = Obj("Model", summoner); s.summonEffect = digEffect; s.useButton = Button("Summon", hud, summoner, "Summon"); });
             summoner.SetActive(false);
+            // Held while the Wolf Soul is.
+            EquippedTool equipped = tools.GetComponent<EquippedTool>();
+            equipped.itemTools = new List<EquippedTool.ItemTool>(equipped.itemTools) { new EquippedTool.ItemTool { item = "Wolf Soul", tool = summoner } }.ToArray();
             GameObject jetpack = Obj("JetPack", tools);
             Add<JetPackTool>(jetpack, j => { j.model = Obj("Model", jetpack); j.audioSource = Add<AudioSource>(jetpack); j.inventory = collector; j.label = Label("Fuel", jetpack, ""); j.coalCountObj = j.label.gameObject; });
             jetpack.SetActive(false);
@@ -323,7 +332,7 @@ namespace Host
             return Add<T>(player, s => { s.key = name; s._baseMaxValue = max; s._currentValue = max; });
         }
 
-        // A mob prefab under Resources "Mobs/<name>": body, motor, health and its behaviour tree.
+        // A mob prefab under Resources "Mobs/<name>": body, blank model, motor, health and its behaviour tree.
         static GameObject Mob(GameObject effect, string name, string tag, BehaviourController.LibraryType library, BehaviourController.MobType type, string tree, string path = null)
         {
             GameObject mob = Prefab(name, path ?? "Mobs/" + name);
@@ -334,6 +343,7 @@ namespace Host
             Add<Health>(mob);
             Add<Animation>(mob);
             Add<AudioSource>(mob);
+            Obj("Model", mob);
             Add<BehaviourController>(mob, b => { b.libraryType = library; b.mobType = type; b.tree = tree; b.attackDamage = 5; b.experienceGain = 10; b.animation = mob.GetComponent<Animation>();
                                                    b.dieEffect = effect; b.childEffect = effect; b.teleportEffect = effect; b.childRange = 4; });
             if (tag == "NPC")

@@ -1,19 +1,46 @@
 using Behave.Runtime;
 
 /// <summary>
-/// The behaviour library BehaviourController picks for LibraryType.Pets. No file of the game holds
-/// its trees or their names, so it names none (its enums are the generated ones' Unknown) and builds
-/// none, as the declared libraries do for Unknown.
+/// The behaviour library BehaviourController picks for LibraryType.Pets: the pet's tree, with the
+/// actions and decorators it reaches.
 /// </summary>
 public class BLBehaviourLibraryPets
 {
     public enum TreeType
     {
-        Unknown = 0
+        PETS_WolfBehaviour = 0,
+        Unknown = 1
+    }
+
+    public enum ActionType
+    {
+        StartAnimation = 1,
+        Stop = 2,
+        Wait = 3,
+        SeekPlayer = 4,
+        TeleportToPlayer = 5,
+        SeekTarget = 6,
+        Attack = 7,
+        PetExperience = 8,
+        PetLoseExperience = 9,
+        NotifyDeath = 10,
+        DieEffect = 11,
+        Destroy = 12,
+        Unknown = 13
+    }
+
+    public enum DecoratorType
+    {
+        WhileAlive = 14,
+        WhilePlayerNotInRange = 15,
+        WhileTargetInRange = 16,
+        Unknown = 17
     }
 
     public static Tree InstantiateTree(TreeType treeType, IAgent agent)
     {
+        if (treeType == TreeType.PETS_WolfBehaviour)
+            return new BTBehaviourLibraryPetsC0T0(agent);
         return null;
     }
 }

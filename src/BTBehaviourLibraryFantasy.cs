@@ -47,10 +47,11 @@ public class BTBehaviourLibraryFantasyC0T0 : BTTree
 {
     public BTBehaviourLibraryFantasyC0T0(IAgent agent) : base(agent, typeof(L))
     {
+        // The range holds the fight and the flight, so a target out of range ends both and the goblin wanders again.
         root = Seq(Dec(D.WhileAlive, "", 0, Seq(
                 Dec(D.WhileTargetNotInRange, "", 15, Sub(L.InstantiateTree(T.FANTASY_GoblinWander, agent))),
-                Dec(D.WhileHealth, "", 0.2f, Dec(D.WhileTargetInRange, "", 15, Sub(L.InstantiateTree(T.FANTASY_GoblinAgressive, agent)))),
-                Dec(D.WhileNotHealth, "", 0.2f, Dec(D.WhileTargetInRange, "", 15, Sub(L.InstantiateTree(T.FANTASY_GoblinEvade, agent)))))),
+                Dec(D.WhileTargetInRange, "", 15, Seq(Dec(D.WhileHealth, "", 0.2f, Sub(L.InstantiateTree(T.FANTASY_GoblinAgressive, agent))),
+                    Dec(D.WhileNotHealth, "", 0.2f, Sub(L.InstantiateTree(T.FANTASY_GoblinEvade, agent))))))),
             Sub(L.InstantiateTree(T.FANTASY_GoblinDeath, agent)));
     }
 }

@@ -9,8 +9,8 @@ using D = BLBehaviourLibraryNPC.DecoratorType;
 /// The trees of the NPC library, built from its actions and decorators: each character (Viking,
 /// SourceOfLife, Hugo, Goblin, Thief, MWarrior, FWarrior, Skeleton) has the same seven. While not
 /// angry an NPC wanders, and faces the player who comes near; once attacked it is angry and fights
-/// a target within range while its health holds, and flees it when low; it dies when its health is
-/// gone (node 18 of its Behaviour tree).
+/// a target within range while its health holds, and flees it when low, wandering while none is near;
+/// it dies when its health is gone (node 18 of its Behaviour tree).
 /// </summary>
 static class NPCTrees
 {
@@ -26,7 +26,8 @@ static class NPCTrees
                     Dec(D.WhileTargetInRange, "", 5, Sub(Make(agent, who, "FacePlayer"))))),
                 Dec(D.WhileHealth, "", 0.25f, Seq(Dec(D.WhileTargetInRange, "", 15, Sub(Make(agent, who, "Agressive"))),
                     Dec(D.WhileTargetNotInRange, "", 15, Sub(Make(agent, who, "Wander"))))),
-                Dec(D.WhileNotHealth, "", 0.25f, Dec(D.WhileTargetInRange, "", 15, Sub(Make(agent, who, "Evade")))))),
+                Dec(D.WhileNotHealth, "", 0.25f, Seq(Dec(D.WhileTargetInRange, "", 15, Sub(Make(agent, who, "Evade"))),
+                    Dec(D.WhileTargetNotInRange, "", 15, Sub(Make(agent, who, "Wander"))))))),
             death);
     }
 

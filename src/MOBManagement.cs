@@ -5,7 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// The mob manager, on the object tagged "MOBManager": the kinds of mob the world knows (a spawner
-/// block's data indexes mobs; resource is the mob's prefab path under Resources), and the nearest
+/// block's data, its MOBTypes, indexes mobs; 0 is no mob; resource is the mob's prefab path under
+/// Resources), and the nearest
 /// live mob of a kind, found by its tag ("Animal", "Enemy", "NPC"). Each spawner block in a chunk
 /// the terrain loads round the player gets its mob, above the block; the mobs of a chunk the
 /// terrain drops (TerrainLoader's OnChunkDropped) go with it, and come back when it loads again.
@@ -44,7 +45,7 @@ public class MOBManagement : MonoBehaviour
                     Block block = terrain.world[x, y, z];
                     Vector3i at = new Vector3i(x, y, z);
                     GameObject mob;
-                    if (block.type != BlockTypes.DesertBirdSpawner || block.data >= mobs.Length || (spawned.TryGetValue(at, out mob) && mob != null))
+                    if (block.type != BlockTypes.DesertBirdSpawner || block.data == 0 || block.data >= mobs.Length || (spawned.TryGetValue(at, out mob) && mob != null))
                         continue;
                     GameObject prefab = (GameObject)Resources.Load(mobs[block.data].resource);
                     spawned[at] = (GameObject)Instantiate(prefab, new Vector3(x + 0.5f, y + 1f, z + 0.5f), Quaternion.identity);

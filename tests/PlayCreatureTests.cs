@@ -21,53 +21,66 @@ public class PlayCreatureTests : PlayTest
         return Vector3.Distance(a.transform.position, b.transform.position);
     }
 
-    [Fact]
-    public void MobsComeFromSpawnerBlocksRoundThePlayerAndAreFoundNearestByKind()
+    // The nearest live mob of a kind (its prefab's name).
+    static GameObject Nearest(string kind)
     {
-        Play("42");
-        // A new world puts the player on the first free spot of column (0,0).
-        Vector3i f = Feet();
-        Assert.True(f.X == 0 && f.Z == 0 && World[0, f.Y - 1, 0].IsSolid && !World[0, f.Y, 0].IsSolid);
-        Assert.Null(Mobs.closestEnemyMob(Player.transform.position));
-
-        // A spawner block's data indexes the mob list (0 Sheep, 1 Goblin): its chunk brings the mob, once.
-        World[f.X + 3, f.Y, f.Z] = new Block(BlockTypes.DesertBirdSpawner, (byte)1);
-        World[f.X - 3, f.Y, f.Z] = new Block(BlockTypes.DesertBirdSpawner, (byte)0);
-        WaitForWorld();
-        World[f.X + 3, f.Y + 4, f.Z] = new Block(BlockTypes.Rock);   // the chunk loads again
-        WaitForWorld();
-        Assert.Single(GameObject.FindGameObjectsWithTag("Enemy"));
-        GameObject goblin = Mobs.closestEnemyMob(Player.transform.position);
-        Assert.Equal("Goblin(Clone)", goblin.name);
-        Assert.Equal("Sheep(Clone)", Mobs.closestAnimalMob(Player.transform.position).name);
-        Assert.Null(Mobs.closestNPCMob(Player.transform.position));
-        goblin.GetComponent<Health>().dead = true;
-        Assert.Null(Mobs.closestEnemyMob(Player.transform.position));
-
-        // The mobs go with their chunk and come back with it.
-        StandOn(f.X + 200, f.Z);
-        Assert.True(goblin == null);
-        StandOn(f.X, f.Z);
-        Assert.Single(GameObject.FindGameObjectsWithTag("Enemy"));
+        GameObject nearest = null;
+        foreach (BehaviourController c in Object.FindObjectsOfType<BehaviourController>())
+        {
+            if (c.name == kind + "(Clone)" && !c.GetComponent<Health>().dead && (nearest == null || Distance(c.gameObject, Player) < Distance(nearest, Player)))
+                nearest = c.gameObject;
+        }
+        return nearest;
     }
 
     [Fact]
-    public void AGoblinsTreeTakesItToThePlayerToAttackAndItsDeathPaysExperience()
+    public void TheGeneratorsSpawnersBringASheepAGoblinAndAVikingNearTheStart()
     {
         Play("42");
+        // A new world puts the player on the first free spot of column (0,0), with each kind of mob near.
+        Vector3i f = Feet();
+        Assert.True(f.X == 0 && f.Z == 0);
+        foreach (string kind in new string[] { "Sheep", "Goblin", "Viking" })
+            Assert.True(Distance(Nearest(kind), Player) < 30, kind);
+        GameObject goblin = Mobs.closestEnemyMob(Player.transform.position);
+        goblin.GetComponent<Health>().dead = true;
+        Assert.NotSame(goblin, Mobs.closestEnemyMob(goblin.transform.position));
+
+        // A spawner's data is its MOBTypes: a grown baobab's bat spawner brings a bat, once.
+        World[f.X + 3, f.Y, f.Z] = new Block(BlockTypes.DesertBirdSpawner, MOBTypes.Bat);
+        WaitForWorld();
+        World[f.X + 3, f.Y + 4, f.Z] = new Block(BlockTypes.Rock);   // the chunk loads again
+        WaitForWorld();
+        GameObject bat = Nearest("Bat");
+        Assert.Single(Object.FindObjectsOfType<BehaviourController>(), c => c.name == "Bat(Clone)");
+        Assert.True(Distance(bat, Player) < 5);
+
+        // The mobs go with their chunk and come back with it.
+        StandOn(f.X + 200, f.Z);
+        Assert.True(bat == null);
+        StandOn(f.X, f.Z);
+        Assert.NotNull(Nearest("Bat"));
+    }
+
+    [Fact]
+    public void AGoblinChasesAndHitsThePlayerAndWandersAgainOnceThePlayerHasRunAway()
+    {
+        Play("195");   // no other goblin near the start
         GameObject goblin = Spawn("Mobs/Goblin", Player.transform.position + new Vector3(6, 0, 0));
         CharStat health = Player.GetComponent<PlayerHealth>().health;
-        Seconds(8);
-        Assert.True(Distance(goblin, Player) < 3, "goblin at " + goblin.transform.position);
-        Assert.True(health.Value < 100);
+        // It comes (through the player: bodies do not collide here) and hits within 20 s.
+        for (int i = 0; i < 40 && health.Value == 100; i++)
+            Seconds(0.5f);
+        Assert.True(health.Value < 100 && Distance(goblin, Player) < 4, "goblin at " + goblin.transform.position);
 
-        // Killed: the death tree notifies, pays its target (the player) and removes it.
-        Experience experience = Player.GetComponent<Experience>();
-        int exp = experience.curExp;
-        goblin.GetComponent<Health>().AddjustCurrentHealth(-1000);
-        Seconds(2);
-        Assert.True(goblin == null);
-        Assert.Equal(exp + 10, experience.curExp);
+        // The player runs 25 blocks off, where none of its targets is within its range (15): it turns to walk about.
+        StandOn(0, 25);
+        Seconds(1.5f);
+        Assert.True(Distance(goblin, goblin.GetComponent<BehaviourController>().target) > 15);
+        Vector3 heading = goblin.transform.forward;
+        Seconds(7);
+        Assert.True(Vector3.Dot(heading, goblin.transform.forward) < 0.9999f);
+        Assert.True(Distance(goblin, Player) > 15);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 // The game's own terrain generator: hills from seeded noise, rock under dirt under grass, sand on
-// the shores, snow up high, water below sea level.
+// the shores, snow up high, water below sea level, and a mob's spawner block on the ground of one
+// column in each 32 by 32 of them.
 using Blocksters.MathLib;
 using Blocksters.Terrain.chunk;
 
@@ -11,6 +12,7 @@ namespace Blocksters.Terrain.generator
         private const int SnowLine = 24;
 
         private readonly Noise3D noise;
+        private readonly string seed;
         private readonly Block none = new Block(BlockTypes.None);
         private readonly Block rock = new Block(BlockTypes.Rock);
         private readonly Block dirt = new Block(BlockTypes.Dirt);
@@ -18,10 +20,14 @@ namespace Blocksters.Terrain.generator
         private readonly Block sand = new Block(BlockTypes.Sand);
         private readonly Block snow = new Block(BlockTypes.Snow);
         private readonly Block water = new Block(BlockTypes.Water);
+        // The kinds of mob on the spawners: sheep, goblins and Vikings alike, a boss one time in ten.
+        private static readonly MOBTypes[] mobs = { MOBTypes.Sheep, MOBTypes.Sheep, MOBTypes.Sheep, MOBTypes.Goblin, MOBTypes.Goblin,
+            MOBTypes.Goblin, MOBTypes.Viking, MOBTypes.Viking, MOBTypes.Viking, MOBTypes.Goblin_Boss };
 
         public ChunkGenerator(string seed)
         {
             noise = new Noise3D(new Prng(seed));
+            this.seed = seed;
         }
 
         public float GetTerrainHeight(int x, int z)
@@ -32,7 +38,7 @@ namespace Blocksters.Terrain.generator
 
         public Block get(int x, int y, int z)
         {
-            return Column(y, (int)System.Math.Floor(GetTerrainHeight(x, z)));
+            return Column(y, (int)System.Math.Floor(GetTerrainHeight(x, z)), MobAt(x, z));
         }
 
         public void Generate(Chunk chunk)
@@ -43,17 +49,31 @@ namespace Blocksters.Terrain.generator
                 for (int z = 0; z < Chunk.Size; z++)
                 {
                     int top = (int)System.Math.Floor(GetTerrainHeight(o.X + x, o.Z + z));
+                    byte mob = MobAt(o.X + x, o.Z + z);
                     for (int y = 0; y < Chunk.Size; y++)
                     {
-                        chunk[x, y, z] = Column(o.Y + y, top);
+                        chunk[x, y, z] = Column(o.Y + y, top, mob);
                     }
                 }
             }
         }
 
-        // The block at height y of a column whose top block is at top.
-        private Block Column(int y, int top)
+        // The kind of mob (MOBTypes) whose spawner the column holds, or 0: the seed picks one column of
+        // each 32 by 32 cell and its kind.
+        private byte MobAt(int x, int z)
         {
+            Prng prng = new Prng(seed + "/" + (x >> 5) + "/" + (z >> 5));
+            if ((x & 31) != prng.Next(32) || (z & 31) != prng.Next(32))
+                return 0;
+            return (byte)mobs[prng.Next(mobs.Length)];
+        }
+
+        // The block at height y of a column whose top block is at top, with the spawner of mob (if any) on
+        // its ground above the sea.
+        private Block Column(int y, int top, byte mob)
+        {
+            if (y == top + 1 && mob != 0 && y > SeaLevel)
+                return new Block(BlockTypes.DesertBirdSpawner, mob);
             if (y > top)
                 return y <= SeaLevel ? water : none;
             if (y == top)
