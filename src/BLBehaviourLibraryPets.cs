@@ -32,9 +32,10 @@ public class BLBehaviourLibraryPets
     public enum DecoratorType
     {
         WhileAlive = 14,
-        WhilePlayerNotInRange = 15,
-        WhileTargetInRange = 16,
-        Unknown = 17
+        WhilePlayerInRange = 15,
+        WhilePlayerNotInRange = 16,
+        WhileTargetInRange = 17,
+        Unknown = 18
     }
 
     public static Tree InstantiateTree(TreeType treeType, IAgent agent)

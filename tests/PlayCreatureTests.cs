@@ -33,6 +33,15 @@ public class PlayCreatureTests : PlayTest
         return nearest;
     }
 
+    // A copy of a mob prefab on the ground of the column at a position.
+    static GameObject SpawnOnGround(string path, Vector3 at)
+    {
+        int x = Mathf.FloorToInt(at.x), y = Mathf.FloorToInt(at.y) + 3, z = Mathf.FloorToInt(at.z);
+        while (!World[x, y, z].IsSolid)
+            y--;
+        return Spawn(path, new Vector3(x + 0.5f, y + 1.85f, z + 0.5f));
+    }
+
     [Fact]
     public void TheGeneratorsSpawnersBringASheepAGoblinAndAVikingNearTheStart()
     {
@@ -161,15 +170,14 @@ public class PlayCreatureTests : PlayTest
     }
 
     [Fact]
-    public void APetIsSummonedAndDismissedWithItsHealthAndHuntsAnimals()
+    public void TheWolfSoulSummonsAPetThatFollowsThePlayerAndGainsExperienceFromAKill()
     {
-        Play("42");
+        Play("195");
         StandOn(0, 0);
         Give("Wolf Soul", 1, true);
-        UseTool("Summoner");
+        Run(1);
         Click("HUD/Summon");
         GameObject pet = GameObject.FindWithTag("Pet");
-        Assert.NotNull(pet);
         Assert.True(Distance(pet, Player) > 4);
         pet.GetComponent<Health>().curHealth = 40;
 
@@ -181,10 +189,18 @@ public class PlayCreatureTests : PlayTest
         pet = GameObject.FindWithTag("Pet");
         Assert.Equal(40, pet.GetComponent<Health>().curHealth);
 
-        // Its target is the nearest animal, looked up every 3 seconds.
-        GameObject sheep = Spawn("Mobs/Sheep", pet.transform.position + new Vector3(3, 0, 0));
-        Seconds(3.1f);
-        Assert.Same(sheep, pet.GetComponent<BehaviourController>().target);
+        // It hunts the nearest animal: a weak sheep beyond it dies, which with the hit is worth 11 experience or more
+        // (a death pays its target, the pet).
+        GameObject sheep = SpawnOnGround("Mobs/Sheep", pet.transform.position + (pet.transform.position - Player.transform.position).normalized * 2);
+        sheep.GetComponent<Health>().maxHealth = sheep.GetComponent<Health>().curHealth = 5;
+        Seconds(8);
+        Assert.True(sheep == null);
+        Assert.True(pet.GetComponent<PetExperience>().curExp >= 11);
+
+        // Left 40 blocks behind, it comes to the player's side.
+        StandOn(0, 40);
+        Seconds(1);
+        Assert.True(Distance(pet, Player) < 6);
     }
 
     [Fact]
@@ -221,37 +237,35 @@ public class PlayCreatureTests : PlayTest
     }
 
     [Fact]
-    public void AVikingIsNamedAndOffersItsQuestsInOrder()
+    public void AVikingIsNamedAndGivesItsQuestsInOrder()
     {
         Play("42");
-        GameObject viking = Spawn("Mobs/Viking", Player.transform.position + new Vector3(0, 0, 4));
-        Run(1);
+        GameObject viking = Nearest("Viking");
         string name = viking.GetComponent<NPCNames>().nameLable.text;
         Assert.StartsWith("Erik ", name);
         Assert.Contains(name.Substring(5), File.ReadAllText(Path.Combine(EngineHost.ResourcesPath, "NPCNames.xml")));
         Seconds(1.1f);
-        Assert.True(Shown("Viking(Clone)/Quest"));
+        Assert.True(viking.transform.Find("Quest").gameObject.activeSelf && viking.transform.Find("Talk").gameObject.activeSelf);
 
         // A click takes the first quest: it shows in the quest list and the second waits for it.
-        Commands.Run("click Viking(Clone)");
+        UICamera.Click(viking);
         QuestManager quests = GameObject.FindWithTag("Quests").GetComponent<QuestManager>();
         Assert.True(quests["Meet the Vikings"].IsActive());
         Assert.False(quests["Viking Trade"].IsAvailabel());
         Assert.Equal("Meet the Vikings", Get<QuestEntry>("HUD/QuestList/List/QuestRow(Clone)").label.text);
         Seconds(1.1f);
-        Assert.False(Shown("Viking(Clone)/Quest"));
+        Assert.False(viking.transform.Find("Talk").gameObject.activeSelf);
         quests["Meet the Vikings"].Complete();
         Seconds(1.1f);
-        Assert.True(Shown("Viking(Clone)/Quest"));
+        Assert.True(viking.transform.Find("Talk").gameObject.activeSelf);
 
-        // Through the talk button's quests (NPCButton): an angry NPC takes no click.
+        // Through the talk button alone (NPCButton): an angry NPC takes no click.
         viking.GetComponent<CharacterQuest>().quests.Clear();
-        viking.GetComponent<NPCButton>().quests = new Quest[] { quests["Viking Trade"] };
         viking.GetComponent<Health>().angry = true;
-        Commands.Run("click Viking(Clone)");
+        UICamera.Click(viking);
         Assert.False(quests["Viking Trade"].IsActive());
         viking.GetComponent<Health>().angry = false;
-        Commands.Run("click Viking(Clone)");
+        UICamera.Click(viking);
         Assert.True(quests["Viking Trade"].IsActive());
     }
 
