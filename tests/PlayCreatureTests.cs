@@ -127,8 +127,10 @@ public class PlayCreatureTests : PlayTest
             trees.Add(BLBehaviourLibraryFantasy.InstantiateTree(t, agent));
         foreach (BLBehaviourLibraryNPC.TreeType t in System.Enum.GetValues(typeof(BLBehaviourLibraryNPC.TreeType)))
             trees.Add(BLBehaviourLibraryNPC.InstantiateTree(t, agent));
+        trees.Add(BLBehaviourLibraryPets.InstantiateTree(BLBehaviourLibraryPets.TreeType.PETS_WolfBehaviour, agent));
+        trees.Add(BLBehaviourLibraryEpic.InstantiateTree(BLBehaviourLibraryEpic.TreeType.EPIC_BossBehaviour, agent));
         trees.RemoveAll(t => t == null);   // the Unknown ones
-        Assert.Equal(13 + 11 + 56, trees.Count);
+        Assert.Equal(13 + 11 + 56 + 2, trees.Count);
         foreach (Tree t in trees)
         {
             Assert.True(t.Frequency > 0);
@@ -270,21 +272,37 @@ public class PlayCreatureTests : PlayTest
     }
 
     [Fact]
-    public void TheBedListTeleportsToABedAndTheWorldListToAWorldOfTheSameMode()
+    public void ABedPlacedAndSleptInAndABoughtWorldOfTheSameModeAreListedAndTeleportThere()
     {
         Play("42");
+        StandOn(0, 0);
         Vector3i f = Feet();
-        World[f.X + 20, f.Y + 3, f.Z] = new Block(BlockTypes.Bed);
-        World[f.X - 30, f.Y + 5, f.Z + 4] = new Block(BlockTypes.Bed);
+        Vector3i wall = new Vector3i(f.X, f.Y, f.Z + 2);
+        World[wall] = new Block(BlockTypes.Rock);
+        Run(2);
+        AimAt(wall);
+        Give("Bed", 1, true);
+        Run(2);
+        Press(-2);
+        Release(-2);
+        Vector3i bed = new Vector3i(f.X, f.Y, f.Z + 1);
+        Assert.Equal(BlockTypes.Bed, World[bed].type);
+        DayTimeManager day = Object.FindObjectOfType<DayTimeManager>();
+        float before = day.time;
+        AimAt(bed);
+        Press(-2);
+        Release(-2);
+        Seconds(2.2f);
+        Assert.True(day.time - before > 0.3f);
+
+        // Far off, the bed list takes the player back: just above it, falling since.
+        StandOn(f.X + 30, f.Z);
         Click("HUD/OpenBeds");
-        UIBedItem[] rows = GameObject.Find("HUD/Beds/List").GetComponentsInChildren<UIBedItem>();
-        Assert.Equal(2, rows.Length);
-        UIBedItem far = rows[0].bed.coord.X == f.X - 30 ? rows[0] : rows[1];
-        UICamera.Click(far.gameObject);
+        UICamera.Click(Find("HUD/Beds/List/BedRow(Clone)"));
         Run(1);
         Assert.False(Shown("HUD/Beds"));
-        Vector3 at = Player.transform.position;   // two blocks above the bed, falling since
-        Assert.True(at.x == f.X - 29.5f && at.z == f.Z + 4.5f && at.y > f.Y + 6.5f && at.y <= f.Y + 7, "at " + at);
+        Vector3 at = Player.transform.position;
+        Assert.True(at.x == bed.X + 0.5f && at.z == bed.Z + 0.5f && at.y > bed.Y + 1.5f && at.y <= bed.Y + 2);
 
         // Worlds: only bought ones of this mode are listed; one is loaded in this one's place.
         WorldManager manager = Object.FindObjectOfType<WorldManager>();
@@ -302,9 +320,11 @@ public class PlayCreatureTests : PlayTest
         UIWorldItem other = System.Array.Find(worlds, w => w.label.text == "Other");
         UICamera.Click(other.gameObject);
         Run(1);
+        Assert.False(Shown("HUD/Worlds"));
         WaitForWorld();
         Assert.Equal("7", TerrainLoader.GlobalPersistence.seed);
-        Assert.True(World[Feet().X, Feet().Y - 1, Feet().Z].IsSolid);
+        // The player respawns on its first free spot, in column (0,0) (under water in this one).
+        Assert.True(Feet().X == 0 && Feet().Z == 0 && World[0, Feet().Y - 1, 0].type != BlockTypes.None);
     }
 
     [Fact]
@@ -378,7 +398,7 @@ public class PlayCreatureTests : PlayTest
     }
 
     [Fact]
-    public void TntBlowsASphereOfBlocksAndTheBossBreathesFire()
+    public void TntBlowsASphereOfBlocks()
     {
         Play("42");
         Vector3i f = Feet();
@@ -400,16 +420,41 @@ public class PlayCreatureTests : PlayTest
         Seconds(3.5f);
         Assert.True(tnt == null);
 
-        // The boss's breath shows for a second each time its tree enables it.
-        GameObject boss = Spawn("Mobs/GoblinBoss", Player.transform.position + new Vector3(0, 0, 30));
-        Run(1);
+    }
+
+    [Fact]
+    public void TheBossCallsGoblinsBreathesFireFliesAfterAHighTargetAndDies()
+    {
+        Play("195");
+        StandOn(0, 0);
+        GameObject boss = SpawnOnGround("Mobs/GoblinBoss", Player.transform.position - new Vector3(0, 0, 2));
         BehaviourController c = boss.GetComponent<BehaviourController>();
-        GameObject breath = c.breathEffect;
-        Assert.False(breath.activeSelf);
-        c.InitEnableBreathAction(null, "True", 0, c, null);
-        Run(1);
-        Assert.True(breath.activeSelf);
-        Seconds(1.1f);
-        Assert.False(breath.activeSelf);
+        // Facing the player within reach, it breathes fire on it (a second each time) and calls two goblins.
+        bool breathed = false;
+        for (int i = 0; i < 20; i++)
+        {
+            Seconds(0.5f);
+            breathed |= c.breathEffect.activeSelf;
+        }
+        Assert.True(breathed);
+        Assert.Equal(2, Object.FindObjectsOfType<BehaviourController>().Count(m => m.name == "Goblin(Clone)"));
+
+        // A player 7 blocks above it: it flies.
+        Vector3i f = Feet();
+        for (int y = 0; y < 7; y++)
+            World[f.X, f.Y + y, f.Z] = new Block(BlockTypes.Rock);
+        StandOn(f.X, f.Z);
+        Seconds(3);
+        Assert.True(boss.GetComponent<AICharacterMotor>().flying.flying);
+
+        // Its health gone, it dies, paying its target (the player), and its goblins die with it.
+        Experience experience = Player.GetComponent<Experience>();
+        int exp = experience.curExp;
+        boss.GetComponent<Health>().AddjustCurrentHealth(-1000);
+        Seconds(4);
+        Assert.True(boss == null);
+        Assert.True(experience.curExp >= exp + 10);
+        Seconds(2.5f);
+        Assert.DoesNotContain(Object.FindObjectsOfType<BehaviourController>(), m => m.name == "Goblin(Clone)");
     }
 }
