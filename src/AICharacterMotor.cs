@@ -4,7 +4,8 @@ using Blocksters.Terrain.chunk;
 
 /// <summary>
 /// Moves a mob as its AI asks: turns toward lookat, walks by the sum of the input directions
-/// (in units a second), falls unless flying or swimming, and jumps when asked, once on the ground.
+/// (in units a second), falls unless flying or swimming, and jumps when asked or walking into a block,
+/// once on the ground.
 /// It moves through the mob's TerrainCharacterController, which stops at blocks, where it has one.
 /// </summary>
 [RequireComponent(typeof(CharacterController))]
@@ -91,6 +92,9 @@ public class AICharacterMotor : MonoBehaviour
         Vector3 step = velocity * Time.deltaTime;
         CollisionFlags flags = terrainController != null ? terrainController.Move(step) : controller.Move(step);
         grounded = (flags & CollisionFlags.Below) != 0;
+        // A block in the way of a walk on the ground is jumped (the auto jump).
+        if (grounded && (flags & CollisionFlags.Sides) != 0)
+            jump = true;
         if (grounded && velocity.y < 0 || (flags & CollisionFlags.Above) != 0 && velocity.y > 0)
             velocity.y = 0;
         movement.velocity = velocity;
