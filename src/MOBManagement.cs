@@ -6,10 +6,10 @@ using UnityEngine;
 /// <summary>
 /// The mob manager, on the object tagged "MOBManager": the kinds of mob the world knows (a spawner
 /// block's data, its MOBTypes, indexes mobs; 0 is no mob; resource is the mob's prefab path under
-/// Resources), and the nearest
-/// live mob of a kind, found by its tag ("Animal", "Enemy", "NPC"). Each spawner block in a chunk
-/// the terrain loads round the player gets its mob, above the block; the mobs of a chunk the
-/// terrain drops (TerrainLoader's OnChunkDropped) go with it, and come back when it loads again.
+/// Resources), and the nearest live mob of a kind, found by its tag ("Animal", "Enemy", "NPC"). Each
+/// spawner block in a chunk the terrain loads round the player gets its mob, above the block; the
+/// mobs of a chunk the terrain drops (TerrainLoader's OnChunkDropped) go with it, and come back when
+/// it loads again.
 /// </summary>
 public class MOBManagement : MonoBehaviour
 {
