@@ -21,53 +21,76 @@ public class PlayCreatureTests : PlayTest
         return Vector3.Distance(a.transform.position, b.transform.position);
     }
 
-    [Fact]
-    public void MobsComeFromSpawnerBlocksRoundThePlayerAndAreFoundNearestByKind()
+    // The nearest live mob of a kind (its prefab's name).
+    static GameObject Nearest(string kind)
     {
-        Play("42");
-        // A new world puts the player on the first free spot of column (0,0).
-        Vector3i f = Feet();
-        Assert.True(f.X == 0 && f.Z == 0 && World[0, f.Y - 1, 0].IsSolid && !World[0, f.Y, 0].IsSolid);
-        Assert.Null(Mobs.closestEnemyMob(Player.transform.position));
+        GameObject nearest = null;
+        foreach (BehaviourController c in Object.FindObjectsOfType<BehaviourController>())
+        {
+            if (c.name == kind + "(Clone)" && !c.GetComponent<Health>().dead && (nearest == null || Distance(c.gameObject, Player) < Distance(nearest, Player)))
+                nearest = c.gameObject;
+        }
+        return nearest;
+    }
 
-        // A spawner block's data indexes the mob list (0 Sheep, 1 Goblin): its chunk brings the mob, once.
-        World[f.X + 3, f.Y, f.Z] = new Block(BlockTypes.DesertBirdSpawner, (byte)1);
-        World[f.X - 3, f.Y, f.Z] = new Block(BlockTypes.DesertBirdSpawner, (byte)0);
-        WaitForWorld();
-        World[f.X + 3, f.Y + 4, f.Z] = new Block(BlockTypes.Rock);   // the chunk loads again
-        WaitForWorld();
-        Assert.Single(GameObject.FindGameObjectsWithTag("Enemy"));
-        GameObject goblin = Mobs.closestEnemyMob(Player.transform.position);
-        Assert.Equal("Goblin(Clone)", goblin.name);
-        Assert.Equal("Sheep(Clone)", Mobs.closestAnimalMob(Player.transform.position).name);
-        Assert.Null(Mobs.closestNPCMob(Player.transform.position));
-        goblin.GetComponent<Health>().dead = true;
-        Assert.Null(Mobs.closestEnemyMob(Player.transform.position));
-
-        // The mobs go with their chunk and come back with it.
-        StandOn(f.X + 200, f.Z);
-        Assert.True(goblin == null);
-        StandOn(f.X, f.Z);
-        Assert.Single(GameObject.FindGameObjectsWithTag("Enemy"));
+    // A copy of a mob prefab on the ground of the column at a position.
+    static GameObject SpawnOnGround(string path, Vector3 at)
+    {
+        int x = Mathf.FloorToInt(at.x), y = Mathf.FloorToInt(at.y) + 3, z = Mathf.FloorToInt(at.z);
+        while (!World[x, y, z].IsSolid)
+            y--;
+        return Spawn(path, new Vector3(x + 0.5f, y + 1.85f, z + 0.5f));
     }
 
     [Fact]
-    public void AGoblinsTreeTakesItToThePlayerToAttackAndItsDeathPaysExperience()
+    public void TheGeneratorsSpawnersBringASheepAGoblinAndAVikingNearTheStart()
     {
         Play("42");
+        // A new world puts the player on the first free spot of column (0,0), with each kind of mob near.
+        Vector3i f = Feet();
+        Assert.True(f.X == 0 && f.Z == 0);
+        foreach (string kind in new string[] { "Sheep", "Goblin", "Viking" })
+            Assert.True(Distance(Nearest(kind), Player) < 30, kind);
+        GameObject goblin = Mobs.closestEnemyMob(Player.transform.position);
+        goblin.GetComponent<Health>().dead = true;
+        Assert.NotSame(goblin, Mobs.closestEnemyMob(goblin.transform.position));
+
+        // A spawner's data is its MOBTypes: a grown baobab's bat spawner brings a bat, once.
+        World[f.X + 3, f.Y, f.Z] = new Block(BlockTypes.DesertBirdSpawner, MOBTypes.Bat);
+        WaitForWorld();
+        World[f.X + 3, f.Y + 4, f.Z] = new Block(BlockTypes.Rock);   // the chunk loads again
+        WaitForWorld();
+        GameObject bat = Nearest("Bat");
+        Assert.Single(Object.FindObjectsOfType<BehaviourController>(), c => c.name == "Bat(Clone)");
+        Assert.True(Distance(bat, Player) < 10);
+
+        // The mobs go with their chunk and come back with it.
+        StandOn(f.X + 200, f.Z);
+        Assert.True(bat == null);
+        StandOn(f.X, f.Z);
+        Assert.NotNull(Nearest("Bat"));
+    }
+
+    [Fact]
+    public void AGoblinChasesAndHitsThePlayerAndWandersAgainOnceThePlayerHasRunAway()
+    {
+        Play("195");
+        StandOn(100, -68);   // 30 blocks and more from any spawner
         GameObject goblin = Spawn("Mobs/Goblin", Player.transform.position + new Vector3(6, 0, 0));
         CharStat health = Player.GetComponent<PlayerHealth>().health;
-        Seconds(8);
-        Assert.True(Distance(goblin, Player) < 3, "goblin at " + goblin.transform.position);
-        Assert.True(health.Value < 100);
+        // It comes (through the player: bodies do not collide here) and hits within 20 s.
+        for (int i = 0; i < 40 && health.Value == 100; i++)
+            Seconds(0.5f);
+        Assert.True(health.Value < 100 && Distance(goblin, Player) < 4, "goblin at " + goblin.transform.position);
 
-        // Killed: the death tree notifies, pays its target (the player) and removes it.
-        Experience experience = Player.GetComponent<Experience>();
-        int exp = experience.curExp;
-        goblin.GetComponent<Health>().AddjustCurrentHealth(-1000);
-        Seconds(2);
-        Assert.True(goblin == null);
-        Assert.Equal(exp + 10, experience.curExp);
+        // The player runs 25 blocks off, where none of its targets is within its range (15): it turns to walk about.
+        StandOn(100, -43);
+        Seconds(1.5f);
+        Assert.True(Distance(goblin, goblin.GetComponent<BehaviourController>().target) > 15);
+        Vector3 heading = goblin.transform.forward;
+        Seconds(7);
+        Assert.True(Vector3.Dot(heading, goblin.transform.forward) < 0.9999f);
+        Assert.True(Distance(goblin, Player) > 15);
     }
 
     [Fact]
@@ -105,8 +128,10 @@ public class PlayCreatureTests : PlayTest
             trees.Add(BLBehaviourLibraryFantasy.InstantiateTree(t, agent));
         foreach (BLBehaviourLibraryNPC.TreeType t in System.Enum.GetValues(typeof(BLBehaviourLibraryNPC.TreeType)))
             trees.Add(BLBehaviourLibraryNPC.InstantiateTree(t, agent));
+        trees.Add(BLBehaviourLibraryPets.InstantiateTree(BLBehaviourLibraryPets.TreeType.PETS_WolfBehaviour, agent));
+        trees.Add(BLBehaviourLibraryEpic.InstantiateTree(BLBehaviourLibraryEpic.TreeType.EPIC_BossBehaviour, agent));
         trees.RemoveAll(t => t == null);   // the Unknown ones
-        Assert.Equal(13 + 11 + 56, trees.Count);
+        Assert.Equal(13 + 11 + 56 + 2, trees.Count);
         foreach (Tree t in trees)
         {
             Assert.True(t.Frequency > 0);
@@ -148,14 +173,14 @@ public class PlayCreatureTests : PlayTest
     }
 
     [Fact]
-    public void APetIsSummonedAndDismissedWithItsHealthAndHuntsAnimals()
+    public void TheWolfSoulSummonsAPetThatFollowsThePlayerAndGainsExperienceFromAKill()
     {
-        Play("42");
-        StandOn(0, 0);
+        Play("195");
+        StandOn(100, -68);   // 30 blocks and more from any spawner
         Give("Wolf Soul", 1, true);
+        Run(1);
         Click("HUD/Summon");
         GameObject pet = GameObject.FindWithTag("Pet");
-        Assert.NotNull(pet);
         Assert.True(Distance(pet, Player) > 4);
         pet.GetComponent<Health>().curHealth = 40;
 
@@ -167,10 +192,20 @@ public class PlayCreatureTests : PlayTest
         pet = GameObject.FindWithTag("Pet");
         Assert.Equal(40, pet.GetComponent<Health>().curHealth);
 
-        // Its target is the nearest animal, looked up every 3 seconds.
-        GameObject sheep = Spawn("Mobs/Sheep", pet.transform.position + new Vector3(3, 0, 0));
-        Seconds(3.1f);
-        Assert.Same(sheep, pet.GetComponent<BehaviourController>().target);
+        // It hunts the nearest animal: a weak sheep beyond it dies of its hit, which is worth a point of experience (and
+        // the death 10 more to the sheep's target, mostly the pet).
+        Seconds(3);   // by the player's side
+        GameObject sheep = SpawnOnGround("Mobs/Sheep", pet.transform.position + (pet.transform.position - Player.transform.position).normalized * 2);
+        sheep.GetComponent<Health>().maxHealth = sheep.GetComponent<Health>().curHealth = 5;
+        for (int i = 0; i < 30 && sheep != null; i++)
+            Seconds(0.5f);
+        Assert.True(sheep == null);
+        Assert.True(pet.GetComponent<PetExperience>().curExp > 0);
+
+        // Left far behind (beyond 30), it comes to the player's side.
+        StandOn(100, -18);
+        Seconds(1);
+        Assert.True(Distance(pet, Player) < 6);
     }
 
     [Fact]
@@ -207,56 +242,70 @@ public class PlayCreatureTests : PlayTest
     }
 
     [Fact]
-    public void AVikingIsNamedAndOffersItsQuestsInOrder()
+    public void AVikingIsNamedAndGivesItsQuestsInOrder()
     {
         Play("42");
-        GameObject viking = Spawn("Mobs/Viking", Player.transform.position + new Vector3(0, 0, 4));
-        Run(1);
+        GameObject viking = Nearest("Viking");
         string name = viking.GetComponent<NPCNames>().nameLable.text;
         Assert.StartsWith("Erik ", name);
         Assert.Contains(name.Substring(5), File.ReadAllText(Path.Combine(EngineHost.ResourcesPath, "NPCNames.xml")));
         Seconds(1.1f);
-        Assert.True(Shown("Viking(Clone)/Quest"));
+        Assert.True(viking.transform.Find("Quest").gameObject.activeSelf && viking.transform.Find("Talk").gameObject.activeSelf);
 
         // A click takes the first quest: it shows in the quest list and the second waits for it.
-        Commands.Run("click Viking(Clone)");
+        UICamera.Click(viking);
         QuestManager quests = GameObject.FindWithTag("Quests").GetComponent<QuestManager>();
         Assert.True(quests["Meet the Vikings"].IsActive());
         Assert.False(quests["Viking Trade"].IsAvailabel());
         Assert.Equal("Meet the Vikings", Get<QuestEntry>("HUD/QuestList/List/QuestRow(Clone)").label.text);
         Seconds(1.1f);
-        Assert.False(Shown("Viking(Clone)/Quest"));
+        Assert.False(viking.transform.Find("Talk").gameObject.activeSelf);
         quests["Meet the Vikings"].Complete();
         Seconds(1.1f);
-        Assert.True(Shown("Viking(Clone)/Quest"));
+        Assert.True(viking.transform.Find("Talk").gameObject.activeSelf);
 
-        // Through the talk button's quests (NPCButton): an angry NPC takes no click.
+        // Through the talk button alone (NPCButton): an angry NPC takes no click.
         viking.GetComponent<CharacterQuest>().quests.Clear();
-        viking.GetComponent<NPCButton>().quests = new Quest[] { quests["Viking Trade"] };
         viking.GetComponent<Health>().angry = true;
-        Commands.Run("click Viking(Clone)");
+        UICamera.Click(viking);
         Assert.False(quests["Viking Trade"].IsActive());
         viking.GetComponent<Health>().angry = false;
-        Commands.Run("click Viking(Clone)");
+        UICamera.Click(viking);
         Assert.True(quests["Viking Trade"].IsActive());
     }
 
     [Fact]
-    public void TheBedListTeleportsToABedAndTheWorldListToAWorldOfTheSameMode()
+    public void ABedPlacedAndSleptInAndABoughtWorldOfTheSameModeAreListedAndTeleportThere()
     {
         Play("42");
+        StandOn(0, 0);
         Vector3i f = Feet();
-        World[f.X + 20, f.Y + 3, f.Z] = new Block(BlockTypes.Bed);
-        World[f.X - 30, f.Y + 5, f.Z + 4] = new Block(BlockTypes.Bed);
+        Vector3i wall = new Vector3i(f.X, f.Y, f.Z + 2);
+        World[wall] = new Block(BlockTypes.Rock);
+        Run(2);
+        AimAt(wall);
+        Give("Bed", 1, true);
+        Run(2);
+        Press(-2);
+        Release(-2);
+        Vector3i bed = new Vector3i(f.X, f.Y, f.Z + 1);
+        Assert.Equal(BlockTypes.Bed, World[bed].type);
+        DayTimeManager day = Object.FindObjectOfType<DayTimeManager>();
+        float before = day.time;
+        AimAt(bed);
+        Press(-2);
+        Release(-2);
+        Seconds(2.2f);
+        Assert.True(day.time - before > 0.3f);
+
+        // Far off, the bed list takes the player back: just above it, falling since.
+        StandOn(f.X + 30, f.Z);
         Click("HUD/OpenBeds");
-        UIBedItem[] rows = GameObject.Find("HUD/Beds/List").GetComponentsInChildren<UIBedItem>();
-        Assert.Equal(2, rows.Length);
-        UIBedItem far = rows[0].bed.coord.X == f.X - 30 ? rows[0] : rows[1];
-        UICamera.Click(far.gameObject);
+        UICamera.Click(Find("HUD/Beds/List/BedRow(Clone)"));
         Run(1);
         Assert.False(Shown("HUD/Beds"));
-        Vector3 at = Player.transform.position;   // two blocks above the bed, falling since
-        Assert.True(at.x == f.X - 29.5f && at.z == f.Z + 4.5f && at.y > f.Y + 6.5f && at.y <= f.Y + 7, "at " + at);
+        Vector3 at = Player.transform.position;
+        Assert.True(at.x == bed.X + 0.5f && at.z == bed.Z + 0.5f && at.y > bed.Y + 1.5f && at.y <= bed.Y + 2);
 
         // Worlds: only bought ones of this mode are listed; one is loaded in this one's place.
         WorldManager manager = Object.FindObjectOfType<WorldManager>();
@@ -274,9 +323,11 @@ public class PlayCreatureTests : PlayTest
         UIWorldItem other = System.Array.Find(worlds, w => w.label.text == "Other");
         UICamera.Click(other.gameObject);
         Run(1);
+        Assert.False(Shown("HUD/Worlds"));
         WaitForWorld();
         Assert.Equal("7", TerrainLoader.GlobalPersistence.seed);
-        Assert.True(World[Feet().X, Feet().Y - 1, Feet().Z].IsSolid);
+        // The player respawns on its first free spot, in column (0,0) (under water in this one).
+        Assert.True(Feet().X == 0 && Feet().Z == 0 && World[0, Feet().Y - 1, 0].type != BlockTypes.None);
     }
 
     [Fact]
@@ -365,7 +416,7 @@ public class PlayCreatureTests : PlayTest
     }
 
     [Fact]
-    public void TntBlowsASphereOfBlocksAndTheBossBreathesFire()
+    public void TntBlowsASphereOfBlocks()
     {
         Play("42");
         Vector3i f = Feet();
@@ -387,16 +438,41 @@ public class PlayCreatureTests : PlayTest
         Seconds(3.5f);
         Assert.True(tnt == null);
 
-        // The boss's breath shows for a second each time its tree enables it.
-        GameObject boss = Spawn("Mobs/GoblinBoss", Player.transform.position + new Vector3(0, 0, 30));
-        Run(1);
+    }
+
+    [Fact]
+    public void TheBossCallsGoblinsBreathesFireFliesAfterAHighTargetAndDies()
+    {
+        Play("195");
+        StandOn(0, 0);
+        GameObject boss = SpawnOnGround("Mobs/GoblinBoss", Player.transform.position - new Vector3(0, 0, 2));
         BehaviourController c = boss.GetComponent<BehaviourController>();
-        GameObject breath = c.breathEffect;
-        Assert.False(breath.activeSelf);
-        c.InitEnableBreathAction(null, "True", 0, c, null);
-        Run(1);
-        Assert.True(breath.activeSelf);
-        Seconds(1.1f);
-        Assert.False(breath.activeSelf);
+        // Facing the player within reach, it breathes fire on it (a second each time) and calls two goblins.
+        bool breathed = false;
+        for (int i = 0; i < 20; i++)
+        {
+            Seconds(0.5f);
+            breathed |= c.breathEffect.activeSelf;
+        }
+        Assert.True(breathed);
+        Assert.Equal(2, Object.FindObjectsOfType<BehaviourController>().Count(m => m.name == "Goblin(Clone)"));
+
+        // A player 7 blocks above it: it flies.
+        Vector3i f = Feet();
+        for (int y = 0; y < 7; y++)
+            World[f.X, f.Y + y, f.Z] = new Block(BlockTypes.Rock);
+        StandOn(f.X, f.Z);
+        Seconds(3);
+        Assert.True(boss.GetComponent<AICharacterMotor>().flying.flying);
+
+        // Its health gone, it dies, paying its target (the player), and its goblins die with it.
+        Experience experience = Player.GetComponent<Experience>();
+        int exp = experience.curExp;
+        boss.GetComponent<Health>().AddjustCurrentHealth(-1000);
+        Seconds(4);
+        Assert.True(boss == null);
+        Assert.True(experience.curExp >= exp + 10);
+        Seconds(2.5f);
+        Assert.DoesNotContain(Object.FindObjectsOfType<BehaviourController>(), m => m.name == "Goblin(Clone)");
     }
 }
