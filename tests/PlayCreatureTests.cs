@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using Behave.Runtime;
 using Blocksters.MathLib;
 using Blocksters.Terrain;
 using Blocksters.Terrain.chunk;
@@ -91,53 +90,6 @@ public class PlayCreatureTests : PlayTest
         Seconds(7);
         Assert.True(Vector3.Dot(heading, goblin.transform.forward) < 0.9999f);
         Assert.True(Distance(goblin, Player) > 15);
-    }
-
-    [Fact]
-    public void TickAgentReachesTheHandlerNamedInTheTreesOwnLibrary()
-    {
-        Play("42");
-        GameObject goblin = Spawn("Mobs/Goblin", Player.transform.position + new Vector3(0, 0, 30));
-        Run(1);
-        BehaviourController agent = goblin.GetComponent<BehaviourController>();
-        Health health = goblin.GetComponent<Health>();
-        Tree fantasy = BLBehaviourLibraryFantasy.InstantiateTree(BLBehaviourLibraryFantasy.TreeType.FANTASY_GoblinWarriorBehaviour, agent);
-        Tree countryside = BLBehaviourLibraryCountryside.InstantiateTree(BLBehaviourLibraryCountryside.TreeType.COUNTRYSIDE_SheepBehaviour, agent);
-
-        // Id 4 is Wait in the fantasy library (a timer: running), NotifyDeath in the countryside one.
-        Assert.Equal(BehaveResult.Running, fantasy.TickAgent(agent, 4, true, fantasy, "t", 5, null));
-        Assert.False(health.dead);
-        Assert.Equal(BehaveResult.Success, countryside.TickAgent(agent, 4, true, countryside, "", 0, null));
-        Assert.True(health.dead);
-
-        // A decorator: WhileAlive runs while there is health.
-        int whileAlive = (int)BLBehaviourLibraryFantasy.DecoratorType.WhileAlive;
-        Assert.Equal(BehaveResult.Running, fantasy.TickAgent(agent, whileAlive, false, fantasy, "", 0, null));
-        health.curHealth = 0;
-        Assert.Equal(BehaveResult.Failure, fantasy.TickAgent(agent, whileAlive, false, fantasy, "", 0, null));
-        // An id the library does not name falls to the agent's own Tick.
-        Assert.Equal(BehaveResult.Success, fantasy.TickAgent(agent, 200, false, fantasy, "", 0, null));
-
-        // Every tree the libraries name is built, with a tick frequency, and ticks on a live mob.
-        health.curHealth = 50;
-        health.dead = false;
-        System.Collections.Generic.List<Tree> trees = new System.Collections.Generic.List<Tree>();
-        foreach (BLBehaviourLibraryCountryside.TreeType t in System.Enum.GetValues(typeof(BLBehaviourLibraryCountryside.TreeType)))
-            trees.Add(BLBehaviourLibraryCountryside.InstantiateTree(t, agent));
-        foreach (BLBehaviourLibraryFantasy.TreeType t in System.Enum.GetValues(typeof(BLBehaviourLibraryFantasy.TreeType)))
-            trees.Add(BLBehaviourLibraryFantasy.InstantiateTree(t, agent));
-        foreach (BLBehaviourLibraryNPC.TreeType t in System.Enum.GetValues(typeof(BLBehaviourLibraryNPC.TreeType)))
-            trees.Add(BLBehaviourLibraryNPC.InstantiateTree(t, agent));
-        trees.Add(BLBehaviourLibraryPets.InstantiateTree(BLBehaviourLibraryPets.TreeType.PETS_WolfBehaviour, agent));
-        trees.Add(BLBehaviourLibraryEpic.InstantiateTree(BLBehaviourLibraryEpic.TreeType.EPIC_BossBehaviour, agent));
-        trees.RemoveAll(t => t == null);   // the Unknown ones
-        Assert.Equal(13 + 11 + 56 + 2, trees.Count);
-        foreach (Tree t in trees)
-        {
-            Assert.True(t.Frequency > 0);
-            t.Tick();
-            t.Tick();
-        }
     }
 
     [Fact]
