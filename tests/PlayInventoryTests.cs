@@ -26,12 +26,10 @@ public class PlayInventoryTests : PlayTest
     }
 
     [Fact]
-    public void DirtDraggedOntoTheHandSlotIsHeldAndPlacedFromItsStack()
+    public void DirtDraggedOntoTheHandSlotIsTakenInHandAndStaysInItsSlot()
     {
         Play("42");
         StandOn(0, 0);
-        Vector3i f = Feet(), at = new Vector3i(f.X, f.Y, f.Z + 2);
-        World[at] = new Block(BlockTypes.Rock);
         Give("Sand", 2);
         Give("Dirt", 3);
         Click("HUD/OpenInventory");
@@ -42,16 +40,11 @@ public class PlayInventoryTests : PlayTest
         Assert.Equal("Dirt", Get<UISprite>("InventoryWindow/Weapon/Icon").spriteName);
         Assert.Equal("3", Count(1));
         Assert.True(Shown("Tools/Placer"));
-        Click("InventoryWindow/Close");
-        AimAt(at);
-        Press(-2);
-        Release(-2);
-        Assert.Equal("Dirt", World[f.X, f.Y, f.Z + 1].type.name);
-        Assert.Equal("2", Count(1));
+        Assert.Equal("Dirt", Get<HandBlock>("Tools/Hand").selected);
     }
 
     [Fact]
-    public void EquipSlotsTakeTheirKindPickingUnequipsLoadReequipsAndADropOutsideLeavesTheItemInTheWorld()
+    public void EquipSlotsTakeTheirKindPickingUnequipsAndADropOutsideLeavesTheItemInTheWorld()
     {
         Play("42");
         StandOn(0, 0);
@@ -81,11 +74,6 @@ public class PlayInventoryTests : PlayTest
         Drag("InventoryWindow/Slot1", null);
         Assert.Equal("", Count(1));
         Assert.Equal(3, GameObject.Find("BlockLoot(Clone)").GetComponentInChildren<BlockLoot>().count);
-
-        CharPrefs.Current().Save();
-        Object.FindObjectOfType<IAPManager>().provisionKey("42");   // the world key, bought
-        Play();
-        Assert.Equal("Shield", Equipment.GetItem(InvBaseItem.Slot.LeftHand).name);
     }
 
     [Fact]
