@@ -227,8 +227,7 @@ public class PlayScreenTests : PlayTest, IDisposable
         Assert.False(Shown("Picture/MessageBar"));
 
         // Closing the window frees the screenshot.
-        Commands.Find("HUD/Picture").SetActive(false);
-        Run(1);
+        Click("Picture/Close");
         Assert.True(shot == null);
 
         Click("HUD/Follow");
