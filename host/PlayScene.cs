@@ -197,7 +197,11 @@ namespace Host
             CharacterMotor boatMotor = Add<CharacterMotor>(boat, m => { m.useFixedUpdate = false; m.swimming.isBoat = true; });
             Add<FPSInputControllerMecanic>(boat);
             Add<Boat>(boat, b => { b.boatMotor = boatMotor; b.offset = 0.5f; b.cameraoffset = new Vector3(0, 1, 0); b.smoothRotation = true; b.smoothRotationSpeed = 2f; });
-            List<EquippedTool.ItemTool> held = Placers(tools, selector, terrain, collector, equipment, hand, mouse, boat);
+            // Each tool taken with its item (EquippedTool) waits put away.
+            List<EquippedTool.ItemTool> held = new List<EquippedTool.ItemTool>();
+            System.Action<string, GameObject> take = (item, tool) => { tool.SetActive(false); held.Add(new EquippedTool.ItemTool { item = item, tool = tool }); };
+            Placers(tools, selector, terrain, collector, equipment, hand, mouse, take);
+            take("Boat", boat);
             GameObject use = Obj("Use", tools);
             Add<Use>(use, u => u.terrain = terrain);
             // Using a bed sleeps the night away; using a chest opens it where Use found it.
@@ -206,20 +210,16 @@ namespace Host
             Add<ChestOpener>(use, o => o.use = use.GetComponent<Use>());
             GameObject summoner = Obj("Summoner", tools);
             Add<Summoner>(summoner, s => { s.player = player.transform; s.equipment = equipment; s.tool = Obj("Model", summoner); s.summonEffect = digEffect; s.useButton = Button("Summon", hud, summoner, "Summon"); });
-            summoner.SetActive(false);
+            take("Wolf Soul", summoner);
             GameObject jetpack = Obj("JetPack", tools);
             Add<JetPackTool>(jetpack, j => { j.model = Obj("Model", jetpack); j.audioSource = Add<AudioSource>(jetpack); j.inventory = collector; j.label = Label("Fuel", jetpack, ""); j.coalCountObj = j.label.gameObject; });
-            jetpack.SetActive(false);
+            take("Jet Pack", jetpack);
             GameObject submarine = Obj("Submarine", tools);
             Add<SubmarineTool>(submarine, s => { s.breath = player.GetComponent<Breathe>(); s.stat = breath; s.model = Obj("Model", submarine); s.audioSource = Add<AudioSource>(submarine); s.inventory = collector; s.label = Label("Fuel", submarine, ""); s.coalCountObj = s.label.gameObject; });
-            submarine.SetActive(false);
+            take("Diving Suit", submarine);
             // The hand torch (its light is the item's, PlayerLight); the player's sounds put it out in water.
             GameObject torch = Obj("Torch", tools);
-            torch.SetActive(false);
-            string[] heldItems = { "Wolf Soul", "Jet Pack", "Diving Suit", "Hand Torch" };
-            GameObject[] heldTools = { summoner, jetpack, submarine, torch };
-            for (int i = 0; i < heldTools.Length; i++)
-                held.Add(new EquippedTool.ItemTool { item = heldItems[i], tool = heldTools[i] });
+            take("Hand Torch", torch);
             Add<EquippedTool>(tools, e => { e.equipment = equipment; e.itemTools = held.ToArray(); e.blockTool = tools.transform.Find("Placer").gameObject; e.digger = tools.transform.Find("Digger").gameObject; e.handTool = hand; });
             Add<TeleportTool>(Obj("TeleportTool", tools, "TeleportTool"));
             Add<WorldTeleportTool>(Obj("WorldTeleportTool", tools, "WorldTeleportTool"));
@@ -383,12 +383,11 @@ namespace Host
             return go;
         }
 
-        // The placer and the special placers (one a sapling kind, in PlantType order), and the boat, each taken while its item is held (EquippedTool).
-        static List<EquippedTool.ItemTool> Placers(GameObject tools, Material selector, TerrainLoader terrain, InventoryCollector collector, InvEquipment equipment, GameObject hand, MouseLook mouse, GameObject boat)
+        // The placer and the special placers (one a sapling kind, in PlantType order), each taken while its item is held (EquippedTool).
+        static void Placers(GameObject tools, Material selector, TerrainLoader terrain, InventoryCollector collector, InvEquipment equipment, GameObject hand, MouseLook mouse,
+                            System.Action<string, GameObject> take)
         {
             System.Action<Placer> set = p => { p.terrain = terrain; p.collector = collector; p.equipment = equipment; p.handTool = hand; p.selectorMaterial = selector; p.mouse = mouse; p.placeSound = Clip("Place"); };
-            List<EquippedTool.ItemTool> items = new List<EquippedTool.ItemTool>();
-            System.Action<string, GameObject> take = (item, tool) => { tool.SetActive(false); items.Add(new EquippedTool.ItemTool { item = item, tool = tool }); };
             GameObject placer = Tool<Placer>("Placer", tools, selector, set);
             placer.SetActive(false);
             take("Wheat", Tool<FarmPlacer>("FarmPlacer", tools, selector, set));
@@ -403,8 +402,6 @@ namespace Host
                 take(saplings[i], Tool<PlantPlacer>(kind + "Placer", tools, selector, p => { set(p); p.plantType = kind; }));
             }
             take("Hoe", tools.transform.Find("Hoe").gameObject);
-            take("Boat", boat);
-            return items;
         }
 
         static DayTimeManager DayAndNight(GameObject player, TerrainLoader terrain, Material sky, Material[] ground)
