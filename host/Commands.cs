@@ -94,8 +94,9 @@ namespace Host
                     return Frames(1);
                 case "untouch":
                     id = TouchId(ref rest, true);
-                    if (id >= 0 && UICamera.TryGetTouch(id) != null)
-                        EngineHost.SetTouch(id, UICamera.TryGetTouch(id).pos, TouchPhase.Ended);
+                    UICamera.MouseOrTouch finger = id >= 0 ? UICamera.TryGetTouch(id) : null;
+                    if (finger != null)
+                        EngineHost.SetTouch(id, finger.pos, TouchPhase.Ended);
                     UICamera.Release(id);
                     return Frames(1);
                 case "tilt":
