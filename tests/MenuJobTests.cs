@@ -89,7 +89,7 @@ public class MenuJobTests : MenuTest
         Assert.Null(TerrainLoader.GlobalPersistence);
         Assert.Throws<IOException>(() => Get<WorldManager>("Menu/Actions").Load("Island"));
 
-        // A purchase completed by the store (only a test can make one) unlocks the world.
+        // A purchase the store completes (only a test makes one) unlocks the world.
         StoreStandIn.MarkPurchasedForTest("world_key");
         Run(1);
         Assert.True(Shown("Menu/Main"));
@@ -172,8 +172,7 @@ public class MenuJobTests : MenuTest
         Assert.True(Shown("Menu/Settings"));
     }
 
-    // Moved in the menu, then the host ends: the next start shows the values; play takes the view distance, the
-    // water quality and the chosen texture pack.
+    // Settings moved, then the host ends: the next start and play take them.
     [Fact]
     public void SettingsAreSavedOnQuitAndReachTheNextStartAndPlay()
     {
@@ -228,7 +227,7 @@ public class MenuJobTests : MenuTest
         Assert.Equal(512, blocks.width);
     }
 
-    // The start of a PNG file: its signature and header, which give the size.
+    // A PNG's signature and header, which give the size.
     static void Png(string path, int size)
     {
         byte[] b = new byte[33];

@@ -11,8 +11,7 @@ public class EngineCollection
 {
 }
 
-// Each test gets a fresh engine and data folder (play tests too: PlayTest derives from this); Open()
-// builds the Menu scene as the host does.
+// Each test gets a fresh engine and data folder; Open() builds the Menu scene as the host does.
 [Collection("Engine")]
 public abstract class MenuTest : IDisposable
 {

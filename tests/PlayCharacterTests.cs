@@ -23,11 +23,6 @@ public class PlayCharacterTests : PlayTest
         return null;
     }
 
-    static InventoryCollector Inventory
-    {
-        get { return GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>(); }
-    }
-
     [Fact]
     public void CraftingBookTurnsItsPagesAndShowsALockedRecipeWithItsQuest()
     {
@@ -43,13 +38,12 @@ public class PlayCharacterTests : PlayTest
         Assert.Equal("2", Get<UILabel>("Recipe/Cell3/Count").text);
         Assert.False(Get<UISprite>("Recipe/Cell4").enabled);
 
-        // A click on an item or the result shows it in the description.
         Click("Recipe/Cell3");
         Assert.Equal("Bark", Get<UILabel>("Description/Name").text);
         Click("Recipe/Result");
         Assert.Equal("Hand Torch", Get<UILabel>("Description/Name").text);
 
-        // Back past the first page: the last recipe, locked until its quest is done.
+        // The last recipe, locked until its quest is done.
         Click("CraftingBook/Previous");
         Click("CraftingBook/Previous");
         Assert.False(Shown("CraftingBook/Recipe"));
@@ -74,25 +68,25 @@ public class PlayCharacterTests : PlayTest
         Assert.Equal("Dirt", creative.name.text);
         Assert.Equal("", creative.countLable.text);
         Click("Items/CreativeItem(Clone)#2");
-        Assert.Equal(1, Inventory.Count("Dirt", 0));
+        Assert.Equal(1, Collector.Count("Dirt", 0));
         Assert.Equal("1", creative.countLable.text);
 
-        // Held: after a second one every 0.3 s; a release stops it (and is a click).
+        // Held: after a second, one every 0.3 s; a release is a click.
         UICamera.Press(-1, creative.gameObject, Vector2.zero);
         Seconds(2.1f);
         UICamera.Release(-1);
-        int held = Inventory.Count("Dirt", 0);
+        int held = Collector.Count("Dirt", 0);
         Assert.InRange(held, 1 + 4 + 1, 1 + 5 + 1);
         Seconds(1);
-        Assert.Equal(held, Inventory.Count("Dirt", 0));
+        Assert.Equal(held, Collector.Count("Dirt", 0));
 
-        // The stack stops at 9999 (as counted when the page was shown): then a click adds nothing.
+        // The stack stops at 9999.
         Give("Dirt", 9990 - held);
         Click("CraftingBook/Creative");
         Assert.True(creative.Add(16));
-        Assert.Equal(9999, Inventory.Count("Dirt", 0));
+        Assert.Equal(9999, Collector.Count("Dirt", 0));
         Click("Items/CreativeItem(Clone)#2");
-        Assert.Equal(9999, Inventory.Count("Dirt", 0));
+        Assert.Equal(9999, Collector.Count("Dirt", 0));
     }
 
     [Fact]
@@ -100,7 +94,6 @@ public class PlayCharacterTests : PlayTest
     {
         Play();
         CharStat health = Stat("Health");
-        // Ten seconds of grace after the start.
         Health.Attacked(-20, true);
         Assert.Equal(100, health.Value);
         Seconds(10.2f);
@@ -116,7 +109,7 @@ public class PlayCharacterTests : PlayTest
         Health.Attacked(-10, true);
         Assert.Equal(67, health.Value);
 
-        // Death: the panel; its button fades and respawns the player, healed, with 5% less experience.
+        // Respawned: healed, with 5% less experience.
         Player.GetComponent<Experience>().curExp = 60;
         Assert.False(Shown("HUD/Die"));
         Health.Attacked(-100, true);
@@ -138,7 +131,7 @@ public class PlayCharacterTests : PlayTest
         Play(verDistance: 48);
         Seconds(10.2f);
         CharStat health = Stat("Health");
-        // A short drop does nothing; 46 blocks land at about -29.7 a second and hurt as much.
+        // 46 blocks land at about -29.7 a second.
         StandOn(0, 0);
         Player.transform.position += new Vector3(0, 10, 0);
         Seconds(3);
@@ -171,8 +164,8 @@ public class PlayCharacterTests : PlayTest
         Give("Dragon Heart", 2);
         Give("Dirt", 5);
         Health.Attacked(-200, true);
-        Assert.Equal(1, Inventory.Count("Dragon Heart", 0));
-        Assert.Equal(0, Inventory.Count("Dirt", 0));
+        Assert.Equal(1, Collector.Count("Dragon Heart", 0));
+        Assert.Equal(0, Collector.Count("Dirt", 0));
         BlockLoot dropped = Assert.Single(Object.FindObjectsOfType<BlockLoot>());
         Assert.Equal(5, dropped.count);
         Click("Die/Respawn");
@@ -198,7 +191,6 @@ public class PlayCharacterTests : PlayTest
         CharStat mana = Stat("Mana");
         Assert.False(Shown("Stats/SkillPoints"));
         Assert.Equal("Skill points: 0", Get<UILabel>("Stats/Skills").text);
-        // The labels show the character's loaded skills from the start.
         Assert.Equal("Fly speed [00FF00]+1.0", Get<UILabel>("Stats/FlySpeed").text);
         Assert.Equal("Dig speed [00FF00]0.0", Get<UILabel>("Stats/DigSpeed").text);
         Player.SendMessage("AddjustCurrentExperience", 150);
@@ -234,7 +226,7 @@ public class PlayCharacterTests : PlayTest
         Experience experience = Player.GetComponent<Experience>();
         SkillsModifier skills = Get<SkillsModifier>("Tools");
         experience.skillPoints = 3;
-        // Capped skills: checked before the step, so loot distance takes one past 6, then no more.
+        // Caps are checked before the step: loot distance takes one past 6.
         skills.lootDistance = 5.95f;
         Click("Stats/LootSkillLevelUp");
         Click("Stats/LootSkillLevelUp");
@@ -265,7 +257,7 @@ public class PlayCharacterTests : PlayTest
         Vector3 position = Player.transform.position;
         float time = Object.FindObjectOfType<DayTimeManager>().time;
 
-        Object.FindObjectOfType<IAPManager>().provisionKey("42");   // the world key, bought
+        Object.FindObjectOfType<IAPManager>().provisionKey("42");
         Play();
         Run(2);
         Experience experience = Player.GetComponent<Experience>();
@@ -315,7 +307,7 @@ public class PlayCharacterTests : PlayTest
         Assert.True(Shown("DayTime/Night"));
         Assert.True(RenderSettings.fogColor.r < morning);
 
-        // A bed: a short press on it sleeps a third of a day away and heals.
+        // A bed sleeps a third of a day away and heals.
         Vector3i f = Feet();
         World[f.X + 2, f.Y, f.Z] = new Block(BlockTypes.Bed);
         Run(2);

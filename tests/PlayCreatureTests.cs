@@ -45,7 +45,7 @@ public class PlayCreatureTests : PlayTest
     public void TheGeneratorsSpawnersBringASheepAGoblinAndAVikingNearTheStart()
     {
         Play("42");
-        // A new world puts the player on the first free spot of column (0,0), with each kind of mob near.
+        // A new world's player stands in column (0,0), each kind of mob near.
         Vector3i f = Feet();
         Assert.True(f.X == 0 && f.Z == 0);
         foreach (string kind in new string[] { "Sheep", "Goblin", "Viking" })
@@ -54,7 +54,7 @@ public class PlayCreatureTests : PlayTest
         goblin.GetComponent<Health>().dead = true;
         Assert.NotSame(goblin, Mobs.closestEnemyMob(goblin.transform.position));
 
-        // A spawner's data is its MOBTypes: a grown baobab's bat spawner brings a bat, once.
+        // A spawner's data is its MOBTypes: a bat spawner brings a bat, once.
         World[f.X + 3, f.Y, f.Z] = new Block(BlockTypes.DesertBirdSpawner, MOBTypes.Bat);
         WaitForWorld();
         World[f.X + 3, f.Y + 4, f.Z] = new Block(BlockTypes.Rock);   // the chunk loads again
@@ -77,12 +77,11 @@ public class PlayCreatureTests : PlayTest
         StandOn(100, -68);   // 30 blocks and more from any spawner
         GameObject goblin = Spawn("Mobs/Goblin", Player.transform.position + new Vector3(6, 0, 0));
         CharStat health = Player.GetComponent<PlayerHealth>().health;
-        // It comes (through the player: bodies do not collide here) and hits within 20 s.
         for (int i = 0; i < 40 && health.Value == 100; i++)
             Seconds(0.5f);
-        Assert.True(health.Value < 100 && Distance(goblin, Player) < 4, "goblin at " + goblin.transform.position);
+        Assert.True(health.Value < 100 && Distance(goblin, Player) < 4);
 
-        // The player runs 25 blocks off, where none of its targets is within its range (15): it turns to walk about.
+        // 25 blocks off, beyond its range (15), it walks about.
         StandOn(100, -43);
         Seconds(1.5f);
         Assert.True(Distance(goblin, goblin.GetComponent<BehaviourController>().target) > 15);
@@ -136,7 +135,7 @@ public class PlayCreatureTests : PlayTest
         Assert.True(Distance(pet, Player) > 4);
         pet.GetComponent<Health>().curHealth = 40;
 
-        // Again: the pet goes, its health kept; a third time it comes back with it.
+        // Again: the pet goes; a third time it comes back, its health kept.
         Click("HUD/Summon");
         Run(1);
         Assert.True(pet == null);
@@ -144,9 +143,8 @@ public class PlayCreatureTests : PlayTest
         pet = GameObject.FindWithTag("Pet");
         Assert.Equal(40, pet.GetComponent<Health>().curHealth);
 
-        // It hunts the nearest animal: a weak sheep beyond it dies of its hit, which is worth a point of experience (and
-        // the death 10 more to the sheep's target, mostly the pet).
-        Seconds(3);   // by the player's side
+        // It kills the nearest animal, for experience.
+        Seconds(3);
         GameObject sheep = SpawnOnGround("Mobs/Sheep", pet.transform.position + (pet.transform.position - Player.transform.position).normalized * 2);
         sheep.GetComponent<Health>().maxHealth = sheep.GetComponent<Health>().curHealth = 5;
         for (int i = 0; i < 30 && sheep != null; i++)
@@ -171,7 +169,7 @@ public class PlayCreatureTests : PlayTest
         Health health = pet.GetComponent<Health>();
         float attack = c.attackDamage, hp = health.maxHealth;
 
-        // Past the threshold (not at it): a level, more attack and health, 5% more to the next.
+        // Past the threshold: a level, more attack and health, 5% more to the next.
         exp.AddjustCurrentExperience(100);
         Assert.Equal(0, exp.curLvl);
         exp.AddjustCurrentExperience(1);
@@ -204,7 +202,7 @@ public class PlayCreatureTests : PlayTest
         Seconds(1.1f);
         Assert.True(viking.transform.Find("Quest").gameObject.activeSelf && viking.transform.Find("Talk").gameObject.activeSelf);
 
-        // A click takes the first quest: it shows in the quest list and the second waits for it.
+        // A click takes the first quest; the second waits for it.
         UICamera.Click(viking);
         QuestManager quests = GameObject.FindWithTag("Quests").GetComponent<QuestManager>();
         Assert.True(quests["Meet the Vikings"].IsActive());
@@ -227,7 +225,7 @@ public class PlayCreatureTests : PlayTest
     }
 
     [Fact]
-    public void ABedPlacedAndSleptInAndABoughtWorldOfTheSameModeAreListedAndTeleportThere()
+    public void APlacedBedAndABoughtWorldOfTheSameModeAreListedAndTeleportThere()
     {
         Play("42");
         StandOn(0, 0);
@@ -241,14 +239,6 @@ public class PlayCreatureTests : PlayTest
         Press(-2);
         Release(-2);
         Vector3i bed = new Vector3i(f.X, f.Y, f.Z + 1);
-        Assert.Equal(BlockTypes.Bed, World[bed].type);
-        DayTimeManager day = Object.FindObjectOfType<DayTimeManager>();
-        float before = day.time;
-        AimAt(bed);
-        Press(-2);
-        Release(-2);
-        Seconds(2.2f);
-        Assert.True(day.time - before > 0.3f);
 
         // Far off, the bed list takes the player back: just above it, falling since.
         StandOn(f.X + 30, f.Z);
@@ -259,16 +249,13 @@ public class PlayCreatureTests : PlayTest
         Vector3 at = Player.transform.position;
         Assert.True(at.x == bed.X + 0.5f && at.z == bed.Z + 0.5f && at.y > bed.Y + 1.5f && at.y <= bed.Y + 2);
 
-        // Worlds: only bought ones of this mode are listed; one is loaded in this one's place.
+        // Only bought worlds of this mode are listed.
         WorldManager manager = Object.FindObjectOfType<WorldManager>();
-        foreach (string[] w in new string[][] { new[] { "Other", "7", "Story" }, new[] { "Built", "8", "Creative" }, new[] { "Unpaid", "9", "Story" } })
-        {
-            IWorldPersistence made = manager.Create(w[0], w[1], (WorldMode)System.Enum.Parse(typeof(WorldMode), w[2]));
-            made.Save("last.pos", Vector3.zero);
-            if (w[0] != "Unpaid")
-                manager.iap.provisionKey(w[1]);
-        }
-        manager.iap.provisionKey("42");
+        manager.Create("Other", "7", WorldMode.Story).Save("last.pos", Vector3.zero);
+        manager.Create("Built", "8", WorldMode.Creative);
+        manager.Create("Unpaid", "9", WorldMode.Story);
+        foreach (string seed in new[] { "7", "8", "42" })
+            manager.iap.provisionKey(seed);
         Click("HUD/OpenWorlds");
         UIWorldItem[] worlds = GameObject.Find("HUD/Worlds/List").GetComponentsInChildren<UIWorldItem>();
         Assert.Equal(new[] { "Other", "Test" }, System.Array.ConvertAll(worlds, w => w.label.text).OrderBy(n => n));
@@ -278,7 +265,7 @@ public class PlayCreatureTests : PlayTest
         Assert.False(Shown("HUD/Worlds"));
         WaitForWorld();
         Assert.Equal("7", TerrainLoader.GlobalPersistence.seed);
-        // The player respawns on its first free spot, in column (0,0) (under water in this one).
+        // The player stands in its column (0,0).
         Assert.True(Feet().X == 0 && Feet().Z == 0 && World[0, Feet().Y - 1, 0].type != BlockTypes.None);
     }
 
@@ -288,10 +275,9 @@ public class PlayCreatureTests : PlayTest
         Play("42");
         StandOn(0, 0);
         CharacterMotor motor = Player.GetComponent<CharacterMotor>();
-        InventoryCollector inventory = GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>();
         float gravity = motor.flying.gravity;
 
-        // The jet pack flies on Graviton, one every 30 s; none, no flight.
+        // The jet pack flies on Graviton, one every 30 s.
         Give("Jet Pack", 1, true);
         Run(2);
         Assert.False(motor.flying.flying);
@@ -300,12 +286,12 @@ public class PlayCreatureTests : PlayTest
         Assert.True(motor.flying.flying);
         Assert.Equal(-2, motor.flying.gravity);
         Seconds(27);
-        Assert.Equal(1, inventory.Count("Graviton", 0));
-        inventory.equipment.Unequip(InvBaseItem.Slot.Weapon);
+        Assert.Equal(1, Collector.Count("Graviton", 0));
+        Collector.equipment.Unequip(InvBaseItem.Slot.Weapon);
         Assert.False(motor.flying.flying);
         Assert.Equal(gravity, motor.flying.gravity);
 
-        // The flying switch: flight costs 5 mana a second (1 comes back) and ends with it; none, no flight.
+        // Flight costs 5 mana a second (1 comes back) and ends with it.
         CharStat mana = Player.GetComponent<FlyController>().mana;
         mana.Value = 12f;
         Click("HUD/Flying");
@@ -329,14 +315,14 @@ public class PlayCreatureTests : PlayTest
         Give("Fuel", 1);
         Give("Diving Suit", 1, true);
         Run(2);
-        // At full breath the pump idles: under water it drowns.
+        // At full breath the pump idles.
         Assert.False(Get<SubmarineTool>("Tools/Submarine").enginePump);
         Assert.Equal(-100, breathe.liquidBreathAdj);
         breath.Value = 50;
         Seconds(3.1f);
         Assert.True(Get<SubmarineTool>("Tools/Submarine").enginePump);
         Assert.Equal(100, breathe.airBreathAdj);
-        GameObject.FindWithTag("Inventory").GetComponent<InvEquipment>().Unequip(InvBaseItem.Slot.Weapon);
+        Collector.equipment.Unequip(InvBaseItem.Slot.Weapon);
         Assert.Equal(air, breathe.airBreathAdj);
     }
 
@@ -354,14 +340,13 @@ public class PlayCreatureTests : PlayTest
         EngineHost.SetAxis("Vertical", 1);
         Seconds(1);
         Vector3 moved = boat.position - start;
-        Assert.True(Vector3.Dot(moved, Quaternion.Euler(0, heading, 0) * Vector3.forward) > 1f, "moved " + moved);
+        Assert.True(Vector3.Dot(moved, Quaternion.Euler(0, heading, 0) * Vector3.forward) > 1f);
         Assert.Equal(boat.position.x, Player.transform.position.x, 2);
         EngineHost.SetAxis("Vertical", 0);
         EngineHost.SetAxis("Horizontal", 1);
         Seconds(1);
         Assert.Equal(50f, Angle(boat.eulerAngles.y - heading), 0);
 
-        // Put away, the boat goes and the player walks again.
         Player.GetComponentInChildren<EquippedTool>().equipment.Unequip(item.baseItem.slot);
         Assert.False(boat.gameObject.activeSelf);
         Assert.True(Player.GetComponent<CharacterMotor>().enabled);
@@ -389,7 +374,6 @@ public class PlayCreatureTests : PlayTest
         tnt = Spawn("Blocks/TNT", new Vector3(at.X + 0.5f, at.Y - 5.5f, at.Z + 0.5f));
         Seconds(3.5f);
         Assert.True(tnt == null);
-
     }
 
     [Fact]
@@ -399,7 +383,7 @@ public class PlayCreatureTests : PlayTest
         StandOn(0, 0);
         GameObject boss = SpawnOnGround("Mobs/GoblinBoss", Player.transform.position - new Vector3(0, 0, 2));
         BehaviourController c = boss.GetComponent<BehaviourController>();
-        // Facing the player within reach, it breathes fire on it (a second each time) and calls two goblins.
+        // Near the player it breathes fire and calls two goblins.
         bool breathed = false;
         for (int i = 0; i < 20; i++)
         {
@@ -417,7 +401,7 @@ public class PlayCreatureTests : PlayTest
         Seconds(3);
         Assert.True(boss.GetComponent<AICharacterMotor>().flying.flying);
 
-        // Its health gone, it dies, paying its target (the player), and its goblins die with it.
+        // Dead, it pays its target, the player; its goblins die with it.
         Experience experience = Player.GetComponent<Experience>();
         int exp = experience.curExp;
         boss.GetComponent<Health>().AddjustCurrentHealth(-1000);

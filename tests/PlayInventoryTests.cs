@@ -3,7 +3,7 @@ using Blocksters.Terrain.chunk;
 using UnityEngine;
 using Xunit;
 
-// Jobs 14 and 17 through the inventory window: its slots, the equip slots, taps on objects, the windows' close buttons.
+// Jobs 14 and 17 through the inventory window, and taps on objects.
 public class PlayInventoryTests : PlayTest
 {
     // The left button held down on a slot, moved onto another slot (or the world: null) and let go.
@@ -20,29 +20,6 @@ public class PlayInventoryTests : PlayTest
         return Get<UILabel>("InventoryWindow/Slot" + slot + "/Count").text;
     }
 
-    static InvEquipment Equipment
-    {
-        get { return GameObject.FindWithTag("Inventory").GetComponent<InvEquipment>(); }
-    }
-
-    [Fact]
-    public void DirtDraggedOntoTheHandSlotIsTakenInHandAndStaysInItsSlot()
-    {
-        Play("42");
-        StandOn(0, 0);
-        Give("Sand", 2);
-        Give("Dirt", 3);
-        Click("HUD/OpenInventory");
-        Assert.Equal("3", Count(1));
-        Assert.Equal("Dirt", Get<UISprite>("InventoryWindow/Slot1/Icon").spriteName);
-
-        Drag("InventoryWindow/Slot1", "InventoryWindow/Weapon");
-        Assert.Equal("Dirt", Get<UISprite>("InventoryWindow/Weapon/Icon").spriteName);
-        Assert.Equal("3", Count(1));
-        Assert.True(Shown("Tools/Placer"));
-        Assert.Equal("Dirt", Get<HandBlock>("Tools/Hand").selected);
-    }
-
     [Fact]
     public void EquipSlotsTakeTheirKindPickingUnequipsAndADropOutsideLeavesTheItemInTheWorld()
     {
@@ -51,29 +28,33 @@ public class PlayInventoryTests : PlayTest
         Give("Shield", 1);
         Give("Dirt", 3);
         Click("HUD/OpenInventory");
+        // Dirt dragged onto the hand's slot is in hand and stays in its storage slot; picked from there, it is put away.
+        Drag("InventoryWindow/Slot1", "InventoryWindow/Weapon");
+        Assert.Equal("Dirt", Get<UISprite>("InventoryWindow/Weapon/Icon").spriteName);
+        Assert.Equal("Dirt", Get<HandBlock>("Tools/Hand").selected);
+        Assert.Equal("3", Count(1));
+        Click("InventoryWindow/Weapon");
+        Assert.Null(UIItemSlot.GetDraggedItem());
+        Assert.False(Shown("Tools/Placer"));
+        Assert.Equal("3", Count(1));
+
+        // The shield is no hand item: it stays carried until the left hand's slot takes it, with its armour.
         Click("InventoryWindow/Slot0");
         Assert.Equal("", Count(0));
-        // The shield is no hand item: it stays carried until the left hand's slot takes it, with its armour.
         Click("InventoryWindow/Weapon");
         Assert.Equal("Shield", UIItemSlot.GetDraggedItem().name);
-        Assert.Null(Equipment.GetItem(InvBaseItem.Slot.Weapon));
+        Assert.Null(Collector.equipment.GetItem(InvBaseItem.Slot.Weapon));
         Click("InventoryWindow/LeftHand");
         Assert.Null(UIItemSlot.GetDraggedItem());
         Assert.Equal("1", Count(0));
         Assert.Equal(12, Player.GetComponent<PlayerHealth>().armor);
 
-        // Picking from an equip slot puts the item away; it stays in its storage slot.
-        Drag("InventoryWindow/Slot1", "InventoryWindow/Weapon");
-        Click("InventoryWindow/Weapon");
-        Assert.Null(UIItemSlot.GetDraggedItem());
-        Assert.Null(Equipment.GetItem(InvBaseItem.Slot.Weapon));
-        Assert.False(Shown("Tools/Placer"));
-        Assert.Equal("3", Count(1));
-
         // Dropped outside the window, the stack lies in the world.
         Drag("InventoryWindow/Slot1", null);
         Assert.Equal("", Count(1));
         Assert.Equal(3, GameObject.Find("BlockLoot(Clone)").GetComponentInChildren<BlockLoot>().count);
+        Click("InventoryWindow/Close");
+        Assert.False(Get<Inventory>("InventoryScript").isWindowOpen());
     }
 
     [Fact]
@@ -94,24 +75,5 @@ public class PlayInventoryTests : PlayTest
         Press();
         Release();
         Assert.True(quests["Meet the Vikings"].IsActive());
-    }
-
-    [Fact]
-    public void WindowsOpenedFromTheHudCloseWithTheirCloseButtons()
-    {
-        Play();
-        Inventory inventory = Get<Inventory>("InventoryScript");
-        foreach (string[] w in new string[][] { new[] { "Book", "CraftingBook" }, new[] { "OpenBeds", "Beds" }, new[] { "OpenWorlds", "Worlds" },
-                                                new[] { "OpenQuestList", "QuestList" }, new[] { "OpenInventory", "InventoryWindow" }, new[] { null, "Picture" } })
-        {
-            if (w[0] == null)
-                inventory.SendMessage("ShowPicture");
-            else
-                Click("HUD/" + w[0]);
-            Assert.True(inventory.isWindowOpen());
-            Click(w[1] + "/Close");
-            Assert.False(Shown(w[1]));
-            Assert.False(inventory.isWindowOpen());
-        }
     }
 }

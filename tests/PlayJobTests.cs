@@ -29,8 +29,7 @@ public class PlayJobTests : PlayTest
         Assert.True(World[feet.X, feet.Y - 1, feet.Z].type == BlockTypes.Unknown);
     }
 
-    // After a move the chunk the player is in is shown first (the nearest is made first and queued first);
-    // moving back drops the chunks there, those whose showing was still queued too.
+    // After a move the player's chunk is shown first; moving back drops the chunks there, queued ones too.
     [Fact]
     public void AMoveShowsThePlayersChunkFirstAndAMoveBackLeavesNoneBehind()
     {
@@ -47,7 +46,6 @@ public class PlayJobTests : PlayTest
 
         Player.transform.position = home;
         WaitForWorld();
-        // Every chunk object shows a chunk the world still holds.
         foreach (ChunkLoader chunk in Terrain.GetComponentsInChildren<ChunkLoader>())
             Assert.True(World[chunk.chunk.Origin].type != BlockTypes.Unknown, chunk.name + " is left behind");
     }
@@ -64,7 +62,7 @@ public class PlayJobTests : PlayTest
         World.SetChestContent(new Vector3i(f.X - 2, f.Y, f.Z), new List<LootItem> { new LootItem { name = "Dirt", data = 0, count = 5 } });
         Seconds(3);   // the autosave, every "Save Every" seconds
 
-        Object.FindObjectOfType<IAPManager>().provisionKey("7");   // the world key, bought
+        Object.FindObjectOfType<IAPManager>().provisionKey("7");
         Play();
         Assert.Equal(BlockTypes.Bed, World[f.X + 2, f.Y, f.Z].type);
         Assert.Equal(BlockTypes.None, World[f.X, f.Y - 1, f.Z + 2].type);
@@ -89,7 +87,6 @@ public class PlayJobTests : PlayTest
         Assert.True(walked.z - start.z > 1f, "walked " + (walked - start));
         Assert.True(Mathf.Abs(walked.x - start.x) < 0.5f);
 
-        // A jump lifts the player off the ground and back down.
         StandOn(0, 0);
         Run(30);
         float ground = Player.transform.position.y;
@@ -160,7 +157,7 @@ public class PlayJobTests : PlayTest
         Commands.Run("untouch");
         Assert.True(Angle(Player.transform.eulerAngles.y - yaw) > 5f);
 
-        // Tilt turns the view once chosen in the settings (RotationControl 1, no touch look); calibrated, that tilt is rest.
+        // Tilt turns the view once chosen in the settings; calibrated, that tilt is rest.
         Commands.Run("tilt 0.5 0 0");
         Click("HUD/OpenSettings");
         Commands.Run("touch \"Settings/Rotation Control\" 100 0");

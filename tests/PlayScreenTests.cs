@@ -40,7 +40,7 @@ public class PlayScreenTests : PlayTest, IDisposable
     {
         Play();
         StandOn(0, 0);
-        Assert.Equal(1f, Light(), 3);   // nothing held: each channel at its floor, 1/3
+        Assert.Equal(1f, Light(), 3);
         Give("Hand Torch", 1, true);
         Assert.Equal(3.3f, Light(), 3);
         Assert.Equal((3.3f * 15 + 18) / 11, Player.GetComponent<PlayerLight>().materials[1].GetFloat("_TorchExtraDistance"), 3);
@@ -71,7 +71,6 @@ public class PlayScreenTests : PlayTest, IDisposable
         EngineHost.SetAxis("Vertical", 0);
         Assert.Equal("Wood Step", Get<AudioSource>("Player/Sounds/Steps").lastOneShot.name);
 
-        // Into deep water: a splash, then the underwater sound; out again, both stop.
         f = Feet();
         SetBlocks(new Vector3i(f.X - 1, f.Y, f.Z - 1), new Vector3i(f.X + 1, f.Y + 3, f.Z + 1), BlockTypes.Water);
         Run(2);
@@ -116,14 +115,13 @@ public class PlayScreenTests : PlayTest, IDisposable
         Seconds(2f);
         Assert.False(music.isPlaying);
 
-        // Back near the boss, the music rises from where it stopped.
         boss.transform.position = Player.transform.position + new Vector3(10, 0, 0);
         Seconds(1.1f);
         Assert.True(music.isPlaying && music.volume < 0.8f);
         Seconds(2f);
         Assert.True(music.volume >= 1f);
 
-        // Without background sound the boss is silent; the mobs' own sounds still come.
+        // Without background sound the boss is silent.
         GameObject.FindWithTag("Settings").SendMessage("SetBackSound", false);
         Seconds(4f);
         Assert.False(music.isPlaying);
@@ -140,7 +138,6 @@ public class PlayScreenTests : PlayTest, IDisposable
         Assert.StartsWith("30.00 FPS\n" + World.ChunkCount + " Chunks\n", fps.text);
         Assert.Equal(Color.green, fps.color);
 
-        // Digging fills the ring with the block's icon.
         Vector3i f = Feet();
         World[f.X, f.Y - 1, f.Z + 1] = new Block(BlockTypes.Rock);
         AimAt(new Vector3i(f.X, f.Y - 1, f.Z + 1));
@@ -162,14 +159,13 @@ public class PlayScreenTests : PlayTest, IDisposable
         }
         Assert.InRange(changes, 1, 2);
 
-        // One message at a time: a second one while the first shows is dropped.
+        // A second message while the first shows is dropped.
         Notify.Notification("Hello", Color.red);
         Run(2);
         Notify.Notification("Again", Color.red);
         Run(2);
         UILabel note = Get<UILabel>("HUD/Notify/Text");
         Assert.Equal("Hello", note.text);
-        // It comes into place in its colour, then leaves.
         Seconds(1f);
         Assert.Equal(Color.red, note.color);
         Assert.Equal(Vector3.zero, note.transform.position);
@@ -207,7 +203,6 @@ public class PlayScreenTests : PlayTest, IDisposable
         Click("HUD/ScreenShot");
         Run(1);
         Assert.True(Shown("HUD/Picture"));
-        // The screen's picture, saved in the data folder as a PNG of the screen's size.
         string path = data + "/screenShot.png";
         Assert.Equal("file://" + path, Get<UIButtonLink>("Picture/Link").url);
         Texture shot = Get<UITexture>("Picture/Texture").mainTexture;
@@ -226,7 +221,6 @@ public class PlayScreenTests : PlayTest, IDisposable
         Assert.Equal(new[] { "Login email,publish_actions, publish_stream" }, FB.Requests);
         Assert.False(Shown("Picture/MessageBar"));
 
-        // Closing the window frees the screenshot.
         Click("Picture/Close");
         Assert.True(shot == null);
 
@@ -252,7 +246,6 @@ public class PlayScreenTests : PlayTest, IDisposable
         Assert.True(Player.GetComponent<MOGAInput>().enabled);
         Assert.True(Player.GetComponent<MOGALook>().enabled);
         Assert.False(Player.GetComponent<TouchControl>().enabled);
-        // Its left stick walks (up is forward), its A key jumps.
         StandOn(0, 0);
         Vector3 start = Player.transform.position;
         Commands.Run("moga axis Y -1");
@@ -278,7 +271,6 @@ public class PlayScreenTests : PlayTest, IDisposable
         Assert.False(Shown("HUD/MogaWindow"));
         Assert.False(Player.GetComponent<MOGALook>().enabled);
         Assert.True(Player.GetComponent<TouchControl>().enabled);
-        // Connected again, the window shows whole.
         Commands.Run("moga connect 1");
         Run(1);
         Assert.True(Shown("HUD/MogaWindow/Label"));
@@ -308,7 +300,6 @@ public class PlayScreenTests : PlayTest, IDisposable
         Play();
         Material water = Get<WaterBrain>("Effects/Water").material;
         Material waves = Get<Water>("Effects/Waves").material;
-        // The material the liquid blocks draw with, as the hand's block shows it.
         Material liquid = Get<HandBlock>("Tools/Hand").materials[BlockTypes.Water.GetSurface(0, 0).Material];
         Assert.Same(liquid, water);
         Assert.Same(liquid, waves);
@@ -318,7 +309,6 @@ public class PlayScreenTests : PlayTest, IDisposable
         Run(4);
         Assert.NotEqual(offset, water.GetVector("_WaveOffset"));
         Assert.NotSame(caustic, water.GetTexture("_Caustics"));
-        // The plain waves swing between -1 and 1 (times the speed), one way a minute.
         Assert.True(waves.GetVector("_WaveOffset").z != wave && Mathf.Abs(wave) <= 1f);
 
         Transform billboard = Commands.Find("Effects/Billboard").transform;
@@ -328,7 +318,6 @@ public class PlayScreenTests : PlayTest, IDisposable
         Assert.True(Vector3.Dot(to, billboard.forward) > 0.999f);
         Assert.True(Mathf.Abs(Angle(Commands.Find("Effects/RandomTilt").transform.localEulerAngles.z)) <= 10f);
 
-        // The ghost shows a mesh with its colours at the given opacity.
         MotionBlurGhost ghost = Get<MotionBlurGhost>("Main Camera/MotionBlur");
         Mesh mesh = new Mesh { vertices = new Vector3[2], colors = new Color[] { Color.red, new Color(0, 0, 1) } };
         ghost.SetMeshToGhost(mesh);
@@ -351,7 +340,7 @@ public class PlayScreenTests : PlayTest, IDisposable
             Console.SetError(error);
         }
         Assert.Contains("Rock = 0x02\n", log.ToString());
-        // The help page the scene read is unloaded: a later load reads the file anew.
+        // The help page read is unloaded.
         TextAsset help = Get<TextDisplay>("HUD/Page").text;
         Assert.NotSame(help, Resources.Load("Help"));
         Assert.Equal(help.text, ((TextAsset)Resources.Load("Help")).text);

@@ -8,8 +8,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-// Each test gets a fresh engine and data folder (MenuTest); Play() opens a world with a character and
-// builds the PlayingMobile scene as the menu's load would, then waits for the terrain round the player.
+// Play() opens a world with a character and builds the PlayingMobile scene as the menu's load would.
 public abstract class PlayTest : MenuTest
 {
     protected DirectoryInfo worldDir;
@@ -20,13 +19,10 @@ public abstract class PlayTest : MenuTest
         Scenes.Register("PlayingMobile", PlayScene.Build);
     }
 
-    // Makes (or reopens) the world "Test" and plays it as the character. A small view distance keeps
-    // the streaming short; the game's own ApplyHor/VerDistance set it before the first frame.
+    // Makes the world "Test" (or reopens it behind the purchase check) and plays it as "Tester".
     protected void Play(string seed = "42", WorldMode mode = WorldMode.Story, int horDistance = 24, int verDistance = 16)
     {
         worldDir = new DirectoryInfo(Path.Combine(data, "worlds", "Test"));
-        // As the menu does: a new world is created; a saved one reopens behind the purchase check, with the key
-        // the test bought itself.
         WorldManager worlds = UnityEngine.Object.FindObjectOfType<WorldManager>();
         if (File.Exists(Path.Combine(worldDir.FullName, "seed.txt")))
             TerrainLoader.GlobalPersistence = worlds.Load("Test");
@@ -47,14 +43,12 @@ public abstract class PlayTest : MenuTest
         Run((int)Math.Round(seconds * 30));
     }
 
-    // Runs frames until the world thread has nothing left to load and the terrain's main-thread
-    // job queue is empty (bounded: 60 s of real time).
+    // Runs frames until the world thread and the main-thread job queue are idle.
     protected static void WaitForWorld()
     {
         Stopwatch watch = Stopwatch.StartNew();
         System.Collections.ICollection jobs = (System.Collections.ICollection)typeof(FGWorker)
             .GetField("jobs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Terrain.GetComponent<FGWorker>());
-        // Quiet for 3 frames and 100 ms, so a chunk still being meshed on the world thread is seen.
         int quiet = 0;
         TimeSpan since = TimeSpan.Zero;
         while (quiet < 3 || watch.Elapsed - since < TimeSpan.FromMilliseconds(100))
@@ -97,8 +91,7 @@ public abstract class PlayTest : MenuTest
         return new Vector3i(Mathf.FloorToInt(p.x), Mathf.FloorToInt(feet), Mathf.FloorToInt(p.z));
     }
 
-    // Puts the player on the ground of a block column: first above the generated height, so the
-    // world loads round it, then on the highest solid block there.
+    // Puts the player on the highest solid block of a column, once the world round it has loaded.
     protected static void StandOn(int x, int z)
     {
         int top = Mathf.FloorToInt(Terrain.generator.GetTerrainHeight(x, z)) + 8;
@@ -107,12 +100,11 @@ public abstract class PlayTest : MenuTest
         int y = top;
         while (!World[x, y, z].IsSolid)
             y--;
-        // The body's centre is the object's position: half its height above the feet.
         Player.transform.position = new Vector3(x + 0.5f, y + 1.01f + Player.GetComponent<CharacterController>().height / 2, z + 0.5f);
         Run(1);
     }
 
-    // Turns the player and tilts the camera, as the mouse would, so the camera looks at the block's centre.
+    // Turns the player and tilts the camera, as the mouse would, at the block's centre.
     protected static void AimAt(Vector3i block)
     {
         Vector3 to = new Vector3(block.X + 0.5f, block.Y + 0.5f, block.Z + 0.5f) - Camera.position;
@@ -124,8 +116,7 @@ public abstract class PlayTest : MenuTest
         Camera.localRotation = Quaternion.Euler(-pitch, 0, 0);
     }
 
-    // A press on the world (no widget under the pointer): touch -1 is the left mouse button (digs),
-    // -2 the right one (places); Release ends it. Each runs one frame.
+    // A press on the world: touch -1 is the left mouse button (digs), -2 the right one (places).
     protected static void Press(int touch = -1)
     {
         UICamera.Press(touch, null, new Vector2(Screen.width / 2, Screen.height / 2));
@@ -138,7 +129,7 @@ public abstract class PlayTest : MenuTest
         Run(1);
     }
 
-    // A live copy of a scene prefab (Resources path: "Mobs/Goblin", "Pets/Wolf", "Blocks/TNT", "Loot/Fuel" ...) at a position.
+    // A live copy of a prefab under Resources.
     protected static GameObject Spawn(string path, Vector3 position)
     {
         GameObject prefab = (GameObject)Resources.Load(path);
@@ -146,13 +137,17 @@ public abstract class PlayTest : MenuTest
         return (GameObject)UnityEngine.Object.Instantiate(prefab, position, Quaternion.identity);
     }
 
-    // Puts count of the named item in the inventory (as a pick-up does) and returns its stack;
-    // equip puts it in the hand.
+    protected static InventoryCollector Collector
+    {
+        get { return GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>(); }
+    }
+
+    // Puts items in the inventory as a pick-up does and returns their stack; equip takes it in hand.
     protected static InvGameItem Give(string name, int count, bool equip = false, byte data = 0)
     {
         InvBaseItem baseItem = InvDatabase.FindByName(name);
         Assert.NotNull(baseItem);
-        InventoryCollector collector = GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>();
+        InventoryCollector collector = Collector;
         Assert.True(collector.Collect(name, data, count));
         foreach (InvGameItem item in collector.storage)
         {

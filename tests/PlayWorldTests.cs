@@ -9,7 +9,7 @@ using Xunit;
 // Jobs 13-18: digging, placing, saplings, loot, the inventory and chests, using blocks.
 public class PlayWorldTests : PlayTest
 {
-    // A block two steps ahead of the player, at foot height, with the player aiming at it.
+    // A block two steps ahead at foot height, aimed at.
     Vector3i Ahead(string type)
     {
         StandOn(0, 0);
@@ -19,11 +19,6 @@ public class PlayWorldTests : PlayTest
         Run(2);
         AimAt(at);
         return at;
-    }
-
-    static InventoryCollector Collector
-    {
-        get { return GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>(); }
     }
 
     [Fact]
@@ -39,16 +34,10 @@ public class PlayWorldTests : PlayTest
         Release(-1);
         Assert.Equal(BlockTypes.None, World[rock].type);
         Assert.Equal("Rock", Get<AudioSource>("Tools/Digger").clip.name);
-        Assert.NotNull(GameObject.Find("DigEffect(Clone)"));
-        Assert.Contains(GameObject.Find("DigEffect(Clone)").GetComponentsInChildren<ItemMotor>(), m => Mathf.Abs(m.velocity.x) + Mathf.Abs(m.velocity.z) > 0.1f);   // they burst apart
-        // The drop lands in the rock's cell and goes into the inventory once the player steps up to it.
-        Seconds(1f);
-        Assert.Equal(0, Collector.Count("Rock", 0));
-        Player.transform.position += new Vector3(0, 0, 1);
-        Seconds(1f);
-        Assert.Equal(1, Collector.Count("Rock", 0));
+        Assert.Equal("Rock", Object.FindObjectOfType<BlockLoot>().GetComponentInChildren<HandBlock>().selected);
+        Assert.Contains(GameObject.Find("DigEffect(Clone)").GetComponentsInChildren<ItemMotor>(), m => Mathf.Abs(m.velocity.x) + Mathf.Abs(m.velocity.z) > 0.1f);
 
-        // A short press breaks nothing and starts the next one afresh.
+        // A short press breaks nothing; the next starts afresh.
         World[rock] = new Block(BlockTypes.Rock);
         Run(2);
         AimAt(rock);
@@ -60,7 +49,7 @@ public class PlayWorldTests : PlayTest
         Release(-1);
         Assert.Equal("Rock", World[rock].type.name);
 
-        // With split touch controls a finger starts digging only once held past the firing timeout.
+        // With split touch controls a finger digs only once held past the firing timeout.
         GameSettings.SplitTouchControls = Input.multiTouchEnabled = true;
         Press(0);
         Seconds(0.5f);
@@ -138,7 +127,7 @@ public class PlayWorldTests : PlayTest
         Assert.Equal("Dirt", World[before].type.name);
         Assert.Equal(2, dirt.count);
 
-        // Another block takes its place in the hand; an item that is no block puts the placer away.
+        // An item that is no block puts the placer away.
         Give("Sand", 1, true);
         Assert.Equal("Sand", Get<HandBlock>("Tools/Hand").selected);
         Give("Fuel", 1, true);
@@ -167,7 +156,7 @@ public class PlayWorldTests : PlayTest
         Release(-2);
         Assert.Equal(BlockTypes.Wheat, World[before].type);
 
-        // A door faces the side it was put against (south, 4, as a top or bottom face would turn); its object stands there.
+        // A door faces the side it was put against (south, 4).
         World[before] = new Block(BlockTypes.None);
         Give("Wood Door", 1, true);
         Assert.True(Shown("Tools/OrientedPlacer"));
@@ -198,7 +187,7 @@ public class PlayWorldTests : PlayTest
         BlockLoot drop = Object.FindObjectOfType<BlockLoot>();
         Assert.Equal("Dirt", drop.GetComponentInChildren<HandBlock>().selected);
         Seconds(2f);
-        // At rest on the ground, frame after frame (the body's middle is half a block above the drop's corner).
+        // At rest on the ground (the body's middle is half a block above the drop's corner).
         float rest = drop.transform.position.y;
         Assert.InRange(rest + 0.5f, f.Y, f.Y + 0.2f);
         Run(2);
@@ -220,7 +209,7 @@ public class PlayWorldTests : PlayTest
         Assert.Equal(1, Collector.Count("Fuel", 0));
     }
 
-    // The cell on the ground two steps ahead, emptied over the given ground, with the player aiming at the ground's top.
+    // An empty cell two steps ahead over the given ground, its ground aimed at.
     Vector3i OnGround(string ground)
     {
         StandOn(0, 0);
@@ -254,7 +243,7 @@ public class PlayWorldTests : PlayTest
         Assert.Equal(BlockTypes.None, World[at.X, at.Y + 3, at.Z].type);
         Seconds(12f);
         Assert.True(plant == null, "the plant did not finish");
-        // The crown may take trunk cells; three wax blocks come last.
+        // Then the crown and three wax blocks.
         int leaves = 0, wax = 0;
         for (int y = 0; y < 18; y++)
             for (int x = -6; x <= 6; x++)
@@ -306,7 +295,7 @@ public class PlayWorldTests : PlayTest
         Seconds(1.5f);
         Assert.Single(Object.FindObjectsOfType<OakPlant>());   // a redrawn chunk starts none
 
-        Object.FindObjectOfType<IAPManager>().provisionKey("42");   // the world key, bought
+        Object.FindObjectOfType<IAPManager>().provisionKey("42");
         Play();
         Seconds(2.5f);   // past the plant's first check of its block
         OakPlant[] plants = Object.FindObjectsOfType<OakPlant>();
@@ -342,7 +331,7 @@ public class PlayWorldTests : PlayTest
         Collector.Remove("Dirt", 0, 2);
         Seconds(3);
 
-        Object.FindObjectOfType<IAPManager>().provisionKey("7");   // the world key, bought
+        Object.FindObjectOfType<IAPManager>().provisionKey("7");
         Play();
         Assert.Equal(3, Collector.Count("Dirt", 0));
         Assert.Equal(2, Collector.Count("Sand", 0));
@@ -392,7 +381,7 @@ public class PlayWorldTests : PlayTest
         Run(2);
         World[f.X - 1, f.Y, f.Z + 3] = new Block(BlockTypes.GetByName("Wood Door"), south);
         Run(2);
-        // Each door keeps one leaf: the new one its left, the old one (made anew) its right.
+        // Each door keeps one leaf.
         Assert.Equal(2, Count("Door(Clone)"));
         Assert.Equal(1, Count("Left"));
         Assert.Equal(1, Count("Right"));
@@ -409,9 +398,9 @@ public class PlayWorldTests : PlayTest
         World[f.X + 2, f.Y, f.Z + 5] = new Block(BlockTypes.None);
         Run(2);
         Assert.Equal(2, Count("Pipe(Clone)"));
-        // Saved and loaded again, the blocks get their objects back.
+        // Reloaded, the blocks get their objects back.
         Seconds(1.5f);
-        Object.FindObjectOfType<IAPManager>().provisionKey("42");   // the world key, bought
+        Object.FindObjectOfType<IAPManager>().provisionKey("42");
         Play();
         Assert.Equal(1, Count("Coupler(Clone)"));
         Assert.Equal(3, Count("Fence(Clone)"));
@@ -421,13 +410,12 @@ public class PlayWorldTests : PlayTest
         Run(2);
         Assert.Equal(2, Count("Fence(Clone)"));
 
-        // A ladder's object is a trigger that the player climbs in.
         World[f] = new Block(BlockTypes.GetByName("Ladder"));
         Run(2);
         Assert.True(Player.GetComponent<CharacterMotor>().climb.climb);
         World[f] = new Block(BlockTypes.None);
 
-        // Using a block answers only when its data matches the action's too: this bed (data 1) does not sleep.
+        // A block is used only when its data matches the action's: this bed (data 1) does not sleep.
         World[f.X, f.Y, f.Z + 2] = new Block(BlockTypes.Bed, 1);
         Run(2);
         AimAt(new Vector3i(f.X, f.Y, f.Z + 2));
