@@ -239,6 +239,7 @@ public class PlayCreatureTests : PlayTest
         Press(-2);
         Release(-2);
         Vector3i bed = new Vector3i(f.X, f.Y, f.Z + 1);
+        Assert.Equal(BlockTypes.Bed, World[bed].type);
 
         // Far off, the bed list takes the player back: just above it, falling since.
         StandOn(f.X + 30, f.Z);

@@ -28,13 +28,16 @@ public class PlayInventoryTests : PlayTest
         Give("Shield", 1);
         Give("Dirt", 3);
         Click("HUD/OpenInventory");
+        Assert.Equal("Dirt", Get<UISprite>("InventoryWindow/Slot1/Icon").spriteName);
         // Dirt dragged onto the hand's slot is in hand and stays in its storage slot; picked from there, it is put away.
         Drag("InventoryWindow/Slot1", "InventoryWindow/Weapon");
         Assert.Equal("Dirt", Get<UISprite>("InventoryWindow/Weapon/Icon").spriteName);
+        Assert.True(Shown("Tools/Placer"));
         Assert.Equal("Dirt", Get<HandBlock>("Tools/Hand").selected);
         Assert.Equal("3", Count(1));
         Click("InventoryWindow/Weapon");
         Assert.Null(UIItemSlot.GetDraggedItem());
+        Assert.Null(Collector.equipment.GetItem(InvBaseItem.Slot.Weapon));
         Assert.False(Shown("Tools/Placer"));
         Assert.Equal("3", Count(1));
 
@@ -54,6 +57,7 @@ public class PlayInventoryTests : PlayTest
         Assert.Equal("", Count(1));
         Assert.Equal(3, GameObject.Find("BlockLoot(Clone)").GetComponentInChildren<BlockLoot>().count);
         Click("InventoryWindow/Close");
+        Assert.False(Shown("InventoryWindow"));
         Assert.False(Get<Inventory>("InventoryScript").isWindowOpen());
     }
 

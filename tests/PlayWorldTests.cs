@@ -34,6 +34,7 @@ public class PlayWorldTests : PlayTest
         Release(-1);
         Assert.Equal(BlockTypes.None, World[rock].type);
         Assert.Equal("Rock", Get<AudioSource>("Tools/Digger").clip.name);
+        Assert.NotNull(GameObject.Find("DigEffect(Clone)"));
         Assert.Equal("Rock", Object.FindObjectOfType<BlockLoot>().GetComponentInChildren<HandBlock>().selected);
         Assert.Contains(GameObject.Find("DigEffect(Clone)").GetComponentsInChildren<ItemMotor>(), m => Mathf.Abs(m.velocity.x) + Mathf.Abs(m.velocity.z) > 0.1f);
 
