@@ -33,6 +33,8 @@ namespace Host
 
             Material terrainMat = Theme(menu);
             Texture2D blocks = (Texture2D)terrainMat.mainTexture;
+            // The data folder's texture is read as the game starts; a pack picked later stands in play.
+            Add<ThemeManager>(menu.transform.Find("Theme").gameObject, t => t.texture = blocks);
 
             // Prefabs.
             GameObject progressBar = EngineHost.Asset(Obj("ProgressBar"));

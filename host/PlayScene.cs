@@ -83,7 +83,7 @@ namespace Host
             GameObject boss = mobs[(int)MOBTypes.Goblin_Boss];
             Add<BossSoundCheck>(boss);
             GameObject breathEffect = Obj("Breath", boss);
-            Add<DragonBreath>(breathEffect, d => d.source = Add<AudioSource>(breathEffect));
+            Add<DragonBreath>(breathEffect, d => d.source = Add<AudioSource>(breathEffect, a => a.clip = Clip("Breath")));
             boss.GetComponent<BehaviourController>().breathEffect = breathEffect;
             EngineHost.Asset(breathEffect);   // part of the prefab, shown in its copies until their DragonBreath starts
             GameObject pet = Mob(digEffect, "Wolf", "Pet", BehaviourController.LibraryType.Pets, BehaviourController.MobType.Pet, "PETS_WolfBehaviour", "Pets/Wolf");
@@ -155,8 +155,8 @@ namespace Host
             // The head: the block it is in (the light and the underwater view follow it).
             TerrainNavigator navigator = Add<TerrainNavigator>(cameraGo, n => { n.terrain = terrain; n.block = new Block(BlockTypes.None); });
             // Its bob: a step each rise of the vertical bob, from a walking pace (speed squared 4) up.
-            CameraEffect cameraEffect = Add<CameraEffect>(cameraGo, e => { e.motor = motor; e.BobRate = new Vector4(0.45f, 0.9f, 0, 0); e.BobAmplitude = new Vector4(0.5f, 1f, 0, 0); e.BobStepThreshold = 4f; });
-            // The plain head bob; CameraEffect (its superset, shakes included) does the bobbing here.
+            CameraEffect cameraEffect = Add<CameraEffect>(cameraGo, e => { e.motor = motor; e.BobRate = new Vector4(0.45f, 0.9f, 0, 0); e.BobAmplitude = new Vector4(0.5f, 1f, 0, 0); e.BobStepThreshold = 4f; e.headBobEnabled = false; });
+            // The plain head bob; CameraEffect (its superset, shakes included) bobs through its springs here.
             Add<CameraBobbling>(cameraGo, b => b.motor = motor).enabled = false;
             GameObject tools = Obj("Tools", cameraGo, "Tools");
             SkillsModifier skills = Add<SkillsModifier>(tools);
@@ -203,19 +203,20 @@ namespace Host
             Placers(tools, selector, terrain, collector, equipment, hand, mouse, take);
             take("Boat", boat);
             GameObject use = Obj("Use", tools);
-            Add<Use>(use, u => u.terrain = terrain);
+            // With a mouse the left button's tap uses and the right button places; a finger does both.
+            Add<Use>(use, u => { u.terrain = terrain; u.onlyLeftClick = !Input.multiTouchEnabled; });
             // Using a bed sleeps the night away; using a chest opens it where Use found it.
             Add<UseBlock>(tools, u => u.blockAction = new UseBlock.BlockAction[] { new UseBlock.BlockAction { name = "Bed", target = player, message = "Sleep" },
                                                                                    new UseBlock.BlockAction { name = "Safebox", target = use, message = "OpenChest" } });
             Add<ChestOpener>(use, o => o.use = use.GetComponent<Use>());
             GameObject summoner = Obj("Summoner", tools);
-            Add<Summoner>(summoner, s => { s.player = player.transform; s.equipment = equipment; s.tool = Obj("Model", summoner); s.summonEffect = digEffect; s.useButton = Button("Summon", hud, summoner, "Summon"); });
+            Add<Summoner>(summoner, s => { s.player = player.transform; s.equipment = equipment; s.tool = Obj("Model", summoner); s.summonEffect = digEffect; s.useButton = Button("Summon", hud, summoner, "Summon"); s.useButton.SetActive(false); });
             take("Wolf Soul", summoner);
             GameObject jetpack = Obj("JetPack", tools);
-            Add<JetPackTool>(jetpack, j => { j.model = Obj("Model", jetpack); j.audioSource = Add<AudioSource>(jetpack); j.inventory = collector; j.label = Label("Fuel", jetpack, ""); j.coalCountObj = j.label.gameObject; });
+            Add<JetPackTool>(jetpack, j => { j.model = Obj("Model", jetpack); j.audioSource = Add<AudioSource>(jetpack, a => a.clip = Clip("Jet Pack")); j.inventory = collector; j.label = Label("Fuel", jetpack, ""); j.coalCountObj = j.label.gameObject; });
             take("Jet Pack", jetpack);
             GameObject submarine = Obj("Submarine", tools);
-            Add<SubmarineTool>(submarine, s => { s.breath = player.GetComponent<Breathe>(); s.stat = breath; s.model = Obj("Model", submarine); s.audioSource = Add<AudioSource>(submarine); s.inventory = collector; s.label = Label("Fuel", submarine, ""); s.coalCountObj = s.label.gameObject; });
+            Add<SubmarineTool>(submarine, s => { s.breath = player.GetComponent<Breathe>(); s.stat = breath; s.model = Obj("Model", submarine); s.audioSource = Add<AudioSource>(submarine, a => a.clip = Clip("Diving Suit")); s.inventory = collector; s.label = Label("Fuel", submarine, ""); s.coalCountObj = s.label.gameObject; });
             take("Diving Suit", submarine);
             // The hand torch (its light is the item's, PlayerLight); the player's sounds put it out in water.
             GameObject torch = Obj("Torch", tools);
@@ -231,7 +232,7 @@ namespace Host
             Add<MOGAInput>(player, m => { m.motor = motor; m.playerCamera = cameraGo.transform; m.inventory = inventory; m.moga = moga; }).enabled = false;
             GameObject flyEffect = Obj("FlyEffect", player);
             // Flight drains mana faster than it recovers (1 a second).
-            Add<FlyController>(player, f => { f.mana = mana; f.flySound = Add<AudioSource>(flyEffect); f.flyEffect = flyEffect; f.manaConsumingSpeed = 5f; f.flyingIndicator = Add<UICheckbox>(Obj("Flying", hud), c => { c.startsChecked = false; c.eventReceiver = player; c.functionName = "OnFly"; }); });
+            Add<FlyController>(player, f => { f.mana = mana; f.flySound = Add<AudioSource>(flyEffect, a => a.clip = Clip("Fly")); f.flyEffect = flyEffect; f.manaConsumingSpeed = 5f; f.flyingIndicator = Add<UICheckbox>(Obj("Flying", hud), c => { c.startsChecked = false; c.eventReceiver = player; c.functionName = "OnFly"; }); });
             DayTimeManager dayTime = DayAndNight(player, terrain, sky, blockMats);
             Add<PlayerLight>(player, l => { l.equipment = equipment; l.motor = navigator; l.materials = blockMats; });
             PlayerSounds(player, terrain, motor, cameraEffect, torch);
@@ -264,16 +265,17 @@ namespace Host
             // Effects.
             GameObject effects = Obj("Effects");
             GameObject water = Obj("Water", effects);
-            // Both wave the material the liquid blocks draw with (Water's surface material, the see-through one):
-            // its wave scale and speeds (x, y the first layer, z, w the second).
+            // WaterBrain waves the material the liquid blocks draw with (Water's surface material, the see-through
+            // one): its wave scale and speeds (x, y the first layer, z, w the second); Water waves the Waves' own copy.
             Material waterMat = blockMats[BlockTypes.Water.GetSurface(0, 0).Material];
             waterMat.SetFloat("_WaveScale", 0.07f);
             waterMat.SetVector("_Speed", new Vector4(19, 9, -16, -7));
             Add<MeshRenderer>(water).material = waterMat;
             Add<WaterBrain>(water, w => { w.material = waterMat; w.caustics = new Texture[] { new Texture2D(64, 64), new Texture2D(64, 64), new Texture2D(64, 64) }; });
             GameObject waves = Obj("Waves", effects);
-            Add<MeshRenderer>(waves).material = waterMat;
-            Add<Water>(waves, w => { w.material = waterMat; w.waveSpeed = 1f; });
+            Material wavesMat = new Material(waterMat) { name = "Waves" };
+            Add<MeshRenderer>(waves).material = wavesMat;
+            Add<Water>(waves, w => { w.material = wavesMat; w.waveSpeed = 1f; });
             Add<FacePlayer>(Obj("Billboard", effects));
             Add<RandomRotation>(Obj("RandomTilt", effects));
             GameObject ghost = Obj("MotionBlur", cameraGo);
@@ -357,7 +359,8 @@ namespace Host
             Add<TerrainCharacterController>(mob);
             Add<AICharacterMotor>(mob);
             Add<Health>(mob);
-            Add<Animation>(mob);
+            // Blank clips under the names the trees play.
+            Add<Animation>(mob, a => a.clips = System.Array.ConvertAll(new string[] { "idle", "walk", "run", "attack", "hit", "die" }, n => new AnimationClip { name = n, length = 1 }));
             Add<AudioSource>(mob);
             Obj("Model", mob);
             Add<BehaviourController>(mob, b => { b.libraryType = library; b.mobType = type; b.tree = tree; b.attackDamage = 5; b.experienceGain = 10; b.animation = mob.GetComponent<Animation>();
@@ -660,14 +663,11 @@ namespace Host
                 m.earthShader = Shader.Find("Terrain/Blocks"); m.waterShader = Shader.Find("Terrain/Water"); m.selectorShader = Shader.Find("Terrain/Selector");
                 m.skyboxMaterials = new Material[] { Mat("Skybox/Day"), Mat("Skybox/Clouds"), Mat("Skybox/Stars") };
             });
-            foreach (string name in new string[] { "Sound", "Background Sound" })
+            foreach (string name in new string[] { "Sound", "Background Sound", "Dig Particles" })
             {
                 UICheckbox box = Add<UICheckbox>(Obj(name, window));
-                Add<BoolPreference>(Obj(name, prefs), b => { b.checkbox = box; b.eventReceiver = settingsGo; b.functionName = name == "Sound" ? "SetSound" : "SetBackSound"; b.Key = name; b.DefaultValue = true; });
+                Add<BoolPreference>(Obj(name, prefs), b => { b.checkbox = box; b.eventReceiver = settingsGo; b.functionName = name == "Sound" ? "SetSound" : name == "Dig Particles" ? "SetDigParticles" : "SetBackSound"; b.Key = name; b.DefaultValue = true; });
             }
-            GameObject particles = Obj("Dig Particles", window);
-            Add<UICheckbox>(particles, c => { c.eventReceiver = settingsGo; c.functionName = "SetDigParticles"; });
-            Add<UICheckboxSave>(particles, c => { c.key = "Dig Particles"; c.defaultValue = true; });
             Add<IntPreference>(Obj("Sky", prefs), i => { i.slider = Slider("Sky", window); i.eventReceiver = prefs; i.functionName = "SetSkyboxLOD"; i.Key = "Sky"; i.max = 2; });
             System.Action<string, string, float, float, float> number = (name, function, min, max, value) =>
                 Add<FloatPreference>(Obj(name, prefs), p => { p.slider = Slider(name, window); p.eventReceiver = prefs; p.functionName = function; p.Key = name; p.min = min; p.max = max; p.DefaultValue = value; });

@@ -42,7 +42,7 @@ namespace Host
         }
 
         // The block texture and the terrain material (a normal atlas, no specular one) are assets, which outlive a
-        // scene: every scene's "Theme" object (the texture in the data folder, the atlas's tiles) shares them.
+        // scene: every scene's "Theme" object (the atlas's tiles) shares them.
         static Material terrainMat;
         public static Material Theme(GameObject parent)
         {
@@ -53,7 +53,6 @@ namespace Host
                 terrainMat.SetTexture("_NormalAtlas", new Texture2D(256, 256) { name = "Normals" });
             }
             GameObject theme = Obj("Theme", parent);
-            Add<ThemeManager>(theme, t => t.texture = (Texture2D)terrainMat.mainTexture);
             Add<AtlasLoader>(theme, a => { a.material = terrainMat; a.HorizontalTextures = 16; a.VerticalTextures = 16; a.Padding = 0.1f; });
             return terrainMat;
         }

@@ -6,7 +6,7 @@ using Blocksters.Terrain.chunk;
 /// <summary>
 /// Puts the object of a block (the prefab at Resources "Blocks/&lt;block name&gt;": TNT, door, fence,
 /// pipe, ladder) at its cell when the block is placed or its chunk is loaded, and removes the one
-/// there when the block is replaced.
+/// there when the block is replaced (TNT removes its own).
 /// </summary>
 public class BlockObjects : MonoBehaviour
 {
@@ -37,7 +37,9 @@ public class BlockObjects : MonoBehaviour
         GameObject old;
         if (placed.TryGetValue(position, out old))
         {
-            Destroy(old);
+            // TNT ends its own object (Tnt.TntCheck), 3 s after its blast.
+            if (old.GetComponent<Tnt>() == null)
+                Destroy(old);
             placed.Remove(position);
         }
         Place(position, block.type);

@@ -314,8 +314,8 @@ public class PlayCharacterTests : PlayTest
         AimAt(new Vector3i(f.X + 2, f.Y, f.Z));
         Stat("Health")._currentValue = 50;
         float before = day.time;
-        Press(-2);
-        Release(-2);
+        Press();
+        Release();
         Seconds(2.2f);
         Assert.InRange(day.time - before, 0.33f, 0.35f);
         Assert.Equal(100, Stat("Health").Value);

@@ -240,6 +240,9 @@ public class PlayCreatureTests : PlayTest
         Release(-2);
         Vector3i bed = new Vector3i(f.X, f.Y, f.Z + 1);
         Assert.Equal(BlockTypes.Bed, World[bed].type);
+        // The one bed is spent and the hand empty; the right button placed it and did not sleep.
+        Assert.Null(Collector.equiped());
+        Assert.True(Object.FindObjectOfType<DayTimeManager>().timeInHours < 7f);
 
         // Far off, the bed list takes the player back: just above it, falling since.
         StandOn(f.X + 30, f.Z);

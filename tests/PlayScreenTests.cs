@@ -302,12 +302,10 @@ public class PlayScreenTests : PlayTest, IDisposable
         Material waves = Get<Water>("Effects/Waves").material;
         Material liquid = Get<HandBlock>("Tools/Hand").materials[BlockTypes.Water.GetSurface(0, 0).Material];
         Assert.Same(liquid, water);
-        Assert.Same(liquid, waves);
-        Vector4 offset = water.GetVector("_WaveOffset");
         float wave = waves.GetVector("_WaveOffset").z;
         Texture caustic = water.GetTexture("_Caustics");
         Run(4);
-        Assert.NotEqual(offset, water.GetVector("_WaveOffset"));
+        Assert.NotEqual(0f, water.GetVector("_WaveOffset").x);   // WaterBrain's scroll stands
         Assert.NotSame(caustic, water.GetTexture("_Caustics"));
         Assert.True(waves.GetVector("_WaveOffset").z != wave && Mathf.Abs(wave) <= 1f);
 

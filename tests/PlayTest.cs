@@ -101,7 +101,7 @@ public abstract class PlayTest : MenuTest
         while (!World[x, y, z].IsSolid)
             y--;
         Player.transform.position = new Vector3(x + 0.5f, y + 1.01f + Player.GetComponent<CharacterController>().height / 2, z + 0.5f);
-        Run(1);
+        Seconds(0.5f);   // the camera's landing kneel settles
     }
 
     // Turns the player and tilts the camera, as the mouse would, at the block's centre.

@@ -90,6 +90,10 @@ public class InventoryCollector : MonoBehaviour
 			InvGameItem item = equipment.GetItem(InvBaseItem.Slot.Weapon);
 			if (item != null && item.baseItem.collectable){
 				item.count--;
+
+				if (item.count <= 0) {
+					equipment.Unequip(InvBaseItem.Slot.Weapon);
+				}
 			}
 		}
 		catch (Exception e){
