@@ -131,8 +131,8 @@ public class PlayCharacterTests : PlayTest
         Play(verDistance: 48);
         Seconds(10.2f);
         CharStat health = Stat("Health");
-        // 46 blocks land at about -29.7 a second.
-        StandOn(0, 0);
+        // 46 blocks land at about -29.7 a second; no goblin's spawner is within 64 blocks, no mob hits.
+        StandOn(-10, -124);
         Player.transform.position += new Vector3(0, 10, 0);
         Seconds(3);
         Assert.Equal(100, health.Value);
