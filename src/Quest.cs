@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// A quest, under an object named after it in the QuestManager's tree. mobs names the NPCs that
 /// offer it, order ranks it among their quests, and it is offered once every required quest is
-/// completed. Taking it and completing it are kept in the character's CharPrefs.
+/// completed. Its state (offered, taken, completed) is kept in the character's CharPrefs.
 /// </summary>
 public class Quest : MonoBehaviour
 {
@@ -54,10 +54,5 @@ public class Quest : MonoBehaviour
     public void Take()
     {
         state = Taken;
-    }
-
-    public void Complete()
-    {
-        state = Completed;
     }
 }

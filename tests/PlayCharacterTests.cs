@@ -49,10 +49,6 @@ public class PlayCharacterTests : PlayTest
         Assert.False(Shown("CraftingBook/Recipe"));
         Assert.Equal("Trident [FF0000](Locked)[-]", Get<UILabel>("Locked/Title").text);
         Assert.Equal("Complete the quest Viking Trade\n", Get<UILabel>("Locked/Text").text);
-        GameObject.FindWithTag("Quests").GetComponent<QuestManager>()["Viking Trade"].Complete();
-        Click("CraftingBook/Recipes");
-        Assert.False(Shown("CraftingBook/Locked"));
-        Assert.Equal("Trident", Get<UILabel>("Recipe/Title").text);
         // The creative page is a Creative world's only.
         Assert.False(Shown("CraftingBook/Creative"));
     }

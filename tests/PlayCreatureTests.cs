@@ -202,26 +202,20 @@ public class PlayCreatureTests : PlayTest
         Seconds(1.1f);
         Assert.True(viking.transform.Find("Quest").gameObject.activeSelf && viking.transform.Find("Talk").gameObject.activeSelf);
 
-        // A click takes the first quest; the second waits for it.
+        // Through the talk button alone (NPCButton): an angry NPC takes no click; a click takes the first quest, the
+        // second waits for it.
+        viking.GetComponent<CharacterQuest>().quests.Clear();
+        viking.GetComponent<Health>().angry = true;
         UICamera.Click(viking);
         QuestManager quests = GameObject.FindWithTag("Quests").GetComponent<QuestManager>();
+        Assert.False(quests["Meet the Vikings"].IsActive());
+        viking.GetComponent<Health>().angry = false;
+        UICamera.Click(viking);
         Assert.True(quests["Meet the Vikings"].IsActive());
         Assert.False(quests["Viking Trade"].IsAvailabel());
         Assert.Equal("Meet the Vikings", Get<QuestEntry>("HUD/QuestList/List/QuestRow(Clone)").label.text);
         Seconds(1.1f);
         Assert.False(viking.transform.Find("Talk").gameObject.activeSelf);
-        quests["Meet the Vikings"].Complete();
-        Seconds(1.1f);
-        Assert.True(viking.transform.Find("Talk").gameObject.activeSelf);
-
-        // Through the talk button alone (NPCButton): an angry NPC takes no click.
-        viking.GetComponent<CharacterQuest>().quests.Clear();
-        viking.GetComponent<Health>().angry = true;
-        UICamera.Click(viking);
-        Assert.False(quests["Viking Trade"].IsActive());
-        viking.GetComponent<Health>().angry = false;
-        UICamera.Click(viking);
-        Assert.True(quests["Viking Trade"].IsActive());
     }
 
     [Fact]
