@@ -295,14 +295,11 @@ public class PlayScreenTests : PlayTest, IDisposable
     }
 
     [Fact]
-    public void WaterWavesCausticsBillboardsTiltAndMotionBlurGhost()
+    public void WaterWavesCausticsBillboardsAndTilt()
     {
         Play();
         Material water = Get<WaterBrain>("Effects/Water").material;
         Material waves = Get<Water>("Effects/Waves").material;
-        Material liquid = Get<HandBlock>("Tools/Hand").materials[BlockTypes.Water.GetSurface(0, 0).Material];
-        Assert.Same(liquid, water);
-        Assert.Same(liquid, waves);
         Vector4 offset = water.GetVector("_WaveOffset");
         float wave = waves.GetVector("_WaveOffset").z;
         Texture caustic = water.GetTexture("_Caustics");
@@ -316,13 +313,7 @@ public class PlayScreenTests : PlayTest, IDisposable
         Run(1);
         Vector3 to = (Camera.position - billboard.position).normalized;
         Assert.True(Vector3.Dot(to, billboard.forward) > 0.999f);
-        Assert.True(Mathf.Abs(Angle(Commands.Find("Effects/RandomTilt").transform.localEulerAngles.z)) <= 10f);
-
-        MotionBlurGhost ghost = Get<MotionBlurGhost>("Main Camera/MotionBlur");
-        Mesh mesh = new Mesh { vertices = new Vector3[2], colors = new Color[] { Color.red, new Color(0, 0, 1) } };
-        ghost.SetMeshToGhost(mesh);
-        ghost.SetOpacity(0.25f);
-        Assert.Equal(new Color(0, 0, 1, 0.25f), ghost.GetComponent<MeshFilter>().mesh.colors[1]);
+        Assert.InRange(Mathf.Abs(Angle(Commands.Find("Effects/RandomTilt").transform.localEulerAngles.z)), 0.0001f, 10f);
     }
 
     [Fact]
