@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// A character stat (health, breath, mana): a value kept within 0..MaxValue, a base maximum that
-/// skills raise, optionally scaled by an equipment modifier. Both are kept in the character's
-/// CharPrefs under key, loaded on Awake and stored on the "SaveCharacterData" broadcast.
+/// A character stat (health, breath, mana): a value kept within 0..MaxValue, the base maximum that
+/// skills raise. Both are kept in the character's CharPrefs under key, loaded on Awake and stored on
+/// the "SaveCharacterData" broadcast.
 /// </summary>
 public class CharStat : MonoBehaviour
 {
@@ -13,10 +13,6 @@ public class CharStat : MonoBehaviour
     public string key = "Health";
     public float _currentValue = 100f;
     public float _baseMaxValue = 100f;
-
-    public InvEquipment equipment;
-    public bool useModifier;
-    public InvStat.Identifier modifier;
 
     public virtual float Value
     {
@@ -41,14 +37,7 @@ public class CharStat : MonoBehaviour
 
     public float MaxValue
     {
-        get
-        {
-            if (useModifier && equipment != null)
-            {
-                return equipment.ApplyStats(modifier, _baseMaxValue);
-            }
-            return _baseMaxValue;
-        }
+        get { return _baseMaxValue; }
     }
 
     void Awake()
