@@ -207,21 +207,9 @@ namespace Host
             return s.Length >= 2 && s.StartsWith("\"") && s.EndsWith("\"") ? s.Substring(1, s.Length - 2) : s;
         }
 
-        // The field a player types into: a UIInput's text, else the label's.
+        // The field a player types into: its label's text.
         static bool SetText(GameObject go, string text)
         {
-            foreach (Component c in go.GetComponents<Component>())
-            {
-                if (c != null && c.GetType().Name == "UIInput")
-                {
-                    PropertyInfo p = c.GetType().GetProperty("text");
-                    if (p != null)
-                        p.SetValue(c, text);
-                    else
-                        c.GetType().GetField("text").SetValue(c, text);
-                    return true;
-                }
-            }
             UILabel label = go.GetComponent<UILabel>();
             if (label == null)
                 return false;
