@@ -9,8 +9,6 @@ namespace Host
     {
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
 
-        public static string Current;
-
         public static void Register(string name, Action build)
         {
             builders[name] = build;
@@ -34,7 +32,6 @@ namespace Host
             {
                 EngineHost.EndLoad();
             }
-            Current = name;
             Console.WriteLine("scene " + name + " loaded");
             return true;
         }
