@@ -6,7 +6,7 @@ using Blocksters.Terrain.chunk;
 /// Moves a mob as its AI asks: turns toward lookat, walks by the sum of the input directions
 /// (in units a second), falls unless flying or swimming, and jumps when asked or walking into a block,
 /// once on the ground.
-/// It moves through the mob's TerrainCharacterController, which stops at blocks, where it has one.
+/// It moves through the mob's TerrainCharacterController, which stops at blocks.
 /// </summary>
 [RequireComponent(typeof(CharacterController))]
 public class AICharacterMotor : MonoBehaviour
@@ -48,12 +48,10 @@ public class AICharacterMotor : MonoBehaviour
 
     private Dictionary<string, Vector3> inputMoveDirection = new Dictionary<string, Vector3>();
     private bool jump;
-    private CharacterController controller;
     private TerrainCharacterController terrainController;
 
     void Awake()
     {
-        controller = GetComponent<CharacterController>();
         terrainController = GetComponent<TerrainCharacterController>();
         lookat = transform.rotation;
     }
@@ -90,7 +88,7 @@ public class AICharacterMotor : MonoBehaviour
             velocity.y = Mathf.Max(velocity.y - movement.gravity * Time.deltaTime, -movement.maxFallSpeed);
 
         Vector3 step = velocity * Time.deltaTime;
-        CollisionFlags flags = terrainController != null ? terrainController.Move(step) : controller.Move(step);
+        CollisionFlags flags = terrainController.Move(step);
         grounded = (flags & CollisionFlags.Below) != 0;
         // A block in the way of a walk on the ground is jumped (the auto jump).
         if (grounded && (flags & CollisionFlags.Sides) != 0)

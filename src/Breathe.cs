@@ -18,18 +18,6 @@ public class Breathe : MonoBehaviour
 
     float time;
 
-    void Start()
-    {
-        if (motor == null)
-        {
-            motor = GetComponent<CharacterMotor>();
-        }
-        if (health == null)
-        {
-            health = GetComponent<PlayerHealth>();
-        }
-    }
-
     void Update()
     {
         time += Time.deltaTime;
@@ -42,7 +30,7 @@ public class Breathe : MonoBehaviour
         bool underWater = motor.swimming.headUnderwater;
         breath.Value += airBreathAdj + (underWater ? liquidBreathAdj : 0f);
 
-        if (underWater && breath.Value <= 0f && health != null)
+        if (underWater && breath.Value <= 0f)
         {
             health.GetAttacked(-drownDamage, false);
         }

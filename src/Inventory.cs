@@ -24,7 +24,7 @@ public class Inventory : MonoBehaviour
     {
         foreach (GameObject w in windows)
         {
-            if (w != null && w.activeSelf)
+            if (w.activeSelf)
             {
                 return true;
             }
@@ -37,7 +37,7 @@ public class Inventory : MonoBehaviour
     /// </summary>
     public static bool QuickAccessActive()
     {
-        return instance != null && instance.quickAccess != null && instance.quickAccess.activeSelf;
+        return instance.quickAccess.activeSelf;
     }
 
     void DiePanel()

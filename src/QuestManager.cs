@@ -43,9 +43,6 @@ public class QuestManager : MonoBehaviour
     void OnNPCQuest(Quest quest)
     {
         quest.Take();
-        if (questList != null)
-        {
-            questList.ReloadQuests();
-        }
+        questList.ReloadQuests();
     }
 }

@@ -12,9 +12,6 @@ public class TeleportTool : MonoBehaviour
     public void TeleportToBed(Bed bed)
     {
         GameObject.FindWithTag("Player").SendMessage("RespawnAt", bed);
-        if (bedList != null)
-        {
-            bedList.SetActive(false);
-        }
+        bedList.SetActive(false);
     }
 }
