@@ -46,19 +46,6 @@ public abstract class UITweener : MonoBehaviour
 
     // Applies the value at factor (0 at "from", 1 at "to").
     protected abstract void OnUpdate(float factor);
-
-    protected static T Begin<T>(GameObject go, float duration) where T : UITweener
-    {
-        T tween = go.GetComponent<T>();
-        if (tween == null)
-        {
-            tween = go.AddComponent<T>();
-        }
-        tween.duration = duration;
-        tween.mFactor = 0f;
-        tween.Play(true);
-        return tween;
-    }
 }
 
 // Tweens the colour of the widget on its object.
@@ -75,15 +62,6 @@ public class TweenColor : UITweener
             widget.color = Color.Lerp(from, to, factor);
         }
     }
-
-    public static TweenColor Begin(GameObject go, float duration, Color color)
-    {
-        UIWidget widget = go.GetComponent<UIWidget>();
-        TweenColor tween = Begin<TweenColor>(go, duration);
-        tween.from = (widget != null) ? widget.color : Color.white;
-        tween.to = color;
-        return tween;
-    }
 }
 
 // Tweens its object's local position.
@@ -95,14 +73,6 @@ public class TweenPosition : UITweener
     protected override void OnUpdate(float factor)
     {
         transform.localPosition = Vector3.Lerp(from, to, factor);
-    }
-
-    public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
-    {
-        TweenPosition tween = Begin<TweenPosition>(go, duration);
-        tween.from = go.transform.localPosition;
-        tween.to = pos;
-        return tween;
     }
 }
 

@@ -53,8 +53,7 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity;
-        public bool freezeRotation, isKinematic, useGravity = true;
+        public bool freezeRotation;
     }
 
     public struct RaycastHit
