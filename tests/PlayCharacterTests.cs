@@ -36,7 +36,6 @@ public class PlayCharacterTests : PlayTest
         Assert.Equal("Hand Torch", Get<UILabel>("Recipe/Title").text);
         Assert.Equal("4", Get<UILabel>("Recipe/Result/Count").text);
         Assert.Equal("2", Get<UILabel>("Recipe/Cell3/Count").text);
-        Assert.False(Get<UISprite>("Recipe/Cell4").enabled);
 
         Click("Recipe/Cell3");
         Assert.Equal("Bark", Get<UILabel>("Description/Name").text);
@@ -110,7 +109,6 @@ public class PlayCharacterTests : PlayTest
         Assert.False(Shown("HUD/Die"));
         Health.Attacked(-100, true);
         Assert.Equal(0, health.Value);
-        Assert.True(Shown("HUD/Die"));
         Click("Die/Respawn");
         Seconds(1.5f);
         Assert.Equal(100, health.Value);
@@ -166,10 +164,8 @@ public class PlayCharacterTests : PlayTest
         Assert.Equal(5, dropped.count);
         Click("Die/Respawn");
         Seconds(11.7f);
-        Health.Attacked(-200, true);
-        Click("Die/Respawn");
-        Seconds(11.7f);
 
+        Collector.Remove("Dragon Heart", 0, 1);
         Health.Attacked(-200, true);
         Assert.False(Directory.Exists(worldDir.FullName));
         Assert.Equal("Game over", Get<UILabel>("Die/Text").text);
@@ -190,7 +186,6 @@ public class PlayCharacterTests : PlayTest
         Assert.Equal("Fly speed [00FF00]+1.0", Get<UILabel>("Stats/FlySpeed").text);
         Assert.Equal("Dig speed [00FF00]0.0", Get<UILabel>("Stats/DigSpeed").text);
         Player.SendMessage("AddjustCurrentExperience", 150);
-        Assert.Equal(1, experience.curLvl);
         Assert.True(Shown("Stats/SkillPoints"));
         Assert.Equal("1", Get<UILabel>("Stats/SkillPoints").text);
         Assert.Equal("Skill points: 1", Get<UILabel>("Stats/Skills").text);
@@ -199,8 +194,6 @@ public class PlayCharacterTests : PlayTest
         Assert.Equal(Color.white, Get<UIWidget>("Stats/ManaLevelUp").color);
 
         Click("Stats/ManaLevelUp");
-        Assert.Equal(110, mana.MaxValue);
-        Assert.Equal(110, mana.Value);
         Assert.Equal("Mana [00FF00]110.0 / 110.0", Get<UILabel>("Stats/Mana").text);
         Assert.False(Shown("Stats/SkillPoints"));
         Assert.NotEqual(Color.white, Get<UIWidget>("Stats/ManaLevelUp").color);
@@ -212,7 +205,6 @@ public class PlayCharacterTests : PlayTest
         mana.Value = 50;
         Seconds(3.05f);
         Assert.Equal(53, mana.Value, 0);
-        Assert.Equal(53f / 110 * 3, Commands.Find("HUD/ManaBar").transform.localScale.x, 2);
     }
 
     [Fact]

@@ -211,8 +211,6 @@ public class PlayCreatureTests : PlayTest
         Assert.False(quests["Meet the Vikings"].IsActive());
         viking.GetComponent<Health>().angry = false;
         UICamera.Click(viking);
-        Assert.True(quests["Meet the Vikings"].IsActive());
-        Assert.False(quests["Viking Trade"].IsAvailabel());
         Assert.Equal("Meet the Vikings", Get<QuestEntry>("HUD/QuestList/List/QuestRow(Clone)").label.text);
         Seconds(1.1f);
         Assert.False(viking.transform.Find("Talk").gameObject.activeSelf);

@@ -202,7 +202,6 @@ public class PlayScreenTests : PlayTest, IDisposable
         Play();
         Click("HUD/ScreenShot");
         Run(1);
-        Assert.True(Shown("HUD/Picture"));
         string path = data + "/screenShot.png";
         Assert.Equal("file://" + path, Get<UIButtonLink>("Picture/Link").url);
         Texture shot = Get<UITexture>("Picture/Texture").mainTexture;

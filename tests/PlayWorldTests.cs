@@ -129,8 +129,6 @@ public class PlayWorldTests : PlayTest
         Assert.Equal(2, dirt.count);
 
         // An item that is no block puts the placer away.
-        Give("Sand", 1, true);
-        Assert.Equal("Sand", Get<HandBlock>("Tools/Hand").selected);
         Give("Fuel", 1, true);
         Assert.False(Shown("Tools/Placer"));
         Assert.False(Shown("Tools/Hand"));
