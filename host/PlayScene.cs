@@ -175,8 +175,9 @@ namespace Host
             mogaLookX.enabled = false;
 
             GameObject hud = Obj("HUD");
+            // The dig ring starts clear; a dig fades it in, the end of the dig out.
             GameObject cooldown = Obj("Cooldown", hud);
-            Cooldown ring = Add<Cooldown>(cooldown, c => { c.sprite = Add<UIFilledSprite>(Obj("Ring", cooldown)); c.icon = Add<UISlicedSprite>(Obj("Icon", cooldown)); c.maxAlpha = 1f; c.color = Color.white; c.uppearFadeLenggth = 0.2f; c.dissapearFadeLenggth = 0.2f; });
+            Cooldown ring = Add<Cooldown>(cooldown, c => { c.sprite = Add<UIFilledSprite>(Obj("Ring", cooldown)); c.icon = Add<UISlicedSprite>(Obj("Icon", cooldown)); c.maxAlpha = 1f; c.color = new Color(1f, 1f, 1f, 0f); c.uppearFadeLenggth = 0.2f; c.dissapearFadeLenggth = 0.2f; });
             GameObject hand = Obj("Hand", tools);
             Add<MeshFilter>(hand);
             Add<MeshRenderer>(hand).material = terrainMat;

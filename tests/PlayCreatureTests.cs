@@ -212,6 +212,7 @@ public class PlayCreatureTests : PlayTest
         viking.GetComponent<Health>().angry = false;
         UICamera.Click(viking);
         Assert.Equal("Meet the Vikings", Get<QuestEntry>("HUD/QuestList/List/QuestRow(Clone)").label.text);
+        Assert.True(Find("HUD/QuestList/Background").transform.localScale.y > 0f);
         Seconds(1.1f);
         Assert.False(viking.transform.Find("Talk").gameObject.activeSelf);
     }
@@ -255,6 +256,8 @@ public class PlayCreatureTests : PlayTest
         Click("HUD/OpenWorlds");
         UIWorldItem[] worlds = GameObject.Find("HUD/Worlds/List").GetComponentsInChildren<UIWorldItem>();
         Assert.Equal(new[] { "Other", "Test" }, System.Array.ConvertAll(worlds, w => w.label.text).OrderBy(n => n));
+        // The background stretches over the two rows.
+        Assert.Equal(2f, Find("HUD/Worlds/Background").transform.localScale.y);
         UIWorldItem other = System.Array.Find(worlds, w => w.label.text == "Other");
         UICamera.Click(other.gameObject);
         Run(1);
@@ -369,6 +372,14 @@ public class PlayCreatureTests : PlayTest
         World[at.X, at.Y - 6, at.Z] = new Block(BlockTypes.Rock);
         tnt = Spawn("Blocks/TNT", new Vector3(at.X + 0.5f, at.Y - 5.5f, at.Z + 0.5f));
         Seconds(3.5f);
+        Assert.True(tnt == null);
+
+        // TNT without its blinking marker blows all the same, and goes.
+        World[at.X, at.Y - 6, at.Z] = new Block(BlockTypes.GetByName("TNT"));
+        tnt = Spawn("Blocks/TNT", new Vector3(at.X + 0.5f, at.Y - 5.5f, at.Z + 0.5f));
+        tnt.GetComponent<Tnt>().selection = null;
+        Seconds(11f);
+        Assert.Equal(BlockTypes.None, World[at.X, at.Y - 6, at.Z].type);
         Assert.True(tnt == null);
     }
 

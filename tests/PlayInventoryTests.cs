@@ -40,6 +40,10 @@ public class PlayInventoryTests : PlayTest
         Assert.Null(Collector.equipment.GetItem(InvBaseItem.Slot.Weapon));
         Assert.False(Shown("Tools/Placer"));
         Assert.Equal("3", Count(1));
+        // Taken again, the block shows in the hand again.
+        Drag("InventoryWindow/Slot1", "InventoryWindow/Weapon");
+        Assert.True(Get<MeshFilter>("Tools/Hand").mesh != null);
+        Click("InventoryWindow/Weapon");
 
         // The shield is no hand item: it stays carried until the left hand's slot takes it, with its armour.
         Click("InventoryWindow/Slot0");

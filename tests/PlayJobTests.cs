@@ -156,6 +156,14 @@ public class PlayJobTests : PlayTest
         Commands.Run("drag 700 360");
         Commands.Run("untouch");
         Assert.True(Angle(Player.transform.eulerAngles.y - yaw) > 5f);
+        // A finger put down while another holds the view turns it once that one lets go.
+        Commands.Run("touch world 640 360");
+        Commands.Run("touch world 640 360 1");
+        Commands.Run("untouch");
+        yaw = Player.transform.eulerAngles.y;
+        Commands.Run("drag 700 360 world 1");
+        Commands.Run("untouch 1");
+        Assert.True(Angle(Player.transform.eulerAngles.y - yaw) > 5f);
 
         // Tilt turns the view once chosen in the settings; calibrated, that tilt is rest.
         Commands.Run("tilt 0.5 0 0");

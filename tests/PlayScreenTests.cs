@@ -146,7 +146,11 @@ public class PlayScreenTests : PlayTest, IDisposable
         Cooldown ring = Get<Cooldown>("HUD/Cooldown");
         Assert.True(ring.sprite.fillAmount > 0f);
         Assert.Equal(1f, ring.sprite.color.a, 3);
+        // With a smooth fade, the end of the dig fades the ring out once.
+        ring.smoothFade = true;
         Release();
+        Seconds(0.5f);
+        Assert.Equal(0f, ring.sprite.color.a);
 
         // The hint blinks once a second.
         UISlicedSprite blink = Get<UISlicedSprite>("HUD/Attention");

@@ -354,10 +354,11 @@ public class PlayWorldTests : PlayTest
         Assert.False(c.Collect("Sand", 0, 1));
         Assert.True(c.Collect("Dirt", 0, 1));
 
-        // Taking more than a stack empties it and takes the rest from the next.
+        // Taking more than a stack empties it and takes the rest from the next, which is emptied
+        // too when the rest is just what it holds.
         c.Remove("Dirt", -1, 7);
         Assert.Null(c.storage[0]);
-        Assert.Equal(0, c.storage[1].count);
+        Assert.Null(c.storage[1]);
     }
 
     static int Count(string name)

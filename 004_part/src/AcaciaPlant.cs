@@ -98,7 +98,7 @@ public class AcaciaPlant : MonoBehaviour {
 			
 			// This only applies before the first stage. Stage 0 overwrites this cell with bark, so
 			// after that the type is never "Acacia Plant" and the check must not run.
-			if( step == 0 && type.name != "Acacia Plant" ) {
+			if( step == 0 && canGrow && type.name != "Acacia Plant" ) {
 				Destroy( gameObject );
 			}
 

@@ -81,7 +81,7 @@ public class ApplePlant:MonoBehaviour
 
 			// Before the first growth step, the seedling removes itself if its block is no longer
 			// an apple tree plant.
-			if (step == 0 && type.name != "Apple Tree Plant") {
+			if (step == 0 && canGrow && type.name != "Apple Tree Plant") {
 				Destroy(gameObject);
 			}
 

@@ -69,7 +69,7 @@ public class BaobabPlant : MonoBehaviour
 			// The check is only made while step is 0. Once the floor is placed it covers the
 			// sapling's own block with bark, so from then on the name no longer matches and this
 			// test would destroy the tree mid-growth.
-			if(step == 0 && type.name != "Baobab Plant") {
+			if(step == 0 && canGrow && type.name != "Baobab Plant") {
 				Destroy(gameObject);
 			}
 

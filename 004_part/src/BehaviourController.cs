@@ -475,8 +475,10 @@ public class BehaviourController : BABehaviourLibrary_BehaviourImpl
         if(TerrainLoader.Mode == WorldMode.Titan)
             return false;
 
-        // target is assumed non-null. Callers without a null check throw if no target has been
-        // found.
+        // No target, or one destroyed since the last search, cannot be attacked.
+        if (target == null)
+            return false;
+
         var distance = target.transform.position - transform.position;
 
         // Squared distances are compared to avoid a square root. For example, attackRange 3 admits
@@ -514,6 +516,8 @@ public class BehaviourController : BABehaviourLibrary_BehaviourImpl
     public override BehaveResult TickSeekTargetAction(Tree sender, string stringParameter, float distance,
                                                         IAgent agent, System.Object data)
     {
+        if (target == null)
+            return BehaveResult.Failure;
 
         Vector3 direction = target.transform.position - transform.position;
         if (!seekUpDown)
@@ -533,6 +537,8 @@ public class BehaviourController : BABehaviourLibrary_BehaviourImpl
     public override BehaveResult TickDragonSeekTargetAction(Tree sender, string stringParameter, float distance,
                                                         IAgent agent, System.Object data)
     {
+        if (target == null)
+            return BehaveResult.Failure;
 
         Vector3 direction = target.transform.position - transform.position;
         if (!seekUpDown)

@@ -70,7 +70,7 @@ public class BirchPlant : MonoBehaviour {
 			}
 			// Before the first step the cell must still hold the plant block; if it was removed or
 			// replaced, the sapling object removes itself.
-			if(step == 0 && type.name != "Birch Plant"){
+			if(step == 0 && canGrow && type.name != "Birch Plant"){
 				Destroy(gameObject);
 			}
 			yield return new WaitForSeconds(1);

@@ -19,6 +19,16 @@ public class BossSoundCheck : MonoBehaviour
 		StartCoroutine( PlayCheck() );
 	}
 
+	void OnEnable()
+	{
+		// Restarts the polling that OnDisable stopped; the first start is Start's, once the
+		// objects are found.
+		if( player != null )
+		{
+			StartCoroutine( PlayCheck() );
+		}
+	}
+
 	void OnDisable()
     {
         // Stops the polling loop and the music so it does not keep playing after this object is

@@ -57,7 +57,7 @@ public class CactusPlant : MonoBehaviour {
 				StopCoroutine("Growing");
 				growing = false;
 			}
-			if(step == 0 && type.name != "Cactus Plant"){
+			if(step == 0 && canGrow && type.name != "Cactus Plant"){
 				Destroy(gameObject);
 			}
 			yield return new WaitForSeconds(1);

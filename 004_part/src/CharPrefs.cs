@@ -135,10 +135,14 @@ public sealed class CharPrefs
 			if (value == null) {
 				Debug.Log ("null for key "+key);
 			}
-			// Floats read back from the file arrive as double.
+			// Floats read back from the file arrive as double, or as long when they are whole.
 			if (value.GetType () == typeof(double)) {
 				double doubleValue = (double)value;
 				return (float)doubleValue;
+			}
+			if (value.GetType () == typeof(long)) {
+				long longValue = (long)value;
+				return (float)longValue;
 			}
 			return (float)value;
 		} else {

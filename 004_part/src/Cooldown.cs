@@ -27,7 +27,7 @@ public class Cooldown : MonoBehaviour
 	
 	/// <summary>
 	/// Takes percent as 0..1 and is ignored while an automatic cooldown runs. Above 0.01 it fades
-	/// in once; at or below it starts a fade out on each call while active.
+	/// in once; at or below it fades out once after a fade in, while active.
 	/// </summary>
 	public void UpdatableIndicator(float percent, string name)
 	{
@@ -43,7 +43,7 @@ public class Cooldown : MonoBehaviour
 			}
 			else
 			{
-				if(gameObject.activeInHierarchy)
+				if(faded && gameObject.activeInHierarchy)
 				{
 					StartCoroutine(FadeOut());
 				}

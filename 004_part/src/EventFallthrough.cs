@@ -62,7 +62,8 @@ public class EventFallthrough : MonoBehaviour
       return;
     }
 
-    if ( inventory != null && inventory.isWindowOpen() )
+    // A new press is refused while the inventory window is open; a release still ends the press.
+    if ( pressed && inventory != null && inventory.isWindowOpen() )
     {
       touch = null;
       return;
@@ -173,7 +174,7 @@ public class EventFallthrough : MonoBehaviour
       // touch.
       if ( touch.pressed != gameObject && touch.pressed.layer != DoorLayer )
       {
-        Debug.Log( "Exiting because of something touched", UICamera.currentTouch.pressed );
+        Debug.Log( "Exiting because of something touched", touch.pressed );
         return;
       }
       

@@ -24,8 +24,9 @@ internal class BlockingQueue<T> : IQueue<T> {
     public T Dequeue() {
         lock (_queue)
         {
-			// A single if, not a loop: one Pulse per Enqueue wakes a single waiter.
-			if (_queue.Count == 0)
+			// A loop, not a single if: another consumer may take the item before a woken waiter
+			// gets the lock back.
+			while (_queue.Count == 0)
 				Monitor.Wait(_queue);
 			return _queue.Dequeue();
 		}
@@ -56,15 +57,16 @@ public class FGWorker : MonoBehaviour
 	private object lockObj = new object();
 	
 	void Update() {
-		// Keeps running jobs until about 20 ms have passed since the previous frame's time.
-		float timeMax = Time.time - Time.deltaTime;
+		// Keeps running jobs until about 20 ms have passed since the previous frame's time. Time.time
+		// stands still within a frame, so the clock read is the real one.
+		float timeMax = Time.realtimeSinceStartup - Time.deltaTime;
  		do {
 			Job job = dequeue();
 			if (job == null) {
 				return;
 			}
 			job();
-		} while (Time.time - timeMax < 0.02f);
+		} while (Time.realtimeSinceStartup - timeMax < 0.02f);
 	}
 
 	Job dequeue() {

@@ -55,9 +55,8 @@ public class Fence : MonoBehaviour
       if ( makePlank )
       {
         Vector3 pos = new Vector3 ( transform.position.x + 0.9f, transform.position.y, transform.position.z );
-        // This quaternion is all zeros rather than the identity. The north and south planks use a
-        // different raw quaternion.
-        GameObject newPlank = Instantiate ( planks, pos, new Quaternion ( 0f, 0f, 0f, 0f ) ) as GameObject;
+        // The north and south planks use a different, unnormalised quaternion.
+        GameObject newPlank = Instantiate ( planks, pos, Quaternion.identity ) as GameObject;
         // The plank is parented to this fence, so moving the fence moves it too.
         newPlank.transform.parent = this.transform;
       }
@@ -84,7 +83,7 @@ public class Fence : MonoBehaviour
       if ( makePlank )
       {
         Vector3 pos = new Vector3 ( transform.position.x - 0.1f, transform.position.y, transform.position.z );
-        GameObject newPlank = Instantiate ( planks, pos, new Quaternion ( 0f, 0f, 0f, 0f ) ) as GameObject;
+        GameObject newPlank = Instantiate ( planks, pos, Quaternion.identity ) as GameObject;
         newPlank.transform.parent = this.transform;
       }
     }

@@ -64,9 +64,9 @@ public class HUDFPS : MonoBehaviour
     void Update()
     {
         timeleft -= Time.deltaTime;
-        // Per-frame rates are averaged over the interval and scaled by timeScale, so a paused game
-        // reads 0 FPS.
-        accum += Time.timeScale / Time.deltaTime;
+        // Per-frame rates are averaged over the interval and scaled by timeScale; a paused frame,
+        // in which no time passes, adds 0.
+        accum += Time.deltaTime > 0 ? Time.timeScale / Time.deltaTime : 0;
         ++frames;
         // Interval ended - update GUI text and start new interval
         if (timeleft <= 0.0)

@@ -29,8 +29,9 @@ public class HandBlock : MonoBehaviour {
 	/// </param>
 	Mesh makeCube(BlockType type, byte data) {
 		
-		// start with proto cube
-		Mesh mesh = cubeMesh;
+		// start with a copy of the proto cube, so the prototype shared by every hand block and loot
+		// is never written or destroyed
+		Mesh mesh = (Mesh)Instantiate(cubeMesh);
 		
 		// vertices required to build the cube
 		Vector3[] vertices = new Vector3[] {
@@ -185,9 +186,9 @@ public class HandBlock : MonoBehaviour {
 
 
 		MeshRenderer renderer = GetComponent<MeshRenderer>();
-		// Writing into the array returned by materials does not change the renderer; the next line
-		// assigns the material that is actually used.
-		renderer.materials[0] = materials[materialIndex];
+		// Writing into the array returned by sharedMaterials does not change the renderer; the next
+		// line assigns the material that is actually used.
+		renderer.sharedMaterials[0] = materials[materialIndex];
 		renderer.material = materials[materialIndex];
 	}
 	/// <summary>

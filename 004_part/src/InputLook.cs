@@ -138,7 +138,7 @@ public abstract class InputLook : MonoBehaviour
 			targetTools.x = Mathf.Clamp(-delta.x*handToolAmount, -handToolMaxAmount, handToolMaxAmount);
 			targetTools.y = Mathf.Clamp(-delta.y*handToolAmount, -handToolMaxAmount, handToolMaxAmount);
 			
-			handTools.transform.localPosition = Vector3.Lerp(handTools.transform.localPosition,defoult+targetTools,Time.fixedDeltaTime*toolSmooth);
+			handTools.transform.localPosition = Vector3.Lerp(handTools.transform.localPosition,defoult+targetTools,Time.deltaTime*toolSmooth);
 		}
 	}
 

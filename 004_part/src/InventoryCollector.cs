@@ -139,7 +139,7 @@ public class InventoryCollector : MonoBehaviour
 				continue;
 			}
 			
-			if (item.count >= count){
+			if (item.count > count){
 				item.count -= count;
 				return;
 			}

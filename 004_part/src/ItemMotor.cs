@@ -54,8 +54,10 @@ public class ItemMotor : MonoBehaviour
         CollisionFlags flags = controller.Move(velocity * Time.deltaTime);
 		Vector3 newPos = tr.position;
 
-		// Velocity is rebuilt from the distance moved, so speed lost against blocks is dropped.
-		velocity = (newPos - oldPos) / Time.deltaTime;
+		// Velocity is rebuilt from the distance moved, so speed lost against blocks is dropped. A
+		// paused frame moves nothing and keeps the velocity.
+		if (Time.deltaTime > 0f)
+			velocity = (newPos - oldPos) / Time.deltaTime;
 
 
 		if (blockIsWater) {

@@ -59,7 +59,7 @@ public class JungleBushPlant : MonoBehaviour {
 				StopCoroutine("Growing");
 				growing = false;
 			}
-			if(step == 0 && type.name != "Jungle Bush Plant"){
+			if(step == 0 && canGrow && type.name != "Jungle Bush Plant"){
 				Destroy(gameObject);
 			}
 			yield return new WaitForSeconds(1);

@@ -73,7 +73,7 @@ public class JungleTreePlant : MonoBehaviour
             }
 			// Before the first layer is placed, the sapling is removed if its own block is no
 			// longer a jungle sapling block, such as when the block was broken.
-			if ((step == 0 && type.name != "Jungle Tree Plant")) Destroy (gameObject);
+			if ((step == 0 && canGrow && type.name != "Jungle Tree Plant")) Destroy (gameObject);
             yield return new WaitForSeconds(1f);
         }
     }

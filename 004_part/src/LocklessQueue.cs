@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using Blocksters.Terrain;
 using Blocksters.Terrain.chunk;
 using Blocksters.Terrain.generator;
@@ -30,7 +31,8 @@ public class LocklessQueue<T> : IQueue<T>
 			if (_count < _values.Length) {
 				// _count goes up only after the slot is written, so the reader never sees an
 				// unwritten slot.
-				_values[_count++] = value;
+				_values[_count] = value;
+				Volatile.Write(ref _count, _count + 1);
 				return true;
 			} else
 				return false;

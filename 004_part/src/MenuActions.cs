@@ -156,7 +156,7 @@ public class MenuActions : MonoBehaviour
             // Dismissing this error returns to the main panel.
             prevWindow = mainGamePanel;
             Debug.LogError(e);
-            newGamePanel.SetActive(false);
+            mainGamePanel.SetActive(false);
             exeption.SetActive(true);
             exeptionMessage.text = e.Message;
         }

@@ -63,7 +63,7 @@ public class OakPlant : MonoBehaviour
             }
             // The sapling is removed before its first layer if its own block is no longer an oak
             // sapling block.
-            if(step == 0 && type.name != "Oak Tree Plant") Destroy(gameObject);
+            if(step == 0 && canGrow && type.name != "Oak Tree Plant") Destroy(gameObject);
             yield return new WaitForSeconds(1f);
         }
     }

@@ -71,9 +71,8 @@ public class PalmPlant : MonoBehaviour {
 				growing = false;
 			}
 			// Step 0 writes bark into the sapling's own cell, so the name check only applies
-			// before growth begins. At step 0 an Unknown cell also fails this check, so the
-			// sapling is removed rather than paused.
-			if(step==0 && type.name != "Palm Plant") {
+			// before growth begins. An Unknown cell pauses growth instead.
+			if(step==0 && canGrow && type.name != "Palm Plant") {
 				Destroy(gameObject);
 			}
 			

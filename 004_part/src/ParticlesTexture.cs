@@ -191,9 +191,9 @@ public class ParticlesTexture : MonoBehaviour
         int texture = surf.Material;
 
         MeshRenderer width = GetComponent<MeshRenderer>();
-        // Renderer.materials returns a copy, so assigning an element does not change the renderer;
-        // the material assignment after it does.
-        width.materials[0] = materials[texture];
+        // Renderer.sharedMaterials returns a copy of the array, so assigning an element does not
+        // change the renderer; the material assignment after it does.
+        width.sharedMaterials[0] = materials[texture];
 
         width.material = materials[texture];
     }

@@ -60,7 +60,7 @@ public class PinePlant : MonoBehaviour
             }
             // This only applies before the first row. Step 0 puts bark on the sapling's own cell,
             // so later checks see bark instead of the sapling.
-            if (step == 0 && type.name != "Pine Plant")
+            if (step == 0 && canGrow && type.name != "Pine Plant")
             {
                 Destroy(gameObject);
             }

@@ -77,7 +77,7 @@ public class Pipe : MonoBehaviour {
 			// Spawned one cell toward the neighbour, while the left side spawns on this cell's own
 			// position.
 			Vector3 spawnPos = new Vector3(this.transform.position.x + 1, this.transform.position.y, this.transform.position.z);
-			GameObject child = Instantiate(pipe, spawnPos, new Quaternion(0, 0, 0, 0)) as GameObject;
+			GameObject child = Instantiate(pipe, spawnPos, Quaternion.identity) as GameObject;
 			child.transform.parent = this.transform;
 			}
 		}
@@ -99,7 +99,7 @@ public class Pipe : MonoBehaviour {
 			if (growPfu == true)
 			{
 			Vector3 spawnPos = new Vector3(this.transform.position.x, this.transform.position.y, this.transform.position.z);
-			GameObject child = Instantiate(pipe, spawnPos, new Quaternion(0, 0, 0, 0)) as GameObject;
+			GameObject child = Instantiate(pipe, spawnPos, Quaternion.identity) as GameObject;
 			child.transform.parent = this.transform;
 			}
 		}

@@ -79,9 +79,9 @@ public class PipePlacer : Placer {
 					this.transform.position = new Vector3(selected.X + .5f,selected.Y + .5f,selected.Z + .5f);//how we snap the block to the face were looking at.
 					return;
 				}
-				// A new target cell is remembered; the position is snapped the next frame when the
-				// same cell comes up again.
+				// A new target cell is remembered and the preview snapped onto it.
 				selected = sel;
+				this.transform.position = new Vector3(selected.X + .5f,selected.Y + .5f,selected.Z + .5f);
 
 				// highlight the block
 				renderer.enabled = true;

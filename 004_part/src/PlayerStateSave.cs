@@ -119,7 +119,7 @@ public class PlayerStateSave : MonoBehaviour
 	public void DeleteCharacterData()
 	{
 
-		PlayerPrefs.DeleteAll();
+		CharPrefs.Current().Reset();
 		
 		Debug.Log("Deleted Succesfull");
 	}

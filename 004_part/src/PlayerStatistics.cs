@@ -11,11 +11,14 @@ public class PlayerStatistics : MonoBehaviour
 
 	public void OnEnable() {
 
-		// Subscribes on every enable with no matching removal, so each re-enable adds another
-		// handler.
+		// Subscribes on every enable; OnDisable removes the handler again.
 		experience.LvlUpAction += CollectStats;
 
 		CollectStats();
+	}
+
+	public void OnDisable() {
+		experience.LvlUpAction -= CollectStats;
 	}
 
 	public void CollectStats()

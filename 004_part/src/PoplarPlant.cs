@@ -62,7 +62,7 @@ public class PoplarPlant : MonoBehaviour {
 			}
 			// Step 0 overwrites the sapling's cell with bark, so this check only holds before
 			// growth starts.
-			if(step==0 && type.name != "Poplar Plant") {
+			if(step==0 && canGrow && type.name != "Poplar Plant") {
 				Destroy(gameObject);
 			}
 			

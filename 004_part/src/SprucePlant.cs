@@ -68,7 +68,7 @@ public class SprucePlant : MonoBehaviour
 			
 			// This check applies only before the first step: if the sapling block is gone, the
 			// plant object is removed.
-			if (step == 0 && type.name != "Spruce Plant")
+			if (step == 0 && canGrow && type.name != "Spruce Plant")
 			{
 				Destroy(gameObject);
 			}

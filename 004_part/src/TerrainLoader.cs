@@ -105,7 +105,7 @@ public class TerrainLoader : MonoBehaviour
 				loader.Clear();
 				chunksGO.Push(loader);
 				chunkMap.Remove(id);
-			} else {
+			} else if (chunkMesh != null) {
 				// Reuse order: the chunk's own loader, then a pooled one, then a new instance.
 				if (loader != null) {
 				} else if (chunksGO.Count > 0) {

@@ -106,6 +106,9 @@ public class TextureManager : MonoBehaviour {
     /// Files map to textures by index, so filenames and textures must line up one to one.
     /// </summary>
     IEnumerator ChangeTexture(string packName) {
+        // Each call counts its own textures: two packs loading at once keep to their slots, and one
+        // stopped midway leaves the next starting at texture 0.
+        int texCount = 0;
         // Iterate through all the registered filenames in the array
         foreach (string filename in filenames) { 
 
@@ -129,7 +132,6 @@ public class TextureManager : MonoBehaviour {
             // texture unchanged.
             texCount++;
         }
-        // Reset so the next pack starts at texture 0.
         texCount = 0; // reset the texture counter so we don't step an out of bouns exception.
     }
 

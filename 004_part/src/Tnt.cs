@@ -100,7 +100,8 @@ public class Tnt : MonoBehaviour
 	
 	IEnumerator Bloom()
 	{
-		while(true)
+		// Without a marker there is nothing to blink.
+		while(renderer != null)
 		{
 			// Each blink cycle lasts 1.4 seconds: 0.7 hidden, 0.7 shown.
 			yield return new WaitForSeconds(0.7f);
@@ -147,7 +148,8 @@ public class Tnt : MonoBehaviour
 		// effects and damage play out.
 		blowed = true;
 		StopCoroutine("Bloom");
-		renderer.enabled = false;
+		if (renderer != null)
+			renderer.enabled = false;
 		
 		// The effect and sound need at least one prefab and the marker. The sound plays from the
 		// marker's AudioSource.

@@ -65,7 +65,9 @@ public class TouchLook : InputLook
 				update = true;
 				deltaTime = Time.deltaTime;
 				
-				Vector2 position = touchPos[touch.fingerId];
+				// A finger that went down in a frame another finger won has no start yet: it moves
+				// nothing this frame.
+				Vector2 position = touchPos.ContainsKey(touch.fingerId) ? touchPos[touch.fingerId] : touch.position;
 				touchPos[touch.fingerId]=touch.position;
 				return (touch.position - position)*unitConverter;
 			}

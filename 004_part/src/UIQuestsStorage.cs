@@ -40,9 +40,11 @@ public class UIQuestsStorage : MonoBehaviour
                 t.localScale = new Vector3(1f, 1f, 1f);
                 
                 item.ShowQuest(quest);
+                // The table stacks the rows in one column, so the bounds grow by each row's height.
+                Bounds r = NGUIMath.CalculateRelativeWidgetBounds(t);
+                b.Encapsulate(new Vector3(r.size.x, b.min.y - r.size.y, 0f));
             }
 
-            // The bounds are never grown, so the background gets zero size.
             if (background != null) background.transform.localScale = b.size;
             if (table != null) table.Reposition();
         }

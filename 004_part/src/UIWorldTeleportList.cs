@@ -40,13 +40,15 @@ public class UIWorldTeleportList : MonoBehaviour
                     t.parent = myTrans;
                     t.localScale = new Vector3(1f, 1f, 1f);
                     w.SetWorld(d);
+                    // The table stacks the rows in one column, so the bounds grow by each row's height.
+                    Bounds r = NGUIMath.CalculateRelativeWidgetBounds(t);
+                    b.Encapsulate(new Vector3(r.size.x, b.min.y - r.size.y, 0f));
                 }
 			}
 
 			// Stretch the background to fit
 			if (background != null)
 			{
-                // Nothing adds to these bounds here, so the size is that of an empty Bounds.
                 background.transform.localScale = b.size;
 			}
 

@@ -132,9 +132,12 @@ public class WorldManager : MonoBehaviour
     {
         string path = Path.Combine(Application.persistentDataPath, "worlds");
         name = SanitizeName(name);
+        DirectoryInfo worlds = new DirectoryInfo(path);
         path = Path.Combine(path, name);
         DirectoryInfo directory = new DirectoryInfo(path);
-        if (!directory.Exists)
+        // Only a folder directly in the worlds folder is a world: "." or ".." would resolve to the
+        // worlds folder itself or the data folder above it.
+        if (!directory.Exists || directory.Parent.FullName != worlds.FullName)
         {
             throw new Exception(string.Format(Language.Get("NotFound"), name));
         }

@@ -32,8 +32,8 @@ namespace BlockStory.MiniJSON
             }
         }
 
-        // Dictionaries become objects, other collections arrays; float and double are written with
-        // a decimal point so that they come back as double.
+        // Dictionaries become objects, other collections arrays; float and double are written in
+        // their shortest form, so a whole one comes back as long.
         public static string Serialize(object obj)
         {
             using (MemoryStream stream = new MemoryStream())
@@ -106,10 +106,6 @@ namespace BlockStory.MiniJSON
                     return;
                 }
                 string s = (value is float) ? ((float)value).ToString("R", CultureInfo.InvariantCulture) : d.ToString("R", CultureInfo.InvariantCulture);
-                if (s.IndexOfAny(new char[] { '.', 'E' }) < 0)
-                {
-                    s += ".0";
-                }
                 writer.WriteRawValue(s, true);
             }
             else if (value is IDictionary)

@@ -44,6 +44,9 @@ namespace UnityEngine
         internal static float fixedAccumulator;
         internal static bool inFixed;
         public static float time { get { return inFixed ? fixedTime : t; } }
+        // The real clock, which goes on within a frame.
+        public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
+        static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
         public static float deltaTime { get { return inFixed ? fixedStep : dt; } }
         public static float smoothDeltaTime { get; private set; }
         public static float fixedDeltaTime { get { return fixedStep; } set { fixedStep = value; } }

@@ -32,6 +32,7 @@ namespace UnityEngine
             set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; }
         }
         public Material[] materials { get { return (Material[])mats.Clone(); } set { mats = (Material[])value.Clone(); } }
+        public Material[] sharedMaterials { get { return (Material[])mats.Clone(); } }
     }
 
     public class MeshRenderer : Renderer { }
