@@ -17,7 +17,6 @@ public class TextureManager : MonoBehaviour {
     private GameObject eventReceiver; 
     private string functionName;
     private string path;
-    private int texCount;
 
     /// <summary>
     /// Destroy is deferred until the frame ends, so childCount stays constant through the loop.
@@ -60,7 +59,6 @@ public class TextureManager : MonoBehaviour {
         int line = 0; // the line the prefab will spawn at. increment by padding
         int row = 0; // the column the prefab will spawn at
         int curCol = 1; // Continues clumn-counting.
-        texCount = 0; // texture counting
         foreach (string pack in packNames) {
             // Instantiate the object
             GameObject go = (GameObject)Instantiate(prefab);
@@ -106,8 +104,8 @@ public class TextureManager : MonoBehaviour {
     /// Files map to textures by index, so filenames and textures must line up one to one.
     /// </summary>
     IEnumerator ChangeTexture(string packName) {
-        // Each call counts its own textures: two packs loading at once keep to their slots, and one
-        // stopped midway leaves the next starting at texture 0.
+        // Each call counts its own textures from 0, so two packs loading at once, or one stopped
+        // midway, leave no count behind for the next.
         int texCount = 0;
         // Iterate through all the registered filenames in the array
         foreach (string filename in filenames) { 
@@ -132,7 +130,6 @@ public class TextureManager : MonoBehaviour {
             // texture unchanged.
             texCount++;
         }
-        texCount = 0; // reset the texture counter so we don't step an out of bouns exception.
     }
 
 

@@ -23,14 +23,15 @@ public static class NGUIMath
                     size = Vector3.Scale(size, p.localScale);
                 }
             }
+            Vector3 mid = new Vector3(centre.x, centre.y, 0f);
             Vector3 half = new Vector3(Mathf.Abs(size.x) / 2f, Mathf.Abs(size.y) / 2f, 0f);
             if (!any)
             {
-                b = new Bounds(new Vector3(centre.x, centre.y, 0f), half * 2f);
+                b = new Bounds(mid, Vector3.zero);
                 any = true;
             }
-            b.Encapsulate(new Vector3(centre.x, centre.y, 0f) - half);
-            b.Encapsulate(new Vector3(centre.x, centre.y, 0f) + half);
+            b.Encapsulate(mid - half);
+            b.Encapsulate(mid + half);
         }
         return b;
     }
