@@ -80,8 +80,8 @@ public class BTBehaviourLibraryFantasyC0T4 : BTTree
     public BTBehaviourLibraryFantasyC0T4(IAgent agent) : base(agent, typeof(L)) { root = FantasyTrees.Wander(); }
 }
 
-// FANTASY_Visitors: the node methods are in BTBehaviourLibraryFantasyC0T5.cs and .2.cs; this part
-// holds the tree's state, its subtrees and its entry points.
+// FANTASY_Visitors: the node methods are in BTBehaviourLibraryFantasyC0T5.cs and .FleeCrouchAttack.cs;
+// this part holds the tree's state, its subtrees and its entry points.
 public partial class BTBehaviourLibraryFantasyC0T5
 {
     bool rst0, rst1, rst2, rst3, rst4, rst5, rst6, rst7, rst8, rst9, rst10, rst11, rst12, rst13, rst14, rst15, rst16,
