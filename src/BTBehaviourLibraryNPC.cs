@@ -67,7 +67,7 @@ static class NPCTrees
     }
 }
 
-// NPC_VikingBehaviour: node 18, the death, is in its first-commit part
+// NPC_VikingBehaviour: node 18, the death, is in BTBehaviourLibraryNPCC0T0.cs
 public partial class BTBehaviourLibraryNPCC0T0
 {
     bool rst18;
@@ -86,7 +86,7 @@ public partial class BTBehaviourLibraryNPCC0T0
     public override void Reset(IAgent agent, Tree sender, object data) { root.Reset(agent, sender, data); }
 }
 
-// NPC_SourceOfLifeBehaviour: node 18, the death, is in its first-commit part
+// NPC_SourceOfLifeBehaviour: node 18, the death, is in BTBehaviourLibraryNPCC0T6.cs
 public partial class BTBehaviourLibraryNPCC0T6
 {
     bool rst18;
@@ -105,7 +105,7 @@ public partial class BTBehaviourLibraryNPCC0T6
     public override void Reset(IAgent agent, Tree sender, object data) { root.Reset(agent, sender, data); }
 }
 
-// NPC_HugoBehaviour: node 18, the death, is in its first-commit part
+// NPC_HugoBehaviour: node 18, the death, is in BTBehaviourLibraryNPCC0T12.cs
 public partial class BTBehaviourLibraryNPCC0T12
 {
     bool rst18;
@@ -124,7 +124,7 @@ public partial class BTBehaviourLibraryNPCC0T12
     public override void Reset(IAgent agent, Tree sender, object data) { root.Reset(agent, sender, data); }
 }
 
-// NPC_GoblinBehaviour: node 18, the death, is in its first-commit part
+// NPC_GoblinBehaviour: node 18, the death, is in BTBehaviourLibraryNPCC0T19.cs
 public partial class BTBehaviourLibraryNPCC0T19
 {
     bool rst18;
@@ -143,7 +143,7 @@ public partial class BTBehaviourLibraryNPCC0T19
     public override void Reset(IAgent agent, Tree sender, object data) { root.Reset(agent, sender, data); }
 }
 
-// NPC_ThiefBehaviour: node 18, the death, is in its first-commit part
+// NPC_ThiefBehaviour: node 18, the death, is in BTBehaviourLibraryNPCC0T24.cs
 public partial class BTBehaviourLibraryNPCC0T24
 {
     bool rst18;
@@ -162,7 +162,7 @@ public partial class BTBehaviourLibraryNPCC0T24
     public override void Reset(IAgent agent, Tree sender, object data) { root.Reset(agent, sender, data); }
 }
 
-// NPC_MWarriorBehaviour: node 18, the death, is in its first-commit part
+// NPC_MWarriorBehaviour: node 18, the death, is in BTBehaviourLibraryNPCC0T30.cs
 public partial class BTBehaviourLibraryNPCC0T30
 {
     bool rst18;
@@ -181,7 +181,7 @@ public partial class BTBehaviourLibraryNPCC0T30
     public override void Reset(IAgent agent, Tree sender, object data) { root.Reset(agent, sender, data); }
 }
 
-// NPC_FWarriorBehaviour: node 18, the death, is in its first-commit part
+// NPC_FWarriorBehaviour: node 18, the death, is in BTBehaviourLibraryNPCC0T36.cs
 public partial class BTBehaviourLibraryNPCC0T36
 {
     bool rst18;
@@ -200,7 +200,7 @@ public partial class BTBehaviourLibraryNPCC0T36
     public override void Reset(IAgent agent, Tree sender, object data) { root.Reset(agent, sender, data); }
 }
 
-// NPC_SkeletonBehaviour: node 18, the death, is in its first-commit part
+// NPC_SkeletonBehaviour: node 18, the death, is in BTBehaviourLibraryNPCC0T42.cs
 public partial class BTBehaviourLibraryNPCC0T42
 {
     bool rst18;
