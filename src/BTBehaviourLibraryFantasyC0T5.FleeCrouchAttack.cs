@@ -12,7 +12,7 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
             sender.LastTickedAction = FleeNode; 
 		// Only a Running result keeps init false, so the next tick continues the action; any
 		// finished result makes the next tick start it again.
-		init19 = tickResult == BehaveResult.Running ? false : true;
+		init19 = tickResult != BehaveResult.Running;
 		
 		if(tickResult == BehaveResult.Success)
 		{
@@ -47,7 +47,7 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
 		rst20 = true; 
 		Behave.Runtime.BehaveResult tickResult = sender.TickAgent(agent, CrouchNode, init20, sender, string.Empty,          0.5f, data); //LeafNode | Crouch
             sender.LastTickedAction = CrouchNode; 
-		init20 = tickResult == BehaveResult.Running ? false : true;
+		init20 = tickResult != BehaveResult.Running;
 		
 		if(tickResult == BehaveResult.Success)
 		{

@@ -1,3 +1,4 @@
+using static BLBehaviourLibraryFantasy;
 public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
 {
     /// <summary>
@@ -177,14 +178,14 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
         // Marks this node as touched so that a later Reset0 does real work; it is set on every
         // tick, including ticks that return Running.
         rst0 = true;
-        Behave.Runtime.BehaveResult result1;
+        Behave.Runtime.BehaveResult lResult;
         switch (idx0)
         {
             case 0:
-                result1 = Tick1(agent, sender, data);
+                lResult = Tick1(agent, sender, data);
                 break;
             case 1:
-                result1 = Tick13(agent, sender, data);
+                lResult = Tick13(agent, sender, data);
                 break;
             // Only reached if idx0 was left past the last child; the sequence treats that as
             // finished and reports Success after resetting.
@@ -192,9 +193,7 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
                 Reset0(agent, sender, data);
                 return Behave.Runtime.BehaveResult.Success;
         }
-
-        Behave.Runtime.BehaveResult tmp2 = result1;
-        switch (tmp2)
+        switch (lResult)
         {
             case Behave.Runtime.BehaveResult.Success:
                 // Unlike Tick18, advancing to the next child here returns Running, so the next
@@ -238,13 +237,13 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
     private Behave.Runtime.BehaveResult Tick1(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
     {
         rst1 = true;
-        // Decorator 17 is queried with init1, so it can tell a fresh entry from a continued one;
+        // Decorator WhileAlive is queried with init1, so it can tell a fresh entry from a continued one;
         // its result decides whether Tick21 runs as the guarded child.
-        Behave.Runtime.BehaveResult tmp3 = sender.TickAgent(agent, 17, init1, sender, string.Empty, 0.0f, data);
+        Behave.Runtime.BehaveResult tickResult = sender.TickAgent(agent, (int)DecoratorType.WhileAlive, init1, sender, string.Empty, 0.0f, data);
         // Recorded before the result is acted on, so it names this decorator even when the child
         // below records its own actions.
-        sender.LastTickedDecorator = 17;
-        switch (tmp3)
+        sender.LastTickedDecorator = (int)DecoratorType.WhileAlive;
+        switch (tickResult)
         {
             case Behave.Runtime.BehaveResult.Success:
                 switch (Tick21(agent, sender, data))
@@ -298,10 +297,10 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
             return;
         }
 
-        // init1 goes back to true before ResetAgent, so the next TickAgent for decorator 17 is
+        // init1 goes back to true before ResetAgent, so the next TickAgent for decorator WhileAlive is
         // treated as a fresh start.
         init1 = true;
-        sender.ResetAgent(agent, 17, sender, string.Empty, 0.0f, data);
+        sender.ResetAgent(agent, (int)DecoratorType.WhileAlive, sender, string.Empty, 0.0f, data);
         Reset21(agent, sender, data);
         rst1 = false;
     }
@@ -313,22 +312,20 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
     private Behave.Runtime.BehaveResult Tick2(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
     {
         rst2 = true;
-        Behave.Runtime.BehaveResult result4;
+        Behave.Runtime.BehaveResult lResult;
         switch (idx2)
         {
             case 0:
-                result4 = Tick3(agent, sender, data);
+                lResult = Tick3(agent, sender, data);
                 break;
             case 1:
-                result4 = Tick5(agent, sender, data);
+                lResult = Tick5(agent, sender, data);
                 break;
             default:
                 Reset2(agent, sender, data);
                 return Behave.Runtime.BehaveResult.Success;
         }
-
-        Behave.Runtime.BehaveResult tmp5 = result4;
-        switch (tmp5)
+        switch (lResult)
         {
             case Behave.Runtime.BehaveResult.Success:
                 idx2++;
@@ -363,11 +360,11 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
     private Behave.Runtime.BehaveResult Tick3(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
     {
         rst3 = true;
-        // Decorator 21 is ticked here with parameter 10.0f and again in Tick14 with 6.0f; each
-        // node keeps its own init flag, so the two uses do not share start state.
-        Behave.Runtime.BehaveResult tmp6 = sender.TickAgent(agent, 21, init3, sender, string.Empty, 10.0f, data);
-        sender.LastTickedDecorator = 21;
-        switch (tmp6)
+        // Decorator WhileTargetNotInRange is ticked here with parameter 10.0f and again in Tick14 with
+        // 6.0f; each node keeps its own init flag, so the two uses do not share start state.
+        Behave.Runtime.BehaveResult tickResult = sender.TickAgent(agent, (int)DecoratorType.WhileTargetNotInRange, init3, sender, string.Empty, 10.0f, data);
+        sender.LastTickedDecorator = (int)DecoratorType.WhileTargetNotInRange;
+        switch (tickResult)
         {
             case Behave.Runtime.BehaveResult.Success:
                 switch (Tick4(agent, sender, data))
@@ -413,7 +410,7 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
         init3 = true;
         // The same parameter 10.0f as the tick must be passed, so the decorator is reset with the
         // values it ran with.
-        sender.ResetAgent(agent, 21, sender, string.Empty, 10.0f, data);
+        sender.ResetAgent(agent, (int)DecoratorType.WhileTargetNotInRange, sender, string.Empty, 10.0f, data);
         Reset4(agent, sender, data);
         rst3 = false;
     }
@@ -425,9 +422,9 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
     private Behave.Runtime.BehaveResult Tick4(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
     {
         rst4 = true;
-        Behave.Runtime.BehaveResult tmp7 = ref4.Tick(agent, sender, data);
+        Behave.Runtime.BehaveResult tickResult = ref4.Tick(agent, sender, data);
         activeContext = (BLBehaviourLibraryFantasy.ContextType) ref4.ActiveContext;
-        switch (tmp7)
+        switch (tickResult)
         {
             case Behave.Runtime.BehaveResult.Success:
                 Reset4(agent, sender, data);
@@ -456,10 +453,11 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
     private Behave.Runtime.BehaveResult Tick5(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
     {
         rst5 = true;
-        // Decorator 22 with 10.0f; Tick15 uses the same id with 6.0f and its own init15 flag.
-        Behave.Runtime.BehaveResult tmp8 = sender.TickAgent(agent, 22, init5, sender, string.Empty, 10.0f, data);
-        sender.LastTickedDecorator = 22;
-        switch (tmp8)
+        // Decorator WhileTargetInRange with 10.0f; Tick15 uses the same id with 6.0f and its own init15
+        // flag.
+        Behave.Runtime.BehaveResult tickResult = sender.TickAgent(agent, (int)DecoratorType.WhileTargetInRange, init5, sender, string.Empty, 10.0f, data);
+        sender.LastTickedDecorator = (int)DecoratorType.WhileTargetInRange;
+        switch (tickResult)
         {
             case Behave.Runtime.BehaveResult.Success:
                 switch (Tick6(agent, sender, data))
@@ -502,7 +500,7 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
         }
 
         init5 = true;
-        sender.ResetAgent(agent, 22, sender, string.Empty, 10.0f, data);
+        sender.ResetAgent(agent, (int)DecoratorType.WhileTargetInRange, sender, string.Empty, 10.0f, data);
         Reset6(agent, sender, data);
         rst5 = false;
     }
@@ -513,22 +511,20 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
     private Behave.Runtime.BehaveResult Tick6(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
     {
         rst6 = true;
-        Behave.Runtime.BehaveResult result9;
+        Behave.Runtime.BehaveResult lResult;
         switch (idx6)
         {
             case 0:
-                result9 = Tick7(agent, sender, data);
+                lResult = Tick7(agent, sender, data);
                 break;
             case 1:
-                result9 = Tick10(agent, sender, data);
+                lResult = Tick10(agent, sender, data);
                 break;
             default:
                 Reset6(agent, sender, data);
                 return Behave.Runtime.BehaveResult.Success;
         }
-
-        Behave.Runtime.BehaveResult tmp10 = result9;
-        switch (tmp10)
+        switch (lResult)
         {
             case Behave.Runtime.BehaveResult.Success:
                 idx6++;
@@ -565,11 +561,11 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
     private Behave.Runtime.BehaveResult Tick7(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
     {
         rst7 = true;
-        // Decorator 23 guards the Tick16 sequence with parameter 0.05f, the same value that Reset7
+        // Decorator WhileHealth guards the Tick16 sequence with parameter 0.05f, the same value that Reset7
         // must pass.
-        Behave.Runtime.BehaveResult tmp11 = sender.TickAgent(agent, 23, init7, sender, string.Empty, 0.05f, data);
-        sender.LastTickedDecorator = 23;
-        switch (tmp11)
+        Behave.Runtime.BehaveResult tickResult = sender.TickAgent(agent, (int)DecoratorType.WhileHealth, init7, sender, string.Empty, 0.05f, data);
+        sender.LastTickedDecorator = (int)DecoratorType.WhileHealth;
+        switch (tickResult)
         {
             case Behave.Runtime.BehaveResult.Success:
                 switch (Tick16(agent, sender, data))
@@ -612,30 +608,30 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
         }
 
         init7 = true;
-        sender.ResetAgent(agent, 23, sender, string.Empty, 0.05f, data);
+        sender.ResetAgent(agent, (int)DecoratorType.WhileHealth, sender, string.Empty, 0.05f, data);
         Reset16(agent, sender, data);
         rst7 = false;
     }
 
     /// <summary>
-    /// Single action with id 1 and the argument "surprised". The init flag stays false only while
+    /// Single action StartAnimation with the argument "surprised". The init flag stays false only while
     /// the action reports Running, so any finished result makes the next call a fresh start.
     /// </summary>
     private Behave.Runtime.BehaveResult Tick8(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
     {
         rst8 = true;
-        Behave.Runtime.BehaveResult tmp12 = sender.TickAgent(agent, 1, init8, sender, "surprised", 0.0f, data);
-        sender.LastTickedAction = 1;
+        Behave.Runtime.BehaveResult tickResult = sender.TickAgent(agent, (int)ActionType.StartAnimation, init8, sender, "surprised", 0.0f, data);
+        sender.LastTickedAction = (int)ActionType.StartAnimation;
         // Set before the Success and Failure branches; Reset8 sets it true again, so both ways
         // agree.
-        init8 = tmp12 != Behave.Runtime.BehaveResult.Running;
-        if (tmp12 == Behave.Runtime.BehaveResult.Success)
+        init8 = tickResult != Behave.Runtime.BehaveResult.Running;
+        if (tickResult == Behave.Runtime.BehaveResult.Success)
         {
             Reset8(agent, sender, data);
             return Behave.Runtime.BehaveResult.Success;
         }
 
-        if (tmp12 == Behave.Runtime.BehaveResult.Failure)
+        if (tickResult == Behave.Runtime.BehaveResult.Failure)
         {
             Reset8(agent, sender, data);
             return Behave.Runtime.BehaveResult.Failure;
@@ -653,19 +649,19 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
 
         init8 = true;
         // The reset passes the same "surprised" argument that the tick used.
-        sender.ResetAgent(agent, 1, sender, "surprised", 0.0f, data);
+        sender.ResetAgent(agent, (int)ActionType.StartAnimation, sender, "surprised", 0.0f, data);
         rst8 = false;
     }
 
     /// <summary>
-    /// Wraps referenced tree ref9, which Tick15 runs under decorator 22.
+    /// Wraps referenced tree ref9, which Tick15 runs under decorator WhileTargetInRange.
     /// </summary>
     private Behave.Runtime.BehaveResult Tick9(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
     {
         rst9 = true;
-        Behave.Runtime.BehaveResult tmp13 = ref9.Tick(agent, sender, data);
+        Behave.Runtime.BehaveResult tickResult = ref9.Tick(agent, sender, data);
         activeContext = (BLBehaviourLibraryFantasy.ContextType) ref9.ActiveContext;
-        switch (tmp13)
+        switch (tickResult)
         {
             case Behave.Runtime.BehaveResult.Success:
                 Reset9(agent, sender, data);
@@ -692,11 +688,11 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
     private Behave.Runtime.BehaveResult Tick10(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
     {
         rst10 = true;
-        // Decorator 24 with 0.05f guards Tick11; it mirrors Tick7 but wraps a plain passthrough
+        // Decorator WhileNotHealth with 0.05f guards Tick11; it mirrors Tick7 but wraps a plain passthrough
         // instead of a sequence.
-        Behave.Runtime.BehaveResult tmp14 = sender.TickAgent(agent, 24, init10, sender, string.Empty, 0.05f, data);
-        sender.LastTickedDecorator = 24;
-        switch (tmp14)
+        Behave.Runtime.BehaveResult tickResult = sender.TickAgent(agent, (int)DecoratorType.WhileNotHealth, init10, sender, string.Empty, 0.05f, data);
+        sender.LastTickedDecorator = (int)DecoratorType.WhileNotHealth;
+        switch (tickResult)
         {
             case Behave.Runtime.BehaveResult.Success:
                 switch (Tick11(agent, sender, data))
@@ -739,7 +735,7 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
         }
 
         init10 = true;
-        sender.ResetAgent(agent, 24, sender, string.Empty, 0.05f, data);
+        sender.ResetAgent(agent, (int)DecoratorType.WhileNotHealth, sender, string.Empty, 0.05f, data);
         Reset11(agent, sender, data);
         rst10 = false;
     }
@@ -779,9 +775,9 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
     private Behave.Runtime.BehaveResult Tick12(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
     {
         rst12 = true;
-        Behave.Runtime.BehaveResult tmp15 = ref12.Tick(agent, sender, data);
+        Behave.Runtime.BehaveResult tickResult = ref12.Tick(agent, sender, data);
         activeContext = (BLBehaviourLibraryFantasy.ContextType) ref12.ActiveContext;
-        switch (tmp15)
+        switch (tickResult)
         {
             case Behave.Runtime.BehaveResult.Success:
                 Reset12(agent, sender, data);
@@ -812,9 +808,9 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
     private Behave.Runtime.BehaveResult Tick13(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
     {
         rst13 = true;
-        Behave.Runtime.BehaveResult tmp16 = ref13.Tick(agent, sender, data);
+        Behave.Runtime.BehaveResult tickResult = ref13.Tick(agent, sender, data);
         activeContext = (BLBehaviourLibraryFantasy.ContextType) ref13.ActiveContext;
-        switch (tmp16)
+        switch (tickResult)
         {
             case Behave.Runtime.BehaveResult.Success:
                 Reset13(agent, sender, data);
@@ -841,11 +837,11 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
     private Behave.Runtime.BehaveResult Tick14(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
     {
         rst14 = true;
-        // The same decorator id 21 as Tick3, with parameter 6.0f; LastTickedDecorator cannot tell
-        // the two apart.
-        Behave.Runtime.BehaveResult tmp17 = sender.TickAgent(agent, 21, init14, sender, string.Empty, 6.0f, data);
-        sender.LastTickedDecorator = 21;
-        switch (tmp17)
+        // The same decorator WhileTargetNotInRange as Tick3, with parameter 6.0f; LastTickedDecorator
+        // cannot tell the two apart.
+        Behave.Runtime.BehaveResult tickResult = sender.TickAgent(agent, (int)DecoratorType.WhileTargetNotInRange, init14, sender, string.Empty, 6.0f, data);
+        sender.LastTickedDecorator = (int)DecoratorType.WhileTargetNotInRange;
+        switch (tickResult)
         {
             case Behave.Runtime.BehaveResult.Success:
                 switch (Tick18(agent, sender, data))
@@ -888,7 +884,7 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
         }
 
         init14 = true;
-        sender.ResetAgent(agent, 21, sender, string.Empty, 6.0f, data);
+        sender.ResetAgent(agent, (int)DecoratorType.WhileTargetNotInRange, sender, string.Empty, 6.0f, data);
         Reset18(agent, sender, data);
         rst14 = false;
     }
@@ -896,11 +892,11 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
     private Behave.Runtime.BehaveResult Tick15(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
     {
         rst15 = true;
-        // Decorator 22 with 6.0f guards ref9; a failing decorator skips ref9 and still lets the
-        // sequence in Tick16 succeed.
-        Behave.Runtime.BehaveResult tmp18 = sender.TickAgent(agent, 22, init15, sender, string.Empty, 6.0f, data);
-        sender.LastTickedDecorator = 22;
-        switch (tmp18)
+        // Decorator WhileTargetInRange with 6.0f guards ref9; a failing decorator skips ref9 and still lets
+        // the sequence in Tick16 succeed.
+        Behave.Runtime.BehaveResult tickResult = sender.TickAgent(agent, (int)DecoratorType.WhileTargetInRange, init15, sender, string.Empty, 6.0f, data);
+        sender.LastTickedDecorator = (int)DecoratorType.WhileTargetInRange;
+        switch (tickResult)
         {
             case Behave.Runtime.BehaveResult.Success:
                 switch (Tick9(agent, sender, data))
@@ -945,7 +941,7 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
         }
 
         init15 = true;
-        sender.ResetAgent(agent, 22, sender, string.Empty, 6.0f, data);
+        sender.ResetAgent(agent, (int)DecoratorType.WhileTargetInRange, sender, string.Empty, 6.0f, data);
         Reset9(agent, sender, data);
         rst15 = false;
     }
@@ -957,22 +953,20 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
     private Behave.Runtime.BehaveResult Tick16(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
     {
         rst16 = true;
-        Behave.Runtime.BehaveResult result19;
+        Behave.Runtime.BehaveResult lResult;
         switch (idx16)
         {
             case 0:
-                result19 = Tick14(agent, sender, data);
+                lResult = Tick14(agent, sender, data);
                 break;
             case 1:
-                result19 = Tick15(agent, sender, data);
+                lResult = Tick15(agent, sender, data);
                 break;
             default:
                 Reset16(agent, sender, data);
                 return Behave.Runtime.BehaveResult.Success;
         }
-
-        Behave.Runtime.BehaveResult tmp20 = result19;
-        switch (tmp20)
+        switch (lResult)
         {
             case Behave.Runtime.BehaveResult.Success:
                 idx16++;
@@ -1008,24 +1002,24 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
     }
 
     /// <summary>
-    /// Single action with id 3 and no string argument; it is the first step of the Tick18 sequence,
+    /// Single action Stop with no string argument; it is the first step of the Tick18 sequence,
     /// so it must succeed before "surprised" runs.
     /// </summary>
     private Behave.Runtime.BehaveResult Tick17(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
     {
         rst17 = true;
-        Behave.Runtime.BehaveResult tmp21 = sender.TickAgent(agent, 3, init17, sender, string.Empty, 0.0f, data);
-        sender.LastTickedAction = 3;
+        Behave.Runtime.BehaveResult tickResult = sender.TickAgent(agent, (int)ActionType.Stop, init17, sender, string.Empty, 0.0f, data);
+        sender.LastTickedAction = (int)ActionType.Stop;
         // Stays false only while the action reports Running, so a finished result starts the
         // action fresh on the next call.
-        init17 = tmp21 != Behave.Runtime.BehaveResult.Running;
-        if (tmp21 == Behave.Runtime.BehaveResult.Success)
+        init17 = tickResult != Behave.Runtime.BehaveResult.Running;
+        if (tickResult == Behave.Runtime.BehaveResult.Success)
         {
             Reset17(agent, sender, data);
             return Behave.Runtime.BehaveResult.Success;
         }
 
-        if (tmp21 == Behave.Runtime.BehaveResult.Failure)
+        if (tickResult == Behave.Runtime.BehaveResult.Failure)
         {
             Reset17(agent, sender, data);
             return Behave.Runtime.BehaveResult.Failure;
@@ -1042,41 +1036,39 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
         }
 
         init17 = true;
-        sender.ResetAgent(agent, 3, sender, string.Empty, 0.0f, data);
+        sender.ResetAgent(agent, (int)ActionType.Stop, sender, string.Empty, 0.0f, data);
         rst17 = false;
     }
 
     /// <summary>
-    /// Four-step sequence: action 3, action 1 with "surprised", then Tick20 and Tick19. Any failure
-    /// resets all four steps and fails the sequence.
+    /// Four-step sequence: action Stop, action StartAnimation with "surprised", then Tick20 and Tick19. Any
+    /// failure resets all four steps and fails the sequence.
     /// </summary>
     private Behave.Runtime.BehaveResult Tick18(Behave.Runtime.IAgent agent, Behave.Runtime.Tree sender, object data)
     {
         rst18 = true;
-        Behave.Runtime.BehaveResult result22;
+        Behave.Runtime.BehaveResult lResult;
         switch (idx18)
         {
             case 0:
-                result22 = Tick17(agent, sender, data);
+                lResult = Tick17(agent, sender, data);
                 break;
             case 1:
-                result22 = Tick8(agent, sender, data);
+                lResult = Tick8(agent, sender, data);
                 break;
             case 2:
-                result22 = Tick20(agent, sender, data);
+                lResult = Tick20(agent, sender, data);
                 break;
             case 3:
                 // Child order is 17, 8, 20, 19, not numeric; keep Reset18 clearing all four if the
                 // order or count changes.
-                result22 = Tick19(agent, sender, data);
+                lResult = Tick19(agent, sender, data);
                 break;
             default:
                 Reset18(agent, sender, data);
                 return Behave.Runtime.BehaveResult.Success;
         }
-
-        Behave.Runtime.BehaveResult tmp23 = result22;
-        switch (tmp23)
+        switch (lResult)
         {
             case Behave.Runtime.BehaveResult.Success:
                 idx18++;
@@ -1127,7 +1119,7 @@ public partial class BTBehaviourLibraryFantasyC0T5 : Behave.Runtime.Tree
             return;
         }
 
-        // idx18 is cleared first, so a sequence stopped midway starts again from action 3.
+        // idx18 is cleared first, so a sequence stopped midway starts again from action Stop.
         idx18 = 0;
         Reset17(agent, sender, data);
         Reset8(agent, sender, data);
