@@ -5,11 +5,11 @@ public partial class BTBehaviourLibraryNPCC0T36 : Behave.Runtime.Tree
         // Marks the sub-tree as ticked, so Reset18 only resets it after at least one tick since
         // the last reset.
         rst18 = true;
-        var _res = ref18.Tick(agent, sender, data);
+        var result = ref18.Tick(agent, sender, data);
         // The context is copied after every tick, including Running, so this tree always reflects
         // the sub-tree's latest context.
         activeContext = (BLBehaviourLibraryNPC.ContextType)ref18.ActiveContext;
-        switch (_res)
+        switch (result)
         {
         case Behave.Runtime.BehaveResult.Failure:
             this.Reset18(agent, sender, data);

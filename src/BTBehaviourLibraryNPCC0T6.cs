@@ -4,8 +4,8 @@ public partial class BTBehaviourLibraryNPCC0T6 : Tree
     private BehaveResult Tick18(IAgent agent,Tree sender,object data)
     {
         // Setting rst18 first marks the sub-tree as needing a reset.
-        rst18=true; BehaveResult result=ref18.Tick(agent,sender,data); activeContext=(BLBehaviourLibraryNPC.ContextType)ref18.ActiveContext; BehaveResult outcome=result;
-        switch(outcome)
+        rst18=true; BehaveResult result=ref18.Tick(agent,sender,data); activeContext=(BLBehaviourLibraryNPC.ContextType)ref18.ActiveContext;
+        switch(result)
         {
         case BehaveResult.Failure: Reset18(agent,sender,data); return BehaveResult.Failure;
         case BehaveResult.Success: Reset18(agent,sender,data); return BehaveResult.Success;
