@@ -45,9 +45,9 @@ public class BaobabPlant : MonoBehaviour
 		yield return new WaitForSeconds (2.0f);
 
 		while (true) {
-			int x = (int)Mathf.FloorToInt (tr.position.x);
-			int y = (int)Mathf.FloorToInt (tr.position.y);
-			int z = (int)Mathf.FloorToInt (tr.position.z);
+			int x = Mathf.FloorToInt (tr.position.x);
+			int y = Mathf.FloorToInt (tr.position.y);
+			int z = Mathf.FloorToInt (tr.position.z);
 			type = world [x, y, z].type;		
 
 			if (type.name != "Unknown") {
@@ -88,11 +88,11 @@ public class BaobabPlant : MonoBehaviour
 	{
 		while (true) {
             yield return new WaitForSeconds(growEvery);
-			int x = (int)Mathf.FloorToInt (tr.position.x);
+			int x = Mathf.FloorToInt (tr.position.x);
             // Each layer goes one block higher than the last: y is the sapling's row plus the
             // number of layers already built.
-            int y = (int)Mathf.FloorToInt(tr.position.y + step);
-			int z = (int)Mathf.FloorToInt (tr.position.z);
+            int y = Mathf.FloorToInt(tr.position.y + step);
+			int z = Mathf.FloorToInt (tr.position.z);
 
 			if (step < height) {
 				// The comparer makes equal coordinates count as the same key. Add throws on a
