@@ -41,7 +41,7 @@ public class BossSoundController : MonoBehaviour
 
 	private IEnumerator StopSound()
 	{
-		while ((double)this.source.volume > 0.1)
+		while (this.source.volume > 0.1)
 		{
 			this.source.volume -= Time.deltaTime * 0.5f;
 			yield return new WaitForEndOfFrame();
