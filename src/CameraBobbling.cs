@@ -234,7 +234,7 @@ public class CameraBobbling : MonoBehaviour
             return;
 
         // check for the point where the bob starts rising
-        bool elevating = (m_LastUpBob < upBob) ? true : false;
+        bool elevating = m_LastUpBob < upBob;
         m_LastUpBob = upBob;
         if (elevating && !m_BobWasElevating)
         {
