@@ -78,8 +78,7 @@ public sealed class CharPrefs
 		string path = GetCharPath (charName);
 		string folder = Path.GetDirectoryName (path);
 		Directory.CreateDirectory (folder);
-		string pathName = GetCharPath (charName);
-		File.WriteAllText (pathName, Json.Serialize (values));
+		File.WriteAllText (path, Json.Serialize (values));
 	}
 
 	/// <summary>
@@ -179,7 +178,7 @@ public sealed class CharPrefs
 		}
 	}
 
-	public string GetString(string key) { string def = string.Empty; return GetString (key, def); }
+	public string GetString(string key) { return GetString (key, string.Empty); }
 
 	public bool HasKey(string key) {
 		key = KeyMode (key);
