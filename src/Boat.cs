@@ -77,24 +77,24 @@ public class Boat : MonoBehaviour
 
     private void LateUpdate()
     {
-        Vector3 others = Vector3.zero;
+        Vector3 targetPosition = Vector3.zero;
 
         if (useSmoothing)
         {
-            others.x = Mathf.SmoothDamp(player.position.x, t.position.x, ref velocity.x, SMOOTH_TIME);
-            others.y = Mathf.SmoothDamp(player.position.y, t.position.y + offset, ref velocity.y, SMOOTH_TIME);
-            others.z = Mathf.SmoothDamp(player.position.z, t.position.z, ref velocity.z, SMOOTH_TIME);
+            targetPosition.x = Mathf.SmoothDamp(player.position.x, t.position.x, ref velocity.x, SMOOTH_TIME);
+            targetPosition.y = Mathf.SmoothDamp(player.position.y, t.position.y + offset, ref velocity.y, SMOOTH_TIME);
+            targetPosition.z = Mathf.SmoothDamp(player.position.z, t.position.z, ref velocity.z, SMOOTH_TIME);
         }
         else
         {
-            others.x = t.position.x;
-            others.y = t.position.y + offset;
-            others.z = t.position.z;
+            targetPosition.x = t.position.x;
+            targetPosition.y = t.position.y + offset;
+            targetPosition.z = t.position.z;
         }
 
         // Time.time grows past 1 within the first second, so this Slerp effectively snaps the
         // player to the target.
-        player.transform.position = Vector3.Slerp(player.transform.position, others, Time.time);
+        player.transform.position = Vector3.Slerp(player.transform.position, targetPosition, Time.time);
 
         if (look.turning || control.joystickRotation.turning)
         {
