@@ -23,21 +23,21 @@ public class BlockDestroyParticle : MonoBehaviour
     public void Awake()
     {
         // detail scales the particle count; with detail 0.5 and count 10 there are 5 particles.
-        int tmpCount = (int)(detail * count);
-        for (int i = 0; i < tmpCount; i++)
+        int particleCount = (int)(detail * count);
+        for (int i = 0; i < particleCount; i++)
         {
             // Calculate the velocity of this object.		
             Vector3 newPos = UnityEngine.Random.onUnitSphere * (startingRadius * size);
             Vector3 newVelocity = new Vector3(velocity.x * size, velocity.y * size, velocity.z * size);
             // Instantiate the gameobject
-            GameObject loot = Instantiate(effectObject, transform.position + newPos + transform.localScale / 2, transform.rotation) as GameObject;
-            loot.transform.parent = gameObject.transform;
+            GameObject particle = Instantiate(effectObject, transform.position + newPos + transform.localScale / 2, transform.rotation) as GameObject;
+            particle.transform.parent = gameObject.transform;
 
             _tmpScale = minScale + (UnityEngine.Random.value * (maxScale - minScale));
             _tmpScale = _tmpScale * size;
-            loot.transform.localScale = new Vector3(_tmpScale, _tmpScale, _tmpScale);
+            particle.transform.localScale = new Vector3(_tmpScale, _tmpScale, _tmpScale);
 
-            ItemMotor motor = loot.GetComponent<ItemMotor>();
+            ItemMotor motor = particle.GetComponent<ItemMotor>();
             // Each particle moves outward along its start direction, with each axis scaled by
             // velocity times size.
             motor.velocity = Vector3.Scale(newPos.normalized, newVelocity);
