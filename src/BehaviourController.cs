@@ -77,54 +77,54 @@ public class BehaviourController : BABehaviourLibrary_BehaviourImpl
                     m_Tree = BLBehaviourLibrary.InstantiateTree(tree, this);
                 break;
             case LibraryType.Aquatic:
-                    BLBehaviourLibraryWater.TreeType tree2;
-                    tree2 = (BLBehaviourLibraryWater.TreeType)System.Enum.Parse(typeof(BLBehaviourLibraryWater.TreeType), this.tree);
-                    m_Tree = BLBehaviourLibraryWater.InstantiateTree(tree2, this);
+                    BLBehaviourLibraryWater.TreeType waterTree;
+                    waterTree = (BLBehaviourLibraryWater.TreeType)System.Enum.Parse(typeof(BLBehaviourLibraryWater.TreeType), this.tree);
+                    m_Tree = BLBehaviourLibraryWater.InstantiateTree(waterTree, this);
                 break;
             case LibraryType.Epic:
-                    BLBehaviourLibraryEpic.TreeType tree3;
-                    tree3 = (BLBehaviourLibraryEpic.TreeType)System.Enum.Parse(typeof(BLBehaviourLibraryEpic.TreeType), this.tree);
-                    m_Tree = BLBehaviourLibraryEpic.InstantiateTree(tree3, this);
+                    BLBehaviourLibraryEpic.TreeType epicTree;
+                    epicTree = (BLBehaviourLibraryEpic.TreeType)System.Enum.Parse(typeof(BLBehaviourLibraryEpic.TreeType), this.tree);
+                    m_Tree = BLBehaviourLibraryEpic.InstantiateTree(epicTree, this);
                 break;
             case LibraryType.Wild:
-                    BLBehaviourLibraryWild.TreeType tree4;
-                    tree4 = (BLBehaviourLibraryWild.TreeType)System.Enum.Parse(typeof(BLBehaviourLibraryWild.TreeType), this.tree);
-                    m_Tree = BLBehaviourLibraryWild.InstantiateTree(tree4, this);
+                    BLBehaviourLibraryWild.TreeType wildTree;
+                    wildTree = (BLBehaviourLibraryWild.TreeType)System.Enum.Parse(typeof(BLBehaviourLibraryWild.TreeType), this.tree);
+                    m_Tree = BLBehaviourLibraryWild.InstantiateTree(wildTree, this);
                 break;
             case LibraryType.NPC:
-                    BLBehaviourLibraryNPC.TreeType tree5;
-                    tree5 = (BLBehaviourLibraryNPC.TreeType)System.Enum.Parse(typeof(BLBehaviourLibraryNPC.TreeType), this.tree);
-                    m_Tree = BLBehaviourLibraryNPC.InstantiateTree(tree5, this);
+                    BLBehaviourLibraryNPC.TreeType npcTree;
+                    npcTree = (BLBehaviourLibraryNPC.TreeType)System.Enum.Parse(typeof(BLBehaviourLibraryNPC.TreeType), this.tree);
+                    m_Tree = BLBehaviourLibraryNPC.InstantiateTree(npcTree, this);
                 break;
             case LibraryType.Prehistoric:
-                    BLBehaviourLibraryPrehistoric.TreeType tree6;
-                    tree6 = (BLBehaviourLibraryPrehistoric.TreeType)System.Enum.Parse(typeof(BLBehaviourLibraryPrehistoric.TreeType), this.tree);
-                    m_Tree = BLBehaviourLibraryPrehistoric.InstantiateTree(tree6, this);
+                    BLBehaviourLibraryPrehistoric.TreeType prehistoricTree;
+                    prehistoricTree = (BLBehaviourLibraryPrehistoric.TreeType)System.Enum.Parse(typeof(BLBehaviourLibraryPrehistoric.TreeType), this.tree);
+                    m_Tree = BLBehaviourLibraryPrehistoric.InstantiateTree(prehistoricTree, this);
                 break;
             case LibraryType.Countryside:
-                    BLBehaviourLibraryCountryside.TreeType tree7;
-                    tree7 = (BLBehaviourLibraryCountryside.TreeType)System.Enum.Parse(typeof(BLBehaviourLibraryCountryside.TreeType), this.tree);
-                    m_Tree = BLBehaviourLibraryCountryside.InstantiateTree(tree7, this);
+                    BLBehaviourLibraryCountryside.TreeType countrysideTree;
+                    countrysideTree = (BLBehaviourLibraryCountryside.TreeType)System.Enum.Parse(typeof(BLBehaviourLibraryCountryside.TreeType), this.tree);
+                    m_Tree = BLBehaviourLibraryCountryside.InstantiateTree(countrysideTree, this);
                 break;
             case LibraryType.WildAngry:
-                    BLBehaviourLibraryWildAngry.TreeType tree8;
-                    tree8 = (BLBehaviourLibraryWildAngry.TreeType)System.Enum.Parse(typeof(BLBehaviourLibraryWildAngry.TreeType), this.tree);
-                    m_Tree = BLBehaviourLibraryWildAngry.InstantiateTree(tree8, this);
+                    BLBehaviourLibraryWildAngry.TreeType wildAngryTree;
+                    wildAngryTree = (BLBehaviourLibraryWildAngry.TreeType)System.Enum.Parse(typeof(BLBehaviourLibraryWildAngry.TreeType), this.tree);
+                    m_Tree = BLBehaviourLibraryWildAngry.InstantiateTree(wildAngryTree, this);
                 break;
             case LibraryType.Byrds:
-                    BLBehaviourLibraryByrds.TreeType tree9;
-                    tree9 = (BLBehaviourLibraryByrds.TreeType)System.Enum.Parse(typeof(BLBehaviourLibraryByrds.TreeType), this.tree);
-                    m_Tree = BLBehaviourLibraryByrds.InstantiateTree(tree9, this);
+                    BLBehaviourLibraryByrds.TreeType byrdsTree;
+                    byrdsTree = (BLBehaviourLibraryByrds.TreeType)System.Enum.Parse(typeof(BLBehaviourLibraryByrds.TreeType), this.tree);
+                    m_Tree = BLBehaviourLibraryByrds.InstantiateTree(byrdsTree, this);
                 break;
             case LibraryType.Fantasy:
-                    BLBehaviourLibraryFantasy.TreeType tree10;
-                    tree10 = (BLBehaviourLibraryFantasy.TreeType)System.Enum.Parse(typeof(BLBehaviourLibraryFantasy.TreeType), this.tree);
-                    m_Tree = BLBehaviourLibraryFantasy.InstantiateTree(tree10, this);
+                    BLBehaviourLibraryFantasy.TreeType fantasyTree;
+                    fantasyTree = (BLBehaviourLibraryFantasy.TreeType)System.Enum.Parse(typeof(BLBehaviourLibraryFantasy.TreeType), this.tree);
+                    m_Tree = BLBehaviourLibraryFantasy.InstantiateTree(fantasyTree, this);
                 break;
              case LibraryType.Pets:
-                    BLBehaviourLibraryPets.TreeType tree11;
-                    tree11 = (BLBehaviourLibraryPets.TreeType)System.Enum.Parse(typeof(BLBehaviourLibraryPets.TreeType), this.tree);
-                    m_Tree = BLBehaviourLibraryPets.InstantiateTree(tree11, this);
+                    BLBehaviourLibraryPets.TreeType petsTree;
+                    petsTree = (BLBehaviourLibraryPets.TreeType)System.Enum.Parse(typeof(BLBehaviourLibraryPets.TreeType), this.tree);
+                    m_Tree = BLBehaviourLibraryPets.InstantiateTree(petsTree, this);
                 break;
         }
         motor = GetComponent<AICharacterMotor>();
