@@ -655,10 +655,10 @@ public class BehaviourController : BABehaviourLibrary_BehaviourImpl
         if (target == null)
             return BehaveResult.Failure;
 
-        var distanceTemp = (target.transform.position - transform.position).sqrMagnitude;
+        var sqrDistance = (target.transform.position - transform.position).sqrMagnitude;
         // The decorator fails once the target is strictly closer than distance, ending an approach
         // phase.
-        if (distanceTemp < distance*distance)
+        if (sqrDistance < distance*distance)
             return BehaveResult.Failure;
 
         return BehaveResult.Running;
@@ -670,8 +670,8 @@ public class BehaviourController : BABehaviourLibrary_BehaviourImpl
         if (player == null)
             return BehaveResult.Failure;
 
-        var distanceTemp = (player.transform.position - transform.position).sqrMagnitude;
-        if (distanceTemp < distance * distance)
+        var sqrDistance = (player.transform.position - transform.position).sqrMagnitude;
+        if (sqrDistance < distance * distance)
             return BehaveResult.Failure;
 
         return BehaveResult.Running;
@@ -726,10 +726,10 @@ public class BehaviourController : BABehaviourLibrary_BehaviourImpl
         if (target == null)
             return BehaveResult.Failure;
 
-        var distanceTemp = (target.transform.position - transform.position).sqrMagnitude;
+        var sqrDistance = (target.transform.position - transform.position).sqrMagnitude;
         // Fails at exactly distance or beyond, so this is the complement of the not-in-range
         // decorator.
-        if (distanceTemp >= distance*distance)
+        if (sqrDistance >= distance*distance)
             return BehaveResult.Failure;
 
         return BehaveResult.Running;
@@ -741,8 +741,8 @@ public class BehaviourController : BABehaviourLibrary_BehaviourImpl
         if (player == null)
             return BehaveResult.Failure;
 
-        var distanceTemp = (player.transform.position - transform.position).sqrMagnitude;
-        if (distanceTemp >= distance * distance)
+        var sqrDistance = (player.transform.position - transform.position).sqrMagnitude;
+        if (sqrDistance >= distance * distance)
             return BehaveResult.Failure;
 
         return BehaveResult.Running;
