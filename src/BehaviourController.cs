@@ -295,8 +295,7 @@ public class BehaviourController : BABehaviourLibrary_BehaviourImpl
     {
         // Movement follows the body's current facing rather than direction itself, using only its
         // length as speed, so the creature walks where the motor has actually turned it.
-        var helper = transform.forward * direction.magnitude;
-        motor.SetInputMoveDirection("AI", helper);
+        motor.SetInputMoveDirection("AI", transform.forward * direction.magnitude);
         return BehaveResult.Running;
     }
 
@@ -333,8 +332,7 @@ public class BehaviourController : BABehaviourLibrary_BehaviourImpl
                                   string stringParameter, float floatParameter,
                                   IAgent agent, System.Object data)
     {
-        var helper = transform.forward * direction.magnitude;
-        motor.SetInputMoveDirection("AI", helper);
+        motor.SetInputMoveDirection("AI", transform.forward * direction.magnitude);
         return BehaveResult.Running;
     }
 
@@ -369,8 +367,7 @@ public class BehaviourController : BABehaviourLibrary_BehaviourImpl
                                   string stringParameter, float floatParameter,
                                   IAgent agent, System.Object data)
     {
-        var helper = transform.forward * direction.magnitude;
-        motor.SetInputMoveDirection("AI", helper);
+        motor.SetInputMoveDirection("AI", transform.forward * direction.magnitude);
         return BehaveResult.Running;
     }
 
