@@ -148,9 +148,8 @@ public class BehaviourController : BABehaviourLibrary_BehaviourImpl
 
         while (Application.isPlaying)
         {
-            // Integer division: 1/Frequency truncates to 0 for any Frequency of 2 or more if
-            // Frequency is an int, making the wait a single frame; it is a fraction only if
-            // Frequency is a float. A Frequency of 0 is logged above but still reaches this line.
+            // Waits 1/Frequency seconds between ticks. A Frequency of 0 is logged above but still
+            // reaches this line.
             yield return new WaitForSeconds(1/m_Tree.Frequency);
 
             // The loop ends the first time the tree returns anything other than Running, so a tree
