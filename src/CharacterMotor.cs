@@ -808,9 +808,8 @@ public class CharacterMotor : MonoBehaviour {
 	private float CalculateJumpVerticalSpeed (float targetJumpHeight) {
 		// From the jump height and gravity we deduce the upwards speed 
 		// for the character to reach at the apex.
-		float gravity = _gravity;
 		// v = sqrt(2gh). A negative height or gravity from modifiers gives NaN, and zero gives 0.
-		return Mathf.Sqrt(2 * targetJumpHeight * gravity);
+		return Mathf.Sqrt(2 * targetJumpHeight * _gravity);
 	}
 
 	private bool IsJumping () {
@@ -884,9 +883,7 @@ public class CharacterMotor : MonoBehaviour {
 		// The input is normalized here, so any nonzero stick magnitude yields full speed in that
 		// direction.
 		Vector3 temp = new Vector3(desiredMovementDirection.x, 0, desiredMovementDirection.z / zAxisEllipseMultiplier).normalized;
-		float length = new Vector3(temp.x, 0, temp.z * zAxisEllipseMultiplier).magnitude * _maxSidewaySpeed;
-
-		return length;
+		return new Vector3(temp.x, 0, temp.z * zAxisEllipseMultiplier).magnitude * _maxSidewaySpeed;
 	}
 
 	public virtual void SetInputMoveDirection (string input, Vector3 direction) {
