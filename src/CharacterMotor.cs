@@ -533,9 +533,9 @@ public class CharacterMotor : MonoBehaviour {
 			// This is the time window in seconds during which holding jump keeps lifting. With
 			// base height 1, extra height 4.1 and gravity 9.81, the take-off speed is about 4.43
 			// and the window about 0.93 s.
-			float jumpParam = _jumpExtraHeight / CalculateJumpVerticalSpeed(_jumpHeight);
+			float jumpHoldWindow = _jumpExtraHeight / CalculateJumpVerticalSpeed(_jumpHeight);
 			
-			if (jumping.jumping && jumping.holdingJumpButton && Time.time < jumping.lastStartTime + jumpParam) {
+			if (jumping.jumping && jumping.holdingJumpButton && Time.time < jumping.lastStartTime + jumpHoldWindow) {
 				// While the button is held inside the window, this adds gravity along jumpDir,
 				// cancelling gravity for that time.
 				velocity += jumping.jumpDir * _gravity * DeltaTime();
