@@ -18,9 +18,9 @@ public class Doors : MonoBehaviour
     world = terrain.world;
     
     // Get current block pos.
-    int x = (int)Mathf.FloorToInt(transform.position.x);
-    int y = (int)Mathf.FloorToInt(transform.position.y);
-    int z = (int)Mathf.FloorToInt(transform.position.z);
+    int x = Mathf.FloorToInt(transform.position.x);
+    int y = Mathf.FloorToInt(transform.position.y);
+    int z = Mathf.FloorToInt(transform.position.z);
 
     // Get this door block.
     Block b = world[ x, y , z ];

@@ -20,9 +20,9 @@ public class Fence : MonoBehaviour
     world = terrain.world;
 
     // Get current block pos.
-    int x = (int)Mathf.FloorToInt(transform.position.x);
-    int y = (int)Mathf.FloorToInt(transform.position.y);
-    int z = (int)Mathf.FloorToInt(transform.position.z);
+    int x = Mathf.FloorToInt(transform.position.x);
+    int y = Mathf.FloorToInt(transform.position.y);
+    int z = Mathf.FloorToInt(transform.position.z);
 	  
     // Get the open faces.
     // Open faces are either East,West,North or South. But this should suffice.
