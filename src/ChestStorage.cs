@@ -36,7 +36,7 @@ public class ChestStorage : ItemStorage
 	{
 		while (index < lastSlot) {						
 			string itemName = PlayerPrefs.GetString(name + "_name_" + index, null);		
-			int itemCount = (int)PlayerPrefs.GetInt(name + "_count_" + index, 0);
+			int itemCount = PlayerPrefs.GetInt(name + "_count_" + index, 0);
 			byte itemData = (byte)PlayerPrefs.GetInt(name + "_data_" + index, 0);
 			if (itemCount > 0) {
                 return new LootItem() { name = itemName, data = itemData, count = itemCount };
@@ -59,7 +59,7 @@ public class ChestStorage : ItemStorage
 	{
 		while (index < lastSlot) {						
 			string itemName = CharPrefs.Current().GetString(name + "_name_" + index, null);		
-			int itemCount = (int)CharPrefs.Current().GetInt(name + "_count_" + index, 0);
+			int itemCount = CharPrefs.Current().GetInt(name + "_count_" + index, 0);
 			byte itemData = (byte)CharPrefs.Current().GetInt(name + "_data_" + index, 0);
 			if (itemCount > 0) {
                 return new LootItem() { name = itemName, data = itemData, count = itemCount };
