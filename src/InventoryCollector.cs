@@ -78,8 +78,7 @@ public class InventoryCollector : MonoBehaviour
 	
 	public InvGameItem equiped()
 	{
-        var item = equipment.GetItem(InvBaseItem.Slot.Weapon);
-        return item;
+        return equipment.GetItem(InvBaseItem.Slot.Weapon);
 	}
 
 		
