@@ -90,6 +90,6 @@ public class FPSInputController : MonoBehaviour
 			
 		
 		// jumpButton is optional; without it only the "Jump" button counts.
-		motor.SetInputJump(Input.GetButton("Jump") || (jumpButton != null ? jumpButton.pressed : false));
+		motor.SetInputJump(Input.GetButton("Jump") || (jumpButton != null && jumpButton.pressed));
 	}
 }
