@@ -224,9 +224,9 @@ public class EventFallthrough : MonoBehaviour
       Ray ray = new Ray( p, d );
 
       // The MOGA button code depends on the controller version.
-      int button = 103;
+      int button = KeyEvent.KEYCODE_BUTTON_R1;
       if ( moga.version == 1 )
-        button = 105;
+        button = KeyEvent.KEYCODE_BUTTON_R2;
 
       bool pressed = moga.GetButton( button, false );
       // Compares against the previous frame so Pressed and Releasing are sent once per edge, not
