@@ -29,10 +29,10 @@ public class GeneratorPlacer : Placer {
 		// registered BlockTypes entry.
 		string name = equipment.GetItem(InvBaseItem.Slot.Weapon).baseItem.name;
 		if (handTool != null) {
-			Block block2 = new Block(BlockTypes.GetByName(name),equipment.GetItem(InvBaseItem.Slot.Weapon).data);
+			Block block = new Block(BlockTypes.GetByName(name),equipment.GetItem(InvBaseItem.Slot.Weapon).data);
 			// DontRequireReceiver keeps this silent when no child of the hand tool handles
 			// SelectBlock.
-			handTool.BroadcastMessage("SelectBlock", block2, UnityEngine.SendMessageOptions.DontRequireReceiver);
+			handTool.BroadcastMessage("SelectBlock", block, UnityEngine.SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
