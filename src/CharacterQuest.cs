@@ -58,9 +58,9 @@ public class CharacterQuest : MonoBehaviour
 	{
 		
 		// Clicks are ignored while a Sword-tagged object is active.
-		GameObject gunObject = GameObject.FindGameObjectWithTag("Sword");
+		GameObject swordObject = GameObject.FindGameObjectWithTag("Sword");
 		
-		if(gunObject != null && gunObject.active)
+		if(swordObject != null && swordObject.active)
 		{
 			return;
 		}
