@@ -105,9 +105,9 @@ public abstract class InputLook : MonoBehaviour
 			rotationY += delta.y;
 			rotationY = Mathf.Clamp (rotationY, minimumY, maximumY);
 	
-			float temp = Mathf.Clamp(-delta.x*cameraAmount, -cameraMaxAmount, cameraMaxAmount);
+			float targetRoll = Mathf.Clamp(-delta.x*cameraAmount, -cameraMaxAmount, cameraMaxAmount);
 		    
-			Quaternion targetAngles = Quaternion.Euler(new Vector3(0, 0 , temp));
+			Quaternion targetAngles = Quaternion.Euler(new Vector3(0, 0 , targetRoll));
 			
 			Quaternion startClamp = Quaternion.Euler(new Vector3(0, 0 , transform.localEulerAngles.z));
 			Quaternion aimClamp = Quaternion.Lerp(startClamp, targetAngles, Time.deltaTime * cameraSmooth);
