@@ -65,10 +65,10 @@ public class ItemMotor : MonoBehaviour
 			
 			// Squared speed above the water limit scales the drag, e.g. speed 2 with limit 1 gives
 			// 3 times waterFriction.
-			float xzSpeed = velocity.sqrMagnitude - maxWaterSpeed * maxWaterSpeed;
-			if (xzSpeed > 0) {
-				Vector3 xzVelocity = -velocity * xzSpeed * waterFriction;
-				velocity = velocity + xzVelocity * Time.deltaTime;
+			float excessSqrSpeed = velocity.sqrMagnitude - maxWaterSpeed * maxWaterSpeed;
+			if (excessSqrSpeed > 0) {
+				Vector3 drag = -velocity * excessSqrSpeed * waterFriction;
+				velocity = velocity + drag * Time.deltaTime;
 			}		
 			
 			return;			
