@@ -59,14 +59,14 @@ public class FGWorker : MonoBehaviour
 	void Update() {
 		// Keeps running jobs until about 20 ms have passed since the previous frame's time. Time.time
 		// stands still within a frame, so the clock read is the real one.
-		float timeMax = Time.realtimeSinceStartup - Time.deltaTime;
+		float previousFrameTime = Time.realtimeSinceStartup - Time.deltaTime;
  		do {
 			Job job = dequeue();
 			if (job == null) {
 				return;
 			}
 			job();
-		} while (Time.realtimeSinceStartup - timeMax < 0.02f);
+		} while (Time.realtimeSinceStartup - previousFrameTime < 0.02f);
 	}
 
 	Job dequeue() {
