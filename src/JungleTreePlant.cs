@@ -58,7 +58,7 @@ public class JungleTreePlant : MonoBehaviour
             type = world[xx, yy, zz].type;
             // Growth only runs while the block under the sapling is known; an "Unknown" block
             // stops the grow coroutine until the block is known again.
-            canGrow = type.name == "Unknown" ? false : true;
+            canGrow = type.name != "Unknown";
             if (canGrow && !growing)
             {
                 // The grow coroutine is started by name because StopCoroutine with a string can

@@ -50,7 +50,7 @@ public class OakPlant : MonoBehaviour
             int yy = Convert.ToInt32(Mathf.Floor(tr.position.y));
             int zz = Convert.ToInt32(Mathf.Floor(tr.position.z));
             type = world[xx,yy,zz].type;
-            canGrow = type.name == "Unknown" ? false : true;
+            canGrow = type.name != "Unknown";
             if(canGrow && !growing)
             {
                 StartCoroutine("GrowingOak");
