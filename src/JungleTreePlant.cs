@@ -251,10 +251,10 @@ public class JungleTreePlant : MonoBehaviour
                 for (int z = -cannopyHzRadius; z <= cannopyHzRadius; z++)
                 {
                     //test distance of this block to the rim.
-                    int num10 = cannopyHzRadius;
+                    int canopyRadius = cannopyHzRadius;
                     // The rim shrinks as y rises: with radius 4, the y=-1 layer keeps x²+z² < 16,
                     // and the y=2 layer keeps x²+z² < 13.
-                    if (((x * x) + (z * z)) >= ((num10 * num10) - ((y + 1)))) continue;
+                    if (((x * x) + (z * z)) >= ((canopyRadius * canopyRadius) - ((y + 1)))) continue;
                     
                     Vector3i pos = center + new Vector3i(x, y, z);
                     // Cells already in delta keep their bark, and skipping them also keeps Add
@@ -286,10 +286,10 @@ public class JungleTreePlant : MonoBehaviour
                 for (int z = -largeCannopyHzRadius; z <= largeCannopyHzRadius; z++)
                 {
                     //test distance of this block to the rim.
-                    int num10 = largeCannopyHzRadius;
+                    int canopyRadius = largeCannopyHzRadius;
                     // Same shape rule as the small canopy with radius 6: the y=-1 layer keeps
                     // x²+z² < 36, and the y=3 layer keeps x²+z² < 32.
-                    if (((x * x) + (z * z)) >= ((num10 * num10) - ((y + 1)))) continue;
+                    if (((x * x) + (z * z)) >= ((canopyRadius * canopyRadius) - ((y + 1)))) continue;
                     
                     Vector3i pos = center + new Vector3i(x, y, z);
                     if (delta.ContainsKey(pos)) continue;
