@@ -42,7 +42,7 @@ public class JetPackTool : MonoBehaviour
 		coalCountObj.SetActiveRecursively(true);
 
 		
-		inventory = GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>() as InventoryCollector;
+		inventory = GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>();
 		settings = GameObject.FindWithTag("Settings").GetComponent<GameSettings>();
 
 		motor = GameObject.FindGameObjectWithTag("Player").GetComponent<CharacterMotor>();
