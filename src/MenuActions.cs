@@ -98,9 +98,9 @@ public class MenuActions : MonoBehaviour
             IWorldPersistence persistence;
 
 
-            // Stays 0 when no box is checked; otherwise the first checked box in the order Story,
+            // Stays Unset when no box is checked; otherwise the first checked box in the order Story,
             // Creative, Hardcore wins.
-            WorldMode type = 0;
+            WorldMode type = WorldMode.Unset;
 
             if (worldTypeStory.isChecked)
             {
