@@ -19,8 +19,8 @@ public class MenuBackground : MonoBehaviour
 	{
 		float curTime = Time.time;
 		// Index of the current period; the period lasts 1/timeFreq seconds, 30 by default.
-		int prevInterval = (int)(curTime * timeFreq);
-		int nextInterval = (int)(prevTime * timeFreq);
+		int curInterval = (int)(curTime * timeFreq);
+		int prevInterval = (int)(prevTime * timeFreq);
 		
 		// The negative start time forces a first random target on the first frame.
 		if(prevTime < 0)
@@ -28,7 +28,7 @@ public class MenuBackground : MonoBehaviour
 			nextValue = Random.insideUnitCircle;
 		}
 		
-		if(prevInterval != nextInterval)
+		if(curInterval != prevInterval)
 		{
 			prevValue = nextValue;
 			nextValue = Random.insideUnitCircle;
@@ -37,7 +37,7 @@ public class MenuBackground : MonoBehaviour
 		prevTime = curTime;
 		// Fraction of the current period, in [0, 1). Example: time 45 with timeFreq 1/30 gives
 		// period 1, k 0.5.
-		float k = curTime * timeFreq - prevInterval;
+		float k = curTime * timeFreq - curInterval;
 		
 		return new Vector2(Mathf.SmoothStep(prevValue.x, nextValue.x, k), Mathf.SmoothStep(prevValue.y, nextValue.y, k)) * waveSpeed;
 	}
