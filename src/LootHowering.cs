@@ -45,11 +45,11 @@ public class LootHowering : MonoBehaviour
 
 		// Sine shifted by a quarter turn, with y at twice the speed, so the path is a figure
 		// eight.
-		float zero = initialLocalPos.x + (bobDistance.x * Mathf.Sin((Time.time * bobSpeed) + Mathf.PI / 2f));        
-		float x = (initialLocalPos.x * (1f - percentage)) + (zero * percentage);
+		float bobX = initialLocalPos.x + (bobDistance.x * Mathf.Sin((Time.time * bobSpeed) + Mathf.PI / 2f));        
+		float x = (initialLocalPos.x * (1f - percentage)) + (bobX * percentage);
         
-		float zero2 =  initialLocalPos.y + (bobDistance.y * Mathf.Sin(Time.time * 2f * bobSpeed));
-        float y = (initialLocalPos.y * (1f - percentage)) + (zero2 * percentage);
+		float bobY =  initialLocalPos.y + (bobDistance.y * Mathf.Sin(Time.time * 2f * bobSpeed));
+        float y = (initialLocalPos.y * (1f - percentage)) + (bobY * percentage);
 
 		t.localPosition = new Vector3(x, y, t.localPosition.z);
 		
