@@ -188,14 +188,14 @@ public class ParticlesTexture : MonoBehaviour
         
         Surface surf = bt.GetSurface((int)Surface.Direction.Top, block.data);
         // The top surface's material index picks the material for the whole cube.
-        int texture = surf.Material;
+        int materialIndex = surf.Material;
 
-        MeshRenderer width = GetComponent<MeshRenderer>();
+        MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
         // Renderer.sharedMaterials returns a copy of the array, so assigning an element does not
         // change the renderer; the material assignment after it does.
-        width.sharedMaterials[0] = materials[texture];
+        meshRenderer.sharedMaterials[0] = materials[materialIndex];
 
-        width.material = materials[texture];
+        meshRenderer.material = materials[materialIndex];
     }
 
     void OnDisable()
