@@ -201,9 +201,9 @@ public class Pipe : MonoBehaviour {
 		// A 0.5 radius reaches couplers spawned on this cell; each Pipe-tagged collider's parent
 		// object is destroyed.
 		Collider[] pipes = Physics.OverlapSphere(this.transform.position, 0.5f);
-		foreach (Collider squit in pipes) {
-			if (squit.CompareTag("Pipe")) {
-				Destroy(squit.gameObject.transform.parent.gameObject);
+		foreach (Collider collider in pipes) {
+			if (collider.CompareTag("Pipe")) {
+				Destroy(collider.gameObject.transform.parent.gameObject);
 				
 			}
 		}
