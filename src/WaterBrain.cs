@@ -39,15 +39,15 @@ public class WaterBrain : MonoBehaviour {
 		material.SetVector("_WaveScale4",scale4);
 		// World-space bounds; x and z give the horizontal size that is scaled into each wave
 		// matrix.
-		Vector3 binSize = renderer.bounds.size;
-		Vector3 vec3_temp = new Vector3(binSize.x*scale4.x,binSize.z*scale4.y,1);
-		Matrix4x4 temp = 
-			Matrix4x4.TRS(new Vector3(waveOffset.x,waveOffset.y,0),Quaternion.identity,vec3_temp);
-		material.SetMatrix("_WaveMatrix",temp);
+		Vector3 waterSize = renderer.bounds.size;
+		Vector3 matrixScale = new Vector3(waterSize.x*scale4.x,waterSize.z*scale4.y,1);
+		Matrix4x4 scrollMatrix = 
+			Matrix4x4.TRS(new Vector3(waveOffset.x,waveOffset.y,0),Quaternion.identity,matrixScale);
+		material.SetMatrix("_WaveMatrix",scrollMatrix);
 		
-		vec3_temp = new Vector3(binSize.x*scale4.z,binSize.z*scale4.w,1);
-		temp = Matrix4x4.TRS(new Vector3(waveOffset.z,waveOffset.w,0),Quaternion.identity,vec3_temp);
-		material.SetMatrix("_WaveMatrix2",temp);
+		matrixScale = new Vector3(waterSize.x*scale4.z,waterSize.z*scale4.w,1);
+		scrollMatrix = Matrix4x4.TRS(new Vector3(waveOffset.z,waveOffset.w,0),Quaternion.identity,matrixScale);
+		material.SetMatrix("_WaveMatrix2",scrollMatrix);
 
 		// caustics must hold at least one texture, or the modulo divides by zero.
 		int frame = (int)(Time.time * framesPerSecond) % caustics.Length;
