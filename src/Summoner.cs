@@ -41,11 +41,11 @@ public class Summoner : MonoBehaviour {
 		}
 		else {
 			if(resource != null && pet == null){
-				GameObject ltPet = (GameObject)Resources.Load(resource);
+				GameObject petPrefab = (GameObject)Resources.Load(resource);
 				// The effect and the pet both appear summonRange units (default 5) in front of the
 				// player, using this object's rotation.
 				Object.Instantiate(summonEffect, player.position + player.forward * summonRange, transform.rotation);
-				pet = (GameObject)Object.Instantiate(ltPet, player.position + player.forward * summonRange, transform.rotation);
+				pet = (GameObject)Object.Instantiate(petPrefab, player.position + player.forward * summonRange, transform.rotation);
 				
 				Health curhp = pet.GetComponent<Health>();
 				float savedhp = CharPrefs.Current().GetFloat(pet.name + " CurHealth",curhp.maxHealth);
