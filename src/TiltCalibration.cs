@@ -17,10 +17,10 @@ public class TiltCalibration : MonoBehaviour
             Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsPlayer || 
             Application.platform == RuntimePlatform.WindowsWebPlayer)
         {
-            var g = Input.mousePosition;
+            var mouse = Input.mousePosition;
             // Mouse position is turned into 0..1 screen fractions with x flipped, standing in for
             // acceleration.
-            return new Vector3(g.y / Screen.height, 1.0f-g.x / Screen.width);
+            return new Vector3(mouse.y / Screen.height, 1.0f-mouse.x / Screen.width);
         }
 
         return Input.acceleration;
