@@ -131,12 +131,12 @@ public class SubmarineTool : MonoBehaviour {
 				
 				motor.swimming.gravity = gravity;
 				if (settings.enableSound) {
-					if (audioSource.audio.isPlaying == false) {
+					if (!audioSource.audio.isPlaying) {
 						audioSource.audio.Play();
 					}
 				}
 				else {
-					if (audioSource.audio.isPlaying == true) {
+					if (audioSource.audio.isPlaying) {
 						audioSource.audio.Stop();
 					}
 				}
