@@ -73,7 +73,7 @@ public class SkillsModifier : MonoBehaviour {
 
 		// The flag is cleared before saving, so the next LoadModifiers call takes the Load path.
 		firstStart = false;
-		CharPrefs.Current().SetInt("First Start", firstStart == true ? 1 : 0);
+		CharPrefs.Current().SetInt("First Start", firstStart ? 1 : 0);
 
 		SaveModifiers();
 		Debug.Log("Modifiers initialized");
