@@ -35,7 +35,7 @@ public class TerrainAwareSpawner : MonoBehaviour
         float height = generator.GetTerrainHeight(x, z);
         y = Mathf.FloorToInt(height);
 
-        // Climbs from terrain height until two stacked cells are non-solid, and returns the lower
+        // Climbs from terrain height until two stacked cells are non-solid, and returns the upper
         // one. This reads generator output, not the edited world.
         Block solidBlock = generator.get(x, y, z);
         y += 1;
